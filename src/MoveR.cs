@@ -1,0 +1,169 @@
+using UnityEngine;
+
+/// <summary>
+/// Places the floating joystick at a new press in the left region. Turns the player by drags
+/// elsewhere, and updates the crosshair every frame.
+/// </summary>
+public class MoveR : MonoBehaviour {
+	public Joystick leftJoystick;
+	PlayerRManager playerRManager;
+	float preDragTime = 0;
+	float xSS;
+	float xS;
+	Vector3 rotateVec3;
+	public GUITexture joyStickBg;
+	public GUITexture joyStick;
+
+	float xLeftJoyStick = 280;
+	float xBJ = 65;
+	float yBtn = 350;
+	ArmR arm;
+	PlayerR player;
+	// Use this for initialization
+	void Start ()
+	{ 
+		player = PlayerRManager.GetPlayer ();
+		arm = GameObject.FindGameObjectWithTag ("Games").GetComponent<ArmR> ();
+				
+		xLeftJoyStick *= AdjustGui.xScale;
+		// Ratio of the 800 px baseline to screen width, so a drag of the same screen fraction
+		// turns the same amount; 1600 px wide gives 0.5.
+		xSS = xS = 800.0f / Screen.width;
+
+		xBJ *= AdjustGui.xScale;
+		// Scaled against a 480 px tall baseline; presses above this height never move the
+		// joystick.
+		yBtn *= Screen.height/480.0f;
+	}
+   void Update() {				
+		if (Application.platform == RuntimePlatform.WindowsEditor) {
+			if(Input.GetMouseButtonDown(0)) {
+				Vector2 p = Input.mousePosition;
+
+				if (!playerRManager) {
+					playerRManager = GameObject.FindGameObjectWithTag ("Player").GetComponent<PlayerRManager> ();
+				}
+				
+				// While sighting, a strip xBJ wide at the left edge is ignored.
+				if (playerRManager && playerRManager.bSight) {
+					if (p.x < xBJ) {
+						return;
+					}
+				}
+
+				if (p.x > GamePlayR.move.xLeftJoyStick) {
+					return;
+				}
+				
+				if (p.y > yBtn) {
+					return;
+				}	
+				
+				// Background and knob are both centred on the press point so they share one
+				// centre.
+				Rect r = joyStickBg.pixelInset;
+				r.x = p.x - r.width * 0.5f;
+				r.y = p.y - r.height * 0.5f;
+				joyStickBg.pixelInset = r;
+				
+				 r = joyStick.pixelInset;
+				r.x = p.x - r.width * 0.5f;
+				r.y = p.y - r.height * 0.5f;
+				joyStick.pixelInset = r;
+				
+				leftJoystick.JoystickAdjust ()
+					;
+				
+			}
+		} else {
+			for(int i = 0; i < Input.touchCount; i++) {
+				Touch touch = Input.GetTouch(i);
+				if(touch.phase == TouchPhase.Began) {
+					
+					if (!playerRManager) {
+						playerRManager = GameObject.FindGameObjectWithTag ("Player").GetComponent<PlayerRManager> ();
+					}
+										
+					if (playerRManager && playerRManager.bSight) {
+						
+						if (touch.position.x < xBJ) {
+							return;
+						}						
+					}
+												
+					if (touch.position.x <= GamePlayR.move.xLeftJoyStick) {
+						if( touch.position.y <= yBtn) {
+							Rect r = joyStickBg.pixelInset;
+							Vector2 p = Input.GetTouch(i).position;
+							r.x = p.x - r.width * 0.5f;
+							r.y = p.y - r.height * 0.5f;
+							joyStickBg.pixelInset = r;
+							
+							 r = joyStick.pixelInset;
+							r.x = p.x - r.width * 0.5f;
+							r.y = p.y - r.height * 0.5f;
+							joyStick.pixelInset = r;
+							
+							leftJoystick.JoystickAdjust ();
+						}
+					}					
+
+				}					
+			}
+		}
+	 	
+      // The crosshair is driven from here; ArmR.Update does nothing.
+      arm.UpdateArm ();
+	}
+	// FingerGesture Callback
+	public void FingerGestures_OnFingerMove(DragGesture gesture) {
+		
+		if (!player.playerController || GameR.gameState != GameState.Run) {
+			return;
+		}
+		
+		// Drags over the joystick region never turn the view.
+		if (gesture.Position.x <= xLeftJoyStick) {
+			return;
+		}
+
+		// Ending the drag lets the crosshair shrink; during a drag it spreads, and ArmR's idle
+		// branch keeps it from shrinking.
+		if (gesture.State == GestureRecognitionState.Ended) {
+			arm.bSmall = true;
+			arm.bMove = false;
+		} else {				
+			arm.EnlargeArms ();
+			arm.bMove = true;
+			arm.bSmall = false;
+		}
+		float time = gesture.ElapsedTime - preDragTime;		
+		preDragTime = gesture.ElapsedTime;
+		
+		float xX = 0, yX = 0;
+		
+			yX = gesture.DeltaMove.y * 1.0f;
+			xX = gesture.DeltaMove.x * 1.0f;
+			// Turn per pixel follows field of view and sensitivity. At 800 px wide, fov 60 and
+			// sensitivity 1, xS is about 1, so a 10 px drag turns about 10 degrees.
+			xS = xSS * Camera.mainCamera.fov * 0.0167f * GameR.sensitivityValue;
+
+		float xAngleRotation = -yX * xS;
+		float yAngleRotation = xX * xS;
+		
+		// Pitch, then zero the roll, then yaw. Both rotations are local, so without clearing z,
+		// roll would build up and tilt the horizon.
+		player.playerController.transform.Rotate (xAngleRotation, 0, 0);
+		
+		Transform t = player.playerController.transform;
+		rotateVec3 = t.eulerAngles;
+		rotateVec3.z = 0;
+		t.eulerAngles = rotateVec3;
+		
+		player.playerController.transform.Rotate (0, yAngleRotation, 0);
+		
+	}
+	
+	public void OnFingerDown (FingerDownEvent ee) {
+	}
+}
