@@ -76,11 +76,11 @@ public class ArmR : MonoBehaviour
 	{
 		// Reset each frame because ShootArms lowers it to 4 for the slower recoil pulse.
 		lsTime = 8;
-		if (PlayerRManager.player.moveSpeed != 0) {
+		if (Player.moveSpeed != 0) {
 
 			EnlargeArms ();
 
-		} else if (FireBtnClick.bPressedFireBtn) {
+		} else if (Player.bPressedFireBtn) {
 
 			ShootArms ();
 		} else {

@@ -43,7 +43,8 @@ public class GangsterManagerS : MonoBehaviour {
 
 	public void makeGangstersLevel()
     {
-        Messenger<bool>.Broadcast("showGameOver", true);
+        GameOverC.bWin = true;
+        Messenger.Broadcast("showGameOver");
         Messenger.Broadcast("updatePlayData");
     }
 

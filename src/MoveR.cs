@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class MoveR : MonoBehaviour {
 	public Joystick leftJoystick;
-	PlayerRManager playerRManager;
+	Player playerRManager;
 	float preDragTime = 0;
 	float xSS;
 	float xS;
@@ -18,11 +18,9 @@ public class MoveR : MonoBehaviour {
 	float xBJ = 65;
 	float yBtn = 350;
 	ArmR arm;
-	PlayerR player;
 	// Use this for initialization
 	void Start ()
 	{ 
-		player = PlayerRManager.GetPlayer ();
 		arm = GameObject.FindGameObjectWithTag ("Games").GetComponent<ArmR> ();
 				
 		xLeftJoyStick *= AdjustGui.xScale;
@@ -41,17 +39,17 @@ public class MoveR : MonoBehaviour {
 				Vector2 p = Input.mousePosition;
 
 				if (!playerRManager) {
-					playerRManager = GameObject.FindGameObjectWithTag ("Player").GetComponent<PlayerRManager> ();
+					playerRManager = GameObject.FindGameObjectWithTag ("Player").GetComponent<Player> ();
 				}
 				
 				// While sighting, a strip xBJ wide at the left edge is ignored.
-				if (playerRManager && playerRManager.bSight) {
+				if (playerRManager && Player.bSight) {
 					if (p.x < xBJ) {
 						return;
 					}
 				}
 
-				if (p.x > GamePlayR.move.xLeftJoyStick) {
+				if (p.x > xLeftJoyStick) {
 					return;
 				}
 				
@@ -81,17 +79,17 @@ public class MoveR : MonoBehaviour {
 				if(touch.phase == TouchPhase.Began) {
 					
 					if (!playerRManager) {
-						playerRManager = GameObject.FindGameObjectWithTag ("Player").GetComponent<PlayerRManager> ();
+						playerRManager = GameObject.FindGameObjectWithTag ("Player").GetComponent<Player> ();
 					}
 										
-					if (playerRManager && playerRManager.bSight) {
+					if (playerRManager && Player.bSight) {
 						
 						if (touch.position.x < xBJ) {
 							return;
 						}						
 					}
 												
-					if (touch.position.x <= GamePlayR.move.xLeftJoyStick) {
+					if (touch.position.x <= xLeftJoyStick) {
 						if( touch.position.y <= yBtn) {
 							Rect r = joyStickBg.pixelInset;
 							Vector2 p = Input.GetTouch(i).position;
@@ -118,7 +116,7 @@ public class MoveR : MonoBehaviour {
 	// FingerGesture Callback
 	public void FingerGestures_OnFingerMove(DragGesture gesture) {
 		
-		if (!player.playerController || GameR.gameState != GameState.Run) {
+		if (!GameSniper.playerController || GameData.gameState != GameState.GAMEPLAY) {
 			return;
 		}
 		
@@ -146,21 +144,21 @@ public class MoveR : MonoBehaviour {
 			xX = gesture.DeltaMove.x * 1.0f;
 			// Turn per pixel follows field of view and sensitivity. At 800 px wide, fov 60 and
 			// sensitivity 1, xS is about 1, so a 10 px drag turns about 10 degrees.
-			xS = xSS * Camera.mainCamera.fov * 0.0167f * GameR.sensitivityValue;
+			xS = xSS * Camera.mainCamera.fov * 0.0167f * GameData.sensitivityValue;
 
 		float xAngleRotation = -yX * xS;
 		float yAngleRotation = xX * xS;
 		
 		// Pitch, then zero the roll, then yaw. Both rotations are local, so without clearing z,
 		// roll would build up and tilt the horizon.
-		player.playerController.transform.Rotate (xAngleRotation, 0, 0);
+		GameSniper.playerController.transform.Rotate (xAngleRotation, 0, 0);
 		
-		Transform t = player.playerController.transform;
+		Transform t = GameSniper.playerController.transform;
 		rotateVec3 = t.eulerAngles;
 		rotateVec3.z = 0;
 		t.eulerAngles = rotateVec3;
 		
-		player.playerController.transform.Rotate (0, yAngleRotation, 0);
+		GameSniper.playerController.transform.Rotate (0, yAngleRotation, 0);
 		
 	}
 	

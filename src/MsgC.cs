@@ -10,7 +10,7 @@ public class MsgC : MonoBehaviour {
 	public UILabel msg;
 	void Start () {
 		Messenger<string>.AddListener("MsgBtnResponse", MsgBtnResponse);
-		Messenger<string>.AddListener("ShowMsg", ShowMsg);
+		Messenger<string>.AddListener("showMsg", ShowMsg);
 	}
 
 	void Update () {

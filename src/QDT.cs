@@ -82,6 +82,10 @@ public class QDT : MonoBehaviour
 
 	void Awake(){
 		qdt = this;
+		Messenger<float>.AddListener("showEnemyBlood", showEnemyBlood);
+		Messenger.AddListener("ShowHeadShot", ShowHeadShot);
+		Messenger<string>.AddListener("ShowRounds", ShowRounds);
+		Messenger<string>.AddListener("showWave", showWave);
 		moveVec3.x = moveVec3.z = 0.0f;
 		// Scaled from a 480-pixel-high reference, so a 960-pixel-high screen gives 200.
 		moveVec3.y = 100 * Screen.height / 480.0f;
@@ -125,9 +129,9 @@ public class QDT : MonoBehaviour
 		// Update is called once per frame
 		void Update()
 		{
-			// Outside PLAYING, any shown bar or banner is hidden, and the timers below are not
+			// Outside GAMEPLAY, any shown bar or banner is hidden, and the timers below are not
 			// checked.
-			if(GameR.gameState != GameState.PLAYING){
+			if(GameData.gameState != GameState.GAMEPLAY){
 				if(bShowBlood){
 					enemyBlood.gameObject.SetActiveRecursively(false);
 					enemyBloodS.gameObject.SetActiveRecursively(false);
@@ -172,7 +176,7 @@ public class QDT : MonoBehaviour
 			
 			// While aiming through the sight, only the S bar is shown, so the two bars are never
 			// visible together.
-			if(PlayerRManager.player.playerManager.bSight){
+			if(Player.bSight){
 				enemyBloodS.gameObject.SetActiveRecursively(true);
 				enemyBloodS.sliderValue = val;
 				

@@ -275,13 +275,13 @@ public class StoreC : MonoBehaviour
                 // 2.5 × 13 = 32.5.
                 float hp = 2.5f * (GameData.mapLv[GameData.curMap - 1] * GameData.mapLv[GameData.curMap - 1] * 2.25f + 4);
                 // The template uses single letters as placeholders. They are replaced in sequence,
-                // so each replacement also applies to the text inserted by the earlier ones.
+                // so the map name goes in last, after the figures.
                 defense2.text = defense2.text.Replace("A", "" + hp);
-                defense2.text = defense2.text.Replace("S", GameData.mapNames[GameData.curMap - 1]);
                 // Each coin of defense power divides the figure further. For example, with defense
                 // 2000 the divisor is 0.0005 × 2000 + 1 = 2, so hp 32.5 gives 16.25.
                 float dps = hp / (0.0005f * GameData.defensePower + 1);
                 defense2.text = defense2.text.Replace("C", "" + dps);
+                defense2.text = defense2.text.Replace("S", GameData.mapNames[GameData.curMap - 1]);
                 // The extra line appears only at 20 or more. It shows how much defense would bring
                 // the result to 15. For example, hp 50 gives (50 / 15 − 1) × 2000 ≈ 4666.7.
                 if (dps >= 20)

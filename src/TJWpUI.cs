@@ -43,7 +43,7 @@ public class TJWpUI : MonoBehaviour
 		{
 						// A pay item name means a paid purchase; null means the weapon is bought
 						// with coins.
-						string payid = GameR.weaponManager.getPayItemName((GUNS)curTjWeapon);
+						string payid = GameData.getPayItemName((GUNS)curTjWeapon);
 						if (payid != null)
 						{
 							// On success, the pay layer calls UnlockWeaponCallback2 by name on
@@ -52,14 +52,13 @@ public class TJWpUI : MonoBehaviour
 							
 						}else
 						{
-							WeaponR wr = GameR.weaponManager.GetWeapon(curTjWeapon);
 							// Only a positive result counts as a purchase. Otherwise the dialog
 							// stays open.
-							if (Shop.Buy(1, wr.price ) > 0)
+							if (GameData.Buy(1, GameData.gunsPrice[curTjWeapon]) > 0)
 							{
-								wr.setActive(true, false);
+								GameData.saveGunBActivate(curTjWeapon, true);
 								
-								GameR.weaponManager.SwitchWeapon (curTjWeapon);
+								Messenger<int>.Broadcast("switchWeapon", curTjWeapon);
 								
 								CloseRecommandUI();
 							}
@@ -71,16 +70,15 @@ public class TJWpUI : MonoBehaviour
 	public void ShowRecommandWp(int twp)
 	{
 		tJWpUI.SetActive(true);
-		preState = GameR.gameState;
-		GameR.SetGameState(GameState.WPTJ);
+		preState = GameData.gameState;
+		GameData.gameState = GameState.WPTJ;
 		curTjWeapon = twp;
 		
-		WeaponR wr = GameR.weaponManager.GetWeapon(curTjWeapon);
-		gunName.text = wr.name;
-		gunSprite.spriteName = wr.spriteName;
+		gunName.text = GameData.guns[curTjWeapon];
+		gunSprite.spriteName = GameData.wpSpriteNames[curTjWeapon];
 		gunName.transform.parent.gameObject.SetActive(true);	
 
-		string payid = GameR.weaponManager.getPayItemName((GUNS)curTjWeapon);
+		string payid = GameData.getPayItemName((GUNS)curTjWeapon);
 		
 		{
 			// Example: if ak47_gold is 200 wide and shown at 100, a 300-wide sprite gets width
@@ -89,25 +87,25 @@ public class TJWpUI : MonoBehaviour
 			gunSprite.height = (int)(wpScaleY * gunSprite.atlas.GetSprite( gunSprite.spriteName).height);
 		}
 		
-      if (GameR.weaponManager.getPayItemName((GUNS)curTjWeapon) == null)
+      if (GameData.getPayItemName((GUNS)curTjWeapon) == null)
       {
-       price.text = wr.price + GameStringR.coins;
+       price.text = GameData.gunsPrice[curTjWeapon] + GameData.coinstr;
       }
       else
       {
-        price.text = wr.rmb + GameStringR.yuan;
+        price.text = GameData.gunsRmb[curTjWeapon] + GameData.yuan;
       }
 	}
 	/**解锁武器之后的回调**/
     public void UnlockWeaponCallback2()
     {
-        GameR.weaponManager.SwitchWeapon (curTjWeapon);
+        Messenger<int>.Broadcast("switchWeapon", curTjWeapon);
 			CloseRecommandUI();
     }
 
 	private void CloseRecommandUI()
 	{
 		tJWpUI.SetActive(false);
-		PlayUI.playUIScript.ShowPlay(true);
+		Messenger<bool>.Broadcast("ShowPlay", true);
 	}
 }

@@ -17,18 +17,18 @@ public class TargetCamera : MonoBehaviour
     {
         // bLive makes the game-over sequence run only once. It fires only below zero, not at
         // exactly zero.
-        if (ZombieQModeManager.crystalBlood < 0 && bLive) {
+        if (ZombieModeManager.crystalBlood < 0 && bLive) {
             bLive = false;
 
-            GameR.gameManager.SetbGameOver (true);
-            PlayerRManager.player.setBlood(0);
-            GameR.gameManager.SetbWin (false);
-            OverUI.overUIScript.ShowGameOver ();
-        } else if (ZombieQModeManager.crystalBlood != preBlood) {
+            Player.bGameOver = true;
+            Player.lifeValue = 0;
+            GameOverC.bWin = false;
+            Messenger.Broadcast("showGameOver");
+        } else if (ZombieModeManager.crystalBlood != preBlood) {
             // Slider shows crystal health as a fraction of full health, recomputed only when
             // health changes.
-            sliderValue = ZombieQModeManager.crystalBlood/ZombieQModeManager.fullCrystalBlood;
-            preBlood = ZombieQModeManager.crystalBlood;
+            sliderValue = ZombieModeManager.crystalBlood/ZombieModeManager.fullCrystalBlood;
+            preBlood = ZombieModeManager.crystalBlood;
         }       
     }
 }

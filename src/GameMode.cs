@@ -1,0 +1,7 @@
+/// <summary>Match modes.</summary>
+public enum GameMode
+{
+	CompetitiveMode,
+	MixedMode,
+	ZombieMode
+}

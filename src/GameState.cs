@@ -1,0 +1,22 @@
+/// <summary>Menu and play states; GameData.gameState holds the current one.</summary>
+public enum GameState
+{
+	GAMEFIRST,
+	GAMEMAP,
+	GAMESWITCHWEAPONS,
+	GAMESHOP,
+	GAMEEQUIP,
+	GAMEPROFILE,
+	GAMERECOMMAND,
+	GAMETUIJIAN,
+	GAMESETTING,
+	GAMEMODE,
+	GAMECOMPOSE,
+	GAMELUCKYSPINNER,
+	GAMEMSG,
+	GAMEZOMBIELEVEL,
+	GAMEPLAY,
+	GAMEPAUSE,
+	GAMEOVER,
+	WPTJ
+}

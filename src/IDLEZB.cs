@@ -1,0 +1,6 @@
+/// <summary>Animation clip names (None = 0 = not chosen).</summary>
+public enum IDLEZB
+{
+	None,
+	idle
+}

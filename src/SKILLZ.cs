@@ -1,0 +1,7 @@
+/// <summary>Attack style of a zombie.</summary>
+public enum SKILLZ
+{
+	None,
+	skill,
+	shootnear
+}

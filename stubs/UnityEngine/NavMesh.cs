@@ -1,0 +1,51 @@
+// Stand-in for the Unity engine (UnityEngine): NavMeshAgent (no navigation mesh: walks straight toward its destination).
+using System;
+
+namespace UnityEngine
+{
+    /// Each frame moves its transform straight toward the destination at speed * deltaTime, facing the way it moves (yaw),
+    /// and halts within stoppingDistance. Stop() halts it until the next SetDestination or Resume.
+    public class NavMeshAgent : Behaviour
+    {
+        public float speed = 3.5f, angularSpeed = 120f, acceleration = 8f, stoppingDistance, radius = 0.5f, height = 2f, baseOffset;
+        public bool updatePosition = true, updateRotation = true, autoBraking = true;
+        Vector3 target;
+        bool pathSet, stopped;
+
+        public Vector3 destination { get => target; set => SetDestination(value); }
+        public bool hasPath => pathSet;
+        public bool pathPending => false;
+        public bool isOnNavMesh => true;
+        public bool isStopped => stopped;
+        public Vector3 velocity { get; private set; }
+        public Vector3 nextPosition => transform.position;
+        public float remainingDistance => pathSet ? Vector3.Distance(transform.position, target) : 0f;
+
+        public bool SetDestination(Vector3 target)
+        {
+            this.target = target; pathSet = true; stopped = false;
+            return true;
+        }
+        public void Stop() { stopped = true; velocity = Vector3.zero; }
+        public void Stop(bool stopUpdates) => Stop();
+        public void Resume() => stopped = false;
+        public void ResetPath() { pathSet = false; velocity = Vector3.zero; }
+        public bool Warp(Vector3 newPosition) { transform.position = newPosition; return true; }
+
+        internal override void Tick(float dt)
+        {
+            velocity = Vector3.zero;
+            if (!pathSet || stopped || dt <= 0) return;
+            var pos = transform.position;
+            var to = target - pos;
+            float dist = to.magnitude;
+            if (dist <= stoppingDistance || dist < 1e-5f) return;
+            float step = Math.Min(speed * dt, dist);
+            var dir = to / dist;
+            if (updatePosition) transform.position = pos + dir * step;
+            velocity = dir * (step / dt);
+            var flat = new Vector3(dir.x, 0, dir.z);
+            if (updateRotation && flat.sqrMagnitude > 1e-8f) transform.rotation = Quaternion.LookRotation(flat);
+        }
+    }
+}
