@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -9,18 +8,9 @@ public class GameSoundResPlayR : MonoBehaviour
 {
 	public static GameSoundResPlayR gameSoundResPlayR;
 
-	private AudioSource audioSource;
-
-	private Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
-
 	void Awake()
 	{
 		gameSoundResPlayR = this;
-		audioSource = GetComponent<AudioSource>();
-		if (!audioSource)
-		{
-			audioSource = gameObject.AddComponent<AudioSource>();
-		}
 	}
 
 	void Start()
@@ -70,16 +60,24 @@ public class GameSoundResPlayR : MonoBehaviour
 
 	private void Play(string sound)
 	{
-		if (!GameData.isSound || !audioSource)
+		PlayOn(gameObject, sound);
+	}
+
+	/// <summary>
+	/// Plays a blank placeholder clip named after the sound on the object's AudioSource (added when
+	/// missing), while sound is on.
+	/// </summary>
+	public static void PlayOn(GameObject go, string sound)
+	{
+		if (!GameData.isSound)
 		{
 			return;
 		}
-		AudioClip clip;
-		if (!clips.TryGetValue(sound, out clip))
+		AudioSource audioSource = go.GetComponent<AudioSource>();
+		if (!audioSource)
 		{
-			clip = new AudioClip(sound);
-			clips[sound] = clip;
+			audioSource = go.AddComponent<AudioSource>();
 		}
-		audioSource.PlayOneShot(clip);
+		audioSource.PlayOneShot(new AudioClip(sound));
 	}
 }

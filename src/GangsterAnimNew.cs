@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -10,19 +9,6 @@ public class GangsterAnimNew : MonoBehaviour
 	public bool bDeath = false;
 
 	private string preAnimName = string.Empty;
-
-	private AudioSource audioSource;
-
-	private Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
-
-	void Awake()
-	{
-		audioSource = GetComponent<AudioSource>();
-		if (!audioSource)
-		{
-			audioSource = gameObject.AddComponent<AudioSource>();
-		}
-	}
 
 	void Start()
 	{
@@ -77,16 +63,6 @@ public class GangsterAnimNew : MonoBehaviour
 
 	private void Play(string sound)
 	{
-		if (!GameData.isSound || !audioSource)
-		{
-			return;
-		}
-		AudioClip clip;
-		if (!clips.TryGetValue(sound, out clip))
-		{
-			clip = new AudioClip(sound);
-			clips[sound] = clip;
-		}
-		audioSource.PlayOneShot(clip);
+		GameSoundResPlayR.PlayOn(gameObject, sound);
 	}
 }

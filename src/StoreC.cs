@@ -1140,6 +1140,7 @@ public class StoreC : MonoBehaviour
                 GameData.savePropCount((int)PropsClassify.Medical, 0, GameData.MedicalCP[0, 0] + 10, true);
             }
         }
+        updateStoreData();
     }
 
     public void UnlockGunSuccess()

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -7,19 +6,6 @@ using UnityEngine;
 /// </summary>
 public class ZBSound : MonoBehaviour
 {
-	private AudioSource audioSource;
-
-	private Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
-
-	void Awake()
-	{
-		audioSource = GetComponent<AudioSource>();
-		if (!audioSource)
-		{
-			audioSource = gameObject.AddComponent<AudioSource>();
-		}
-	}
-
 	public void ZombieSound()
 	{
 		Play("ZombieSound");
@@ -47,16 +33,6 @@ public class ZBSound : MonoBehaviour
 
 	private void Play(string sound)
 	{
-		if (!GameData.isSound || !audioSource)
-		{
-			return;
-		}
-		AudioClip clip;
-		if (!clips.TryGetValue(sound, out clip))
-		{
-			clip = new AudioClip(sound);
-			clips[sound] = clip;
-		}
-		audioSource.PlayOneShot(clip);
+		GameSoundResPlayR.PlayOn(gameObject, sound);
 	}
 }
