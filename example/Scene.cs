@@ -251,7 +251,8 @@ public partial class GameHost
             um.functionName = "TJWpBtnResponse";
         }
 
-        first.guiObjs = panels.Where(p => p != first.firstObj).ToArray();
+        // TJWpUI hides and shows its panel with SetActive (the root only): a recursive hide would leave its children off.
+        first.guiObjs = panels.Where(p => p != first.firstObj && p != tw.tJWpUI).ToArray();
         // Dialogs: a full-screen background under each catches the touches meant for the screens below.
         dialogs.UnionWith(new[] { msgPanel, tj.tjObj, tw.tJWpUI, mo.mode, se.setting, co.gameObj, lu.luckyDlgObj, pa.pauseObj, go.gameOver });
         BuildLead();

@@ -243,11 +243,14 @@ public class MixedModeManager : MonoBehaviour
 					Instantiate(ganster2, spawnPoint.transform.position, Quaternion.identity);
 				}
 
-				// This marker is added even when the radar is off, while objList is not. The two
-				// lists then fall out of index alignment.
-				Transform mapPoint = (Transform)Instantiate(zombieMapPoint);
-				mapPoint.parent = playGui;
-				toMapList.Add(mapPoint);
+				// The marker is added only with the radar, as objList is, so the two lists stay in
+				// index alignment.
+				if (GameData.bRadar)
+				{
+					Transform mapPoint = (Transform)Instantiate(zombieMapPoint);
+					mapPoint.parent = playGui;
+					toMapList.Add(mapPoint);
+				}
 			}
 			else if (enemyNumber <= zombie1Count + gansterCount)
 			{

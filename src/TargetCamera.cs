@@ -15,8 +15,8 @@ public class TargetCamera : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // bLive makes the game-over sequence run only once. It fires only below zero, not at
-        // exactly zero.
+        // bLive makes the game-over sequence run only once a match. It fires only below zero, not at
+        // exactly zero; a crystal refilled for the next match arms it again.
         if (ZombieModeManager.crystalBlood < 0 && bLive) {
             bLive = false;
 
@@ -29,6 +29,7 @@ public class TargetCamera : MonoBehaviour
             // health changes.
             sliderValue = ZombieModeManager.crystalBlood/ZombieModeManager.fullCrystalBlood;
             preBlood = ZombieModeManager.crystalBlood;
+            bLive = ZombieModeManager.crystalBlood >= 0;
         }       
     }
 }
