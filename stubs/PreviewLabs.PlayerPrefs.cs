@@ -84,23 +84,11 @@ namespace PreviewLabs
 
 		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
 		public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
-		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
 		public static bool GetBool(string key, bool defaultValue = false) { return Get(key, defaultValue); }
 
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
-		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 		public static void SetBool(string key, bool value) { Set(key, value); }
-
-		public static bool HasKey(string key)
-		{
-			lock (sync) { EnsureLoaded(); return values.ContainsKey(key); }
-		}
-
-		public static void DeleteKey(string key)
-		{
-			lock (sync) { EnsureLoaded(); values.Remove(key); }
-		}
 
 		// Clears memory and the file (the file path is read again from PLAYERPREFS_FILE).
 		public static void DeleteAll()

@@ -17,7 +17,6 @@ public abstract class UITweener : MonoBehaviour
 
 	// 0 at "from", 1 at "to".
 	public float factor { get { return mFactor; } }
-	public bool isForward { get { return mDir > 0f; } }
 
 	protected abstract void OnUpdate(float factor);
 
@@ -29,7 +28,6 @@ public abstract class UITweener : MonoBehaviour
 
 	public void Play() { Play(true); }
 	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
 
 	// Back to the start of the current direction, sampled at once; the delay counts again.
 	public void Reset()

@@ -6,11 +6,9 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
 
         /// Unity 3 name of fieldOfView.
         public float fov { get => fieldOfView; set => fieldOfView = value; }
-        public float aspect => Screen.height == 0 ? 1f : (float)Screen.width / Screen.height;
 
         /// The first enabled camera on an active scene object tagged "MainCamera".
         public static Camera main => Engine.components.OfType<Camera>().FirstOrDefault(c =>
@@ -24,7 +22,6 @@ namespace UnityEngine
         /// Whether the screen position lies inside the element.
         public bool HitTest(Vector3 screenPosition) => ScreenRect.Contains(screenPosition);
         public bool HitTest(Vector3 screenPosition, Camera camera) => HitTest(screenPosition);
-        public Rect GetScreenRect() => ScreenRect;
     }
 
     /// The element's screen area is its pixelInset (the texture itself is missing art).

@@ -71,14 +71,11 @@ namespace UnityEngine
     {
         [NonSerialized] internal bool started;
 
-        public static void print(object message) => Debug.Log(message);
 
         // ---- Invoke ----
 
         public void Invoke(string methodName, float time) =>
             Engine.invokes.Add(new Engine.Invocation { target = this, method = methodName, due = Time.timeD + time });
-        public void InvokeRepeating(string methodName, float time, float repeatRate) =>
-            Engine.invokes.Add(new Engine.Invocation { target = this, method = methodName, due = Time.timeD + time, repeat = repeatRate, repeating = true });
         public void CancelInvoke() => Engine.invokes.RemoveAll(i => ReferenceEquals(i.target, this));
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => ReferenceEquals(i.target, this) && i.method == methodName);
         public bool IsInvoking() => Engine.invokes.Any(i => ReferenceEquals(i.target, this));
@@ -122,7 +119,6 @@ namespace UnityEngine
             foreach (var c in Engine.coroutines.Where(c => ReferenceEquals(c.owner, this) && ReferenceEquals(c.routine, routine)).ToList()) c.Stop();
         }
         public void StopCoroutine(Coroutine routine) { if (routine != null && ReferenceEquals(routine.owner, this)) routine.Stop(); }
-        public void StopAllCoroutines() => Engine.StopRoutines(this);
     }
 
     public class YieldInstruction { }

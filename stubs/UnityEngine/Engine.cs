@@ -192,7 +192,7 @@ namespace UnityEngine
 
         // ---- Invoke ----
 
-        internal sealed class Invocation { public MonoBehaviour target; public string method; public double due; public float repeat; public bool repeating; }
+        internal sealed class Invocation { public MonoBehaviour target; public string method; public double due; }
 
         static void RunInvokes()
         {
@@ -200,8 +200,8 @@ namespace UnityEngine
             foreach (var inv in due)
             {
                 if (!invokes.Contains(inv)) continue;
-                if (inv.target.destroyed) { invokes.Remove(inv); continue; }
-                if (inv.repeating) inv.due += Math.Max(inv.repeat, 1e-4f); else invokes.Remove(inv);
+                invokes.Remove(inv);
+                if (inv.target.destroyed) continue;
                 var mi = Method0(inv.target.GetType(), inv.method);
                 if (mi == null) { Debug.LogError("Trying to Invoke method: " + inv.target.GetType().Name + "." + inv.method + " couldn't be called."); continue; }
                 try { mi.Invoke(inv.target, null); }
@@ -290,8 +290,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float realtimeSinceStartup => (float)realD;
-        public static int frameCount => Engine.frame;
 
         internal static void Advance(float dt)
         {
@@ -304,7 +302,6 @@ namespace UnityEngine
     public static class Application
     {
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-        public static bool isEditor => false;
         public static bool isPlaying => true;
         /// Set by Quit(); the host reads it.
         public static bool quitRequested;
@@ -315,16 +312,8 @@ namespace UnityEngine
     {
         static string Text(object message) => message?.ToString() ?? "Null";
         public static void Log(object message) => Console.Error.WriteLine(Text(message));
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + Text(message));
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + Text(message));
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception exception) => Console.Error.WriteLine("Exception: " + exception);
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }

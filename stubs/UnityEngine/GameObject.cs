@@ -38,7 +38,6 @@ namespace UnityEngine
         }
         /// Unity 3 name; reads as activeInHierarchy, sets like SetActive.
         public bool active { get => activeInHierarchy; set => SetActive(value); }
-        public bool isStatic { get; set; }
 
         public void SetActive(bool value)
         {

@@ -19,9 +19,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; set; }
 
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetKey(KeyCode key) => keysDown.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => false;
-        public static bool anyKeyDown => keysDown.Count > 0 || down[0] || down[1] || down[2];
         public static bool GetMouseButtonDown(int button) => down[button];
         public static bool GetMouseButtonUp(int button) => up[button];
         public static bool GetMouseButton(int button) => held[button];
@@ -29,7 +26,6 @@ namespace UnityEngine
         public static int touchCount => current.Length;
         public static Touch[] touches => (Touch[])current.Clone();
         public static Touch GetTouch(int index) => current[index];
-        public static bool multiTouchEnabled { get; set; } = true;
 
         internal static void BeginFrame()
         {
@@ -91,7 +87,5 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 800;
         public static int height { get; set; } = 480;
-        public static float dpi { get; set; } = 160f;
-        public static int sleepTimeout { get; set; }
     }
 }

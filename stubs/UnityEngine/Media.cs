@@ -22,7 +22,6 @@ namespace UnityEngine
         public int layer;
         public bool enabled;
         public WrapMode wrapMode = WrapMode.Default;
-        public float normalizedTime { get => time / ClipLength; set => time = value * ClipLength; }
 
         internal WrapMode Effective => wrapMode != WrapMode.Default ? wrapMode : owner.wrapMode != WrapMode.Default ? owner.wrapMode : WrapMode.Once;
     }
@@ -31,7 +30,6 @@ namespace UnityEngine
     {
         [NonSerialized] readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public WrapMode wrapMode = WrapMode.Default;
-        public bool playAutomatically = true;
 
         public AnimationState this[string name]
         {
@@ -43,7 +41,6 @@ namespace UnityEngine
         }
 
         public bool isPlaying => states.Values.Any(s => s.enabled);
-        public bool IsPlaying(string name) => states.TryGetValue(name, out var s) && s.enabled;
 
         /// No default clip is ever assigned.
         public bool Play() => false;
@@ -65,7 +62,6 @@ namespace UnityEngine
         public void Stop(string name) { if (states.TryGetValue(name, out var s)) { s.enabled = false; s.time = 0; } }
         public void Rewind() { foreach (var s in states.Values) s.time = 0; }
         public void Rewind(string name) { if (states.TryGetValue(name, out var s)) s.time = 0; }
-        public void Sample() { }
         public IEnumerator GetEnumerator() => states.Values.ToList().GetEnumerator();
 
         internal override void Tick(float dt)
@@ -93,7 +89,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f, pitch = 1f;
         public bool loop, mute, playOnAwake = true;
         public List<string> played = new List<string>();
         [NonSerialized] bool playing;

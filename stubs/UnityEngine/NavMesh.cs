@@ -13,13 +13,8 @@ namespace UnityEngine
         bool pathSet, stopped;
 
         public Vector3 destination { get => target; set => SetDestination(value); }
-        public bool hasPath => pathSet;
-        public bool pathPending => false;
-        public bool isOnNavMesh => true;
         public bool isStopped => stopped;
         public Vector3 velocity { get; private set; }
-        public Vector3 nextPosition => transform.position;
-        public float remainingDistance => pathSet ? Vector3.Distance(transform.position, target) : 0f;
 
         public bool SetDestination(Vector3 target)
         {
@@ -29,8 +24,6 @@ namespace UnityEngine
         public void Stop() { stopped = true; velocity = Vector3.zero; }
         public void Stop(bool stopUpdates) => Stop();
         public void Resume() => stopped = false;
-        public void ResetPath() { pathSet = false; velocity = Vector3.zero; }
-        public bool Warp(Vector3 newPosition) { transform.position = newPosition; return true; }
 
         internal override void Tick(float dt)
         {

@@ -15,7 +15,6 @@ namespace UnityEngine
         string objectName = "";
 
         public virtual string name { get => objectName; set => objectName = value; }
-        public int GetInstanceID() => instanceId;
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
 
@@ -41,8 +40,6 @@ namespace UnityEngine
             Engine.ScheduleDestroy(obj, t);
         }
         public static void DestroyObject(Object obj, float t = 0f) => Destroy(obj, t);
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object target) { }
 
         // ---- find ----
 

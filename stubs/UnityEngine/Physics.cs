@@ -43,10 +43,6 @@ namespace UnityEngine
             Cast(origin, direction, distance, layerMask, out hitInfo);
         public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
             Cast(origin, direction, distance, layerMask, out _);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Cast(ray.origin, ray.direction, distance, layerMask, out hitInfo);
-        public static bool Raycast(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Cast(ray.origin, ray.direction, distance, layerMask, out _);
 
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers) =>
             Cast(start, end - start, (end - start).magnitude, layerMask, out hitInfo);
@@ -58,7 +54,6 @@ namespace UnityEngine
     {
         bool enabledField = true;
         public bool enabled { get => enabledField; set => enabledField = value; }
-        public bool isTrigger;
 
         /// The collider's box in its object's local frame.
         internal virtual void LocalBox(out Vector3 center, out Vector3 size) { center = Vector3.zero; size = Vector3.zero; }
@@ -105,7 +100,6 @@ namespace UnityEngine
         public float height = 2f, radius = 0.5f, slopeLimit = 45f, stepOffset = 0.3f;
         public bool isGrounded { get; private set; }
         public Vector3 velocity { get; private set; }
-        [NonSerialized] float fallSpeed;
 
         internal override void LocalBox(out Vector3 c, out Vector3 s) { c = center; s = new Vector3(2 * radius, Math.Max(height, 2 * radius), 2 * radius); }
 
@@ -119,13 +113,6 @@ namespace UnityEngine
             velocity = Time.deltaTime > 0 ? (p - before) / Time.deltaTime : Vector3.zero;
             return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
         }
-
-        public bool SimpleMove(Vector3 speed)
-        {
-            fallSpeed = isGrounded ? 0 : fallSpeed + Physics.gravity.y * Time.deltaTime;
-            Move(new Vector3(speed.x, fallSpeed, speed.z) * Time.deltaTime);
-            return isGrounded;
-        }
     }
 
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
@@ -133,7 +120,7 @@ namespace UnityEngine
     /// Integrated each frame (no FixedUpdate): gravity, then position; it comes to rest on the ground plane y = 0.
     public class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity;
+        public Vector3 velocity;
         public float mass = 1f, drag, angularDrag = 0.05f;
         public bool useGravity = true, isKinematic;
 

@@ -39,7 +39,6 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentField) if (ReferenceEquals(t, p)) return true; return false; }
-        public void DetachChildren() { foreach (var c in children.ToArray()) c.parent = null; }
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         /// A direct child by name (inactive ones too), or a path "a/b".
@@ -61,9 +60,7 @@ namespace UnityEngine
         // ---- local and world values ----
 
         public Vector3 localPosition { get => lp; set => lp = value; }
-        public Quaternion localRotation { get => lr; set => lr = value; }
         public Vector3 localScale { get => ls; set => ls = value; }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
 
         public Vector3 position
         {
@@ -120,12 +117,6 @@ namespace UnityEngine
         {
             var q = Quaternion.AngleAxis(angle, axis);
             if (relativeTo == Space.Self) lr = lr * q; else rotation = q * rotation;
-        }
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            var q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
         }
 
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
