@@ -49,11 +49,6 @@ public class Player : MonoBehaviour
 
 	public float normalFov = 60f;
 
-	/// <summary>
-	/// Seconds between shots when GameData.FRATES gives none.
-	/// </summary>
-	public float defaultFireInterval = 0.2f;
-
 	public float shootRange = 1000f;
 
 	public float grenadeRange = 40f;
@@ -289,23 +284,13 @@ public class Player : MonoBehaviour
 		}
 	}
 
-	private float FireInterval()
-	{
-		int gun = GameData.curSelectedGun;
-		if (GameData.FRATES != null && gun >= 0 && gun < GameData.FRATES.Length && GameData.FRATES[gun] > 0f)
-		{
-			return GameData.FRATES[gun];
-		}
-		return defaultFireInterval;
-	}
-
 	private void Fire()
 	{
 		if (!bCanShoot || bReloading)
 		{
 			return;
 		}
-		if (Time.time - lastShotTime < FireInterval())
+		if (Time.time - lastShotTime < GameData.FRATES[GameData.curSelectedGun])
 		{
 			return;
 		}
@@ -346,7 +331,7 @@ public class Player : MonoBehaviour
 					GameData.shoothited++;
 					target.SendMessageUpwards("ApplyDamage", target.name == "head", SendMessageOptions.DontRequireReceiver);
 				}
-				Effects();
+				FindGameSniper();
 				if (gameSniper)
 				{
 					if (enemy != 0)
@@ -439,7 +424,7 @@ public class Player : MonoBehaviour
 		{
 			GameData.shoothited++;
 		}
-		Effects();
+		FindGameSniper();
 		if (gameSniper)
 		{
 			gameSniper.PlayHitWallEffect(point);
@@ -481,7 +466,7 @@ public class Player : MonoBehaviour
 		return false;
 	}
 
-	private void Effects()
+	private void FindGameSniper()
 	{
 		if (!gameSniper)
 		{
@@ -565,7 +550,7 @@ public class Player : MonoBehaviour
 		}
 		// The store's defence formula.
 		lifeValue -= a / (0.0005f * GameData.defensePower + 1f);
-		Effects();
+		FindGameSniper();
 		Camera c = ViewCamera();
 		if (gameSniper && c)
 		{

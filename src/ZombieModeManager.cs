@@ -53,10 +53,6 @@ public class ZombieModeManager : MonoBehaviour
 
 	private int countPerWave;
 
-	private bool spawnPending;
-
-	private float spawnTime;
-
 	private void Start()
 	{
 		Messenger.AddListener("CreateZombie", (Callback)CreateZombie);
@@ -87,18 +83,12 @@ public class ZombieModeManager : MonoBehaviour
 		curWave++;
 		Messenger<string>.Broadcast("ShowRounds", string.Empty + curWave);
 		// A new level replaces a wave still waiting, so only the latest request spawns.
-		spawnPending = true;
-		spawnTime = Time.time + waveDelay;
+		CancelInvoke("CreateZombieDelay");
 		Invoke("CreateZombieDelay", waveDelay);
 	}
 
 	private void CreateZombieDelay()
 	{
-		if (!spawnPending || Time.time + 0.001f < spawnTime)
-		{
-			return;
-		}
-		spawnPending = false;
 		// If the game has left play by the time the delay ends, nothing is spawned.
 		if (GameData.gameState != GameState.GAMEPLAY && GameData.gameState != GameState.GAMEPAUSE)
 		{
