@@ -4,12 +4,8 @@ using UnityEngine;
 
 public enum GestureRecognitionState
 {
-	Ready,
-	Started,
 	InProgress,
-	Failed,
 	Ended,
-	Recognized = Ended,
 }
 
 public class Gesture

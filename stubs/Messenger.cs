@@ -40,19 +40,6 @@ public static class MessengerInternal
 		eventTable[eventType] = Delegate.Combine(d, listener);
 	}
 
-	// Removing a listener that is not there does nothing; another signature under the name throws.
-	internal static void RemoveListener(string eventType, Delegate listener)
-	{
-		Delegate d;
-		if (!eventTable.TryGetValue(eventType, out d) || d == null) return;
-		if (d.GetType() != listener.GetType())
-			throw new ListenerException(string.Format(
-				"Attempting to remove listener with inconsistent signature for event type {0}. Current listeners have type {1} and listener being removed has type {2}",
-				eventType, Signature(d.GetType()), Signature(listener.GetType())));
-		d = Delegate.Remove(d, listener);
-		if (d == null) eventTable.Remove(eventType); else eventTable[eventType] = d;
-	}
-
 	// The current listeners as T (a delegate is immutable, so invoking it is a snapshot), null when none.
 	internal static T Get<T>(string eventType) where T : Delegate
 	{
@@ -70,7 +57,6 @@ public static class MessengerInternal
 public static class Messenger
 {
 	public static void AddListener(string eventType, Callback handler) { MessengerInternal.AddListener(eventType, handler); }
-	public static void RemoveListener(string eventType, Callback handler) { MessengerInternal.RemoveListener(eventType, handler); }
 
 	public static void Broadcast(string eventType)
 	{
@@ -85,7 +71,6 @@ public static class Messenger
 public static class Messenger<T>
 {
 	public static void AddListener(string eventType, Callback<T> handler) { MessengerInternal.AddListener(eventType, handler); }
-	public static void RemoveListener(string eventType, Callback<T> handler) { MessengerInternal.RemoveListener(eventType, handler); }
 
 	public static void Broadcast(string eventType, T arg1)
 	{
@@ -97,7 +82,6 @@ public static class Messenger<T>
 public static class Messenger<T, U>
 {
 	public static void AddListener(string eventType, Callback<T, U> handler) { MessengerInternal.AddListener(eventType, handler); }
-	public static void RemoveListener(string eventType, Callback<T, U> handler) { MessengerInternal.RemoveListener(eventType, handler); }
 
 	public static void Broadcast(string eventType, T arg1, U arg2)
 	{

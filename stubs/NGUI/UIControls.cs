@@ -22,8 +22,6 @@ public class UISlider : MonoBehaviour
 				eventReceiver.SendMessage(functionName, mValue, SendMessageOptions.DontRequireReceiver);
 		}
 	}
-
-	public float value { get { return sliderValue; } set { sliderValue = value; } }
 }
 
 public class UIPopupList : MonoBehaviour
@@ -50,12 +48,6 @@ public class UIPopupList : MonoBehaviour
 public class UIInput : MonoBehaviour
 {
 	public UILabel label;
-
-	public string text
-	{
-		get { return label != null ? label.text : ""; }
-		set { if (label != null) label.text = value; }
-	}
 }
 
 public class UIButtonMessage : MonoBehaviour

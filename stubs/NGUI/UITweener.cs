@@ -15,9 +15,6 @@ public abstract class UITweener : MonoBehaviour
 	bool mStarted;
 	float mWaited;
 
-	// 0 at "from", 1 at "to".
-	public float factor { get { return mFactor; } }
-
 	protected abstract void OnUpdate(float factor);
 
 	public void Play(bool forward)

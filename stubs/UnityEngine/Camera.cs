@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Camera (main camera, field of view), GUIElement and GUITexture (pixelInset, HitTest).
+// Stand-in for the Unity engine (UnityEngine): Camera (main camera, field of view), GUITexture (pixelInset, HitTest).
 using System.Linq;
 
 namespace UnityEngine
@@ -16,19 +16,11 @@ namespace UnityEngine
         public static Camera mainCamera => main;
     }
 
-    public class GUIElement : Behaviour
-    {
-        internal virtual Rect ScreenRect => new Rect();
-        /// Whether the screen position lies inside the element.
-        public bool HitTest(Vector3 screenPosition) => ScreenRect.Contains(screenPosition);
-        public bool HitTest(Vector3 screenPosition, Camera camera) => HitTest(screenPosition);
-    }
-
     /// The element's screen area is its pixelInset (the texture itself is missing art).
-    public class GUITexture : GUIElement
+    public class GUITexture : Behaviour
     {
         public Rect pixelInset;
-        public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
-        internal override Rect ScreenRect => pixelInset;
+        /// Whether the screen position lies inside the element.
+        public bool HitTest(Vector3 screenPosition) => pixelInset.Contains(screenPosition);
     }
 }

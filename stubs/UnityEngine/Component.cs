@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Component, Behaviour, MonoBehaviour (lifecycle, Invoke, coroutines) and the yield instructions.
+// Stand-in for the Unity engine (UnityEngine): Component, Behaviour, MonoBehaviour (lifecycle, Invoke, coroutines) and WaitForEndOfFrame.
 using System;
 using System.Collections;
 using System.Linq;
@@ -7,51 +7,28 @@ namespace UnityEngine
 {
     public class Component : Object
     {
-        [NonSerialized] GameObject owner;
+        [NonSerialized] GameObject owner = Engine.constructingFor;
         [NonSerialized] internal bool awoken;
-
-        public Component() { owner = Engine.constructingFor; }
 
         public GameObject gameObject { get => owner; internal set => owner = value; }
         public Transform transform => owner?.transform;
         public override string name { get => owner?.name; set { if (owner != null) owner.name = value; } }
-        public string tag { get => owner?.tag; set => owner.tag = value; }
-        public bool CompareTag(string t) => owner.tag == t;
 
         internal virtual void EngineAwake() { }
         internal virtual void Tick(float dt) { }
 
-        public Component GetComponent(Type type) => owner.GetComponent(type);
         public T GetComponent<T>() => owner.GetComponent<T>();
         public Component GetComponent(string type) => owner.GetComponent(type);
-        public Component[] GetComponents(Type type) => owner.GetComponents(type);
         public T[] GetComponents<T>() => owner.GetComponents<T>();
-        public Component GetComponentInChildren(Type type) => owner.GetComponentInChildren(type);
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => owner.GetComponentsInChildren(type, includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => owner.GetComponentsInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>(false);
 
         public void SendMessage(string methodName) => owner.SendMessage(methodName);
         public void SendMessage(string methodName, object value) => owner.SendMessage(methodName, value);
         public void SendMessage(string methodName, SendMessageOptions options) => owner.SendMessage(methodName, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options) => owner.SendMessage(methodName, value, options);
-        public void SendMessageUpwards(string methodName) => owner.SendMessageUpwards(methodName);
-        public void SendMessageUpwards(string methodName, object value) => owner.SendMessageUpwards(methodName, value);
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) => owner.SendMessageUpwards(methodName, options);
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) => owner.SendMessageUpwards(methodName, value, options);
-        public void BroadcastMessage(string methodName) => owner.BroadcastMessage(methodName);
-        public void BroadcastMessage(string methodName, object parameter) => owner.BroadcastMessage(methodName, parameter);
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => owner.BroadcastMessage(methodName, options);
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => owner.BroadcastMessage(methodName, parameter, options);
 
         public Animation animation => owner.animation;
-        public Rigidbody rigidbody => owner.rigidbody;
-        public Camera camera => owner.camera;
-        public AudioSource audio => owner.audio;
-        public Collider collider => owner.collider;
-        public GUITexture guiTexture => owner.guiTexture;
-        public ParticleSystem particleSystem => owner.particleSystem;
     }
 
     public class Behaviour : Component
@@ -78,14 +55,11 @@ namespace UnityEngine
             Engine.invokes.Add(new Engine.Invocation { target = this, method = methodName, due = Time.timeD + time });
         public void CancelInvoke() => Engine.invokes.RemoveAll(i => ReferenceEquals(i.target, this));
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => ReferenceEquals(i.target, this) && i.method == methodName);
-        public bool IsInvoking() => Engine.invokes.Any(i => ReferenceEquals(i.target, this));
-        public bool IsInvoking(string methodName) => Engine.invokes.Any(i => ReferenceEquals(i.target, this) && i.method == methodName);
 
         // ---- coroutines ----
 
         public Coroutine StartCoroutine(IEnumerator routine) => Begin(routine, null);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null, false);
-        public Coroutine StartCoroutine(string methodName, object value) => StartCoroutine(methodName, value, true);
 
         Coroutine StartCoroutine(string methodName, object value, bool hasValue)
         {
@@ -114,16 +88,11 @@ namespace UnityEngine
         {
             foreach (var c in Engine.coroutines.Where(c => ReferenceEquals(c.owner, this) && c.methodName == methodName).ToList()) c.Stop();
         }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var c in Engine.coroutines.Where(c => ReferenceEquals(c.owner, this) && ReferenceEquals(c.routine, routine)).ToList()) c.Stop();
-        }
-        public void StopCoroutine(Coroutine routine) { if (routine != null && ReferenceEquals(routine.owner, this)) routine.Stop(); }
     }
 
     public class YieldInstruction { }
 
-    /// A running coroutine: resumes after `yield return` null (next frame), WaitForSeconds, WaitForEndOfFrame,
+    /// A running coroutine: resumes after `yield return` null (next frame), WaitForEndOfFrame,
     /// a Coroutine or an IEnumerator (runs nested, the caller waits for its end).
     public sealed class Coroutine : YieldInstruction
     {
@@ -132,7 +101,6 @@ namespace UnityEngine
         internal string methodName;
         internal bool done, endOfFrame;
         internal int waitFrame;
-        internal double waitTime;
         internal Coroutine waitingOn;
 
         internal void Resume()
@@ -144,10 +112,9 @@ namespace UnityEngine
             if (done) return;
             if (!more) { Finish(); return; }
             object y = routine.Current;
-            waitFrame = Engine.frame + 1; waitTime = 0; endOfFrame = false; waitingOn = null;
+            waitFrame = Engine.frame + 1; endOfFrame = false; waitingOn = null;
             switch (y)
             {
-                case WaitForSeconds w: waitTime = Time.timeD + w.seconds; break;
                 case WaitForEndOfFrame _: endOfFrame = true; waitFrame = Engine.inEndOfFrame ? Engine.frame + 1 : Engine.frame; break;
                 case Coroutine c: if (!c.done) waitingOn = c; break;
                 case IEnumerator e:
@@ -170,12 +137,5 @@ namespace UnityEngine
         internal void Stop() { done = true; Engine.coroutines.Remove(this); }
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 }

@@ -219,7 +219,7 @@ namespace UnityEngine
                 if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) { c.Stop(); continue; }
                 if (c.endOfFrame != endOfFrame) continue;
                 if (c.waitingOn != null) { if (!c.waitingOn.done) continue; }
-                else if (frame < c.waitFrame || Time.timeD + 1e-6 < c.waitTime) continue;
+                else if (frame < c.waitFrame) continue;
                 c.Resume();
             }
         }
@@ -302,7 +302,6 @@ namespace UnityEngine
     public static class Application
     {
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-        public static bool isPlaying => true;
         /// Set by Quit(); the host reads it.
         public static bool quitRequested;
         public static void Quit() => quitRequested = true;
@@ -318,10 +317,5 @@ namespace UnityEngine
 
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
     public enum Space { World = 0, Self = 1 }
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4, WindowsWebPlayer = 5,
-        WindowsEditor = 7, IPhonePlayer = 8, PS3 = 9, XBOX360 = 10, Android = 11, LinuxPlayer = 13, FlashPlayer = 15,
-        WP8Player = 18, MetroPlayerX86 = 19, BB10Player = 22
-    }
+    public enum RuntimePlatform { WindowsEditor = 7, Android = 11 }
 }

@@ -11,23 +11,17 @@ namespace UnityEngine
         [NonSerialized] internal bool activeSelfField = true, assetRoot;
         Transform transformField;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
             Engine.objects.Add(this);
             AddInternal(typeof(Transform));
         }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
 
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
         public Transform transform => transformField;
         public GameObject gameObject => this;
-        public bool CompareTag(string t) => tag == t;
 
         // ---- activation ----
 
@@ -106,15 +100,9 @@ namespace UnityEngine
             Subtree().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.GetComponents(type)).ToArray();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 
         public Animation animation => GetComponent<Animation>();
         public Rigidbody rigidbody => GetComponent<Rigidbody>();
-        public Camera camera => GetComponent<Camera>();
-        public AudioSource audio => GetComponent<AudioSource>();
-        public Collider collider => GetComponent<Collider>();
-        public GUITexture guiTexture => GetComponent<GUITexture>();
-        public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
 
         // ---- find ----
 
@@ -167,20 +155,14 @@ namespace UnityEngine
             for (var t = transform; t != null; t = t.parent) any |= t.gameObject.Deliver(methodName, value, hasValue);
             Require(any, methodName, options);
         }
-        public void SendMessageUpwards(string methodName) => Upwards(methodName, null, false, SendMessageOptions.RequireReceiver);
         public void SendMessageUpwards(string methodName, object value) => Upwards(methodName, value, true, SendMessageOptions.RequireReceiver);
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) => Upwards(methodName, null, false, options);
         public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) => Upwards(methodName, value, true, options);
 
-        void Broadcast(string methodName, object value, bool hasValue, SendMessageOptions options)
+        public void BroadcastMessage(string methodName)
         {
             bool any = false;
-            foreach (var g in Subtree()) any |= g.Deliver(methodName, value, hasValue);
-            Require(any, methodName, options);
+            foreach (var g in Subtree()) any |= g.Deliver(methodName, null, false);
+            Require(any, methodName, SendMessageOptions.RequireReceiver);
         }
-        public void BroadcastMessage(string methodName) => Broadcast(methodName, null, false, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, object parameter) => Broadcast(methodName, parameter, true, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => Broadcast(methodName, null, false, options);
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => Broadcast(methodName, parameter, true, options);
     }
 }

@@ -24,7 +24,6 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => held[button];
 
         public static int touchCount => current.Length;
-        public static Touch[] touches => (Touch[])current.Clone();
         public static Touch GetTouch(int index) => current[index];
 
         internal static void BeginFrame()
@@ -72,15 +71,11 @@ namespace UnityEngine
         }
     }
 
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+    public enum TouchPhase { Began = 0, Ended = 3, Canceled = 4 }
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Home = 278,
-        Menu = 319, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
+        Escape = 27, A = 97, B = 98, C = 99, D = 100, R = 114, S = 115, X = 120
     }
 
     public static class Screen

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public enum WrapMode { Default = 0, Once = 1, Loop = 2, ClampForever = 8 }
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
     /// The art is missing: every clip name is a blank placeholder clip of length 1 second.
@@ -26,7 +26,7 @@ namespace UnityEngine
         internal WrapMode Effective => wrapMode != WrapMode.Default ? wrapMode : owner.wrapMode != WrapMode.Default ? owner.wrapMode : WrapMode.Once;
     }
 
-    public class Animation : Behaviour, IEnumerable
+    public class Animation : Behaviour
     {
         [NonSerialized] readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public WrapMode wrapMode = WrapMode.Default;
@@ -59,10 +59,6 @@ namespace UnityEngine
         public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer) => Play(animation, mode);
 
         public void Stop() { foreach (var s in states.Values) { s.enabled = false; s.time = 0; } }
-        public void Stop(string name) { if (states.TryGetValue(name, out var s)) { s.enabled = false; s.time = 0; } }
-        public void Rewind() { foreach (var s in states.Values) s.time = 0; }
-        public void Rewind(string name) { if (states.TryGetValue(name, out var s)) s.time = 0; }
-        public IEnumerator GetEnumerator() => states.Values.ToList().GetEnumerator();
 
         internal override void Tick(float dt)
         {
@@ -80,7 +76,6 @@ namespace UnityEngine
     /// A silent clip (no sound data); its length defaults to 0 seconds.
     public sealed class AudioClip : Object
     {
-        public AudioClip() { }
         public AudioClip(string name, float length = 0f) { this.name = name; this.length = length; }
         public float length { get; set; }
     }
@@ -89,48 +84,18 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute, playOnAwake = true;
+        public bool loop, playOnAwake = true;
         public List<string> played = new List<string>();
-        [NonSerialized] bool playing;
-        [NonSerialized] float remaining;
 
-        public bool isPlaying => playing && (loop || remaining > 0);
-
-        public void Play()
-        {
-            if (clip == null) return;
-            played.Add(clip.name);
-            playing = true; remaining = clip.length;
-        }
+        public void Play() { if (clip != null) played.Add(clip.name); }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { if (clip != null) played.Add(clip.name); }
-        public void Stop() => playing = false;
-        public void Pause() => playing = false;
+        public void Pause() { }
 
         internal override void EngineAwake() { if (playOnAwake && clip != null) Play(); }
-        internal override void Tick(float dt) { if (playing && !loop) { remaining -= dt; if (remaining <= 0) playing = false; } }
     }
 
     public class ParticleSystem : Component
     {
-        public bool loop = true, playOnAwake = true;
-        public float duration = 5f;
-        [NonSerialized] bool playing;
-        [NonSerialized] float elapsed;
-
-        public bool isPlaying => playing;
-        public bool isStopped => !playing;
-
-        public void Play(bool withChildren = true)
-        {
-            foreach (var p in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }) { p.playing = true; p.elapsed = 0; }
-        }
-        public void Stop(bool withChildren = true)
-        {
-            foreach (var p in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }) p.playing = false;
-        }
-        public void Clear(bool withChildren = true) { }
-
-        internal override void EngineAwake() { if (playOnAwake) { playing = true; elapsed = 0; } }
-        internal override void Tick(float dt) { if (playing && !loop && (elapsed += dt) >= duration) playing = false; }
+        public void Play(bool withChildren = true) { }
     }
 }

@@ -4,16 +4,15 @@ using System;
 namespace UnityEngine
 {
     /// Each frame moves its transform straight toward the destination at speed * deltaTime, facing the way it moves (yaw),
-    /// and halts within stoppingDistance. Stop() halts it until the next SetDestination or Resume.
+    /// and halts within stoppingDistance. Stop() halts it until the next SetDestination.
     public class NavMeshAgent : Behaviour
     {
-        public float speed = 3.5f, angularSpeed = 120f, acceleration = 8f, stoppingDistance, radius = 0.5f, height = 2f, baseOffset;
-        public bool updatePosition = true, updateRotation = true, autoBraking = true;
+        public float speed = 3.5f, angularSpeed = 120f, stoppingDistance;
+        public bool updatePosition = true, updateRotation = true;
         Vector3 target;
         bool pathSet, stopped;
 
         public Vector3 destination { get => target; set => SetDestination(value); }
-        public bool isStopped => stopped;
         public Vector3 velocity { get; private set; }
 
         public bool SetDestination(Vector3 target)
@@ -22,8 +21,6 @@ namespace UnityEngine
             return true;
         }
         public void Stop() { stopped = true; velocity = Vector3.zero; }
-        public void Stop(bool stopUpdates) => Stop();
-        public void Resume() => stopped = false;
 
         internal override void Tick(float dt)
         {

@@ -44,7 +44,6 @@ namespace UnityEngine
         // ---- find ----
 
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object[] FindObjectsOfType(Type type)
         {
             if (typeof(GameObject).IsAssignableFrom(type))

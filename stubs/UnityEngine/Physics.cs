@@ -9,8 +9,6 @@ namespace UnityEngine
         public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
         public float distance { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.GetComponent<Rigidbody>() : null;
     }
 
     public static class Physics
@@ -41,8 +39,6 @@ namespace UnityEngine
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
             Cast(origin, direction, distance, layerMask, out hitInfo);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Cast(origin, direction, distance, layerMask, out _);
 
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers) =>
             Cast(start, end - start, (end - start).magnitude, layerMask, out hitInfo);
@@ -91,13 +87,13 @@ namespace UnityEngine
         internal override void LocalBox(out Vector3 c, out Vector3 s) { c = center; s = size; }
     }
 
-    public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+    public enum CollisionFlags { None = 0, Below = 4 }
 
     /// Collides only with the ground plane y = 0; for ray casts it is a box of its height and 2 * radius.
     public class CharacterController : Collider
     {
         public Vector3 center = Vector3.zero;
-        public float height = 2f, radius = 0.5f, slopeLimit = 45f, stepOffset = 0.3f;
+        public float height = 2f, radius = 0.5f;
         public bool isGrounded { get; private set; }
         public Vector3 velocity { get; private set; }
 
@@ -115,13 +111,13 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Force = 0, Impulse = 1, Acceleration = 5 }
 
     /// Integrated each frame (no FixedUpdate): gravity, then position; it comes to rest on the ground plane y = 0.
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1f, drag, angularDrag = 0.05f;
+        public float mass = 1f, drag;
         public bool useGravity = true, isKinematic;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
@@ -135,7 +131,6 @@ namespace UnityEngine
                 default: velocity += force; break;
             }
         }
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
 
         internal override void Tick(float dt)
         {

@@ -35,7 +35,6 @@ namespace UnityEngine
             Engine.SyncTree(gameObject);
         }
 
-        public Transform root { get { var t = this; while (t.parentField != null) t = t.parentField; return t; } }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentField) if (ReferenceEquals(t, p)) return true; return false; }
@@ -55,7 +54,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string name) => Find(name);
 
         // ---- local and world values ----
 
@@ -76,8 +74,6 @@ namespace UnityEngine
         public Vector3 lossyScale => parentField == null ? ls : Vector3.Scale(parentField.lossyScale, ls);
 
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-        public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
-        public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
 
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
         static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(Div(a.x, b.x), Div(a.y, b.y), Div(a.z, b.z));
@@ -87,25 +83,18 @@ namespace UnityEngine
             var v = lp + lr * Vector3.Scale(ls, p);
             return parentField == null ? v : parentField.TransformPoint(v);
         }
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             if (parentField != null) p = parentField.InverseTransformPoint(p);
             return Div(Quaternion.Inverse(lr) * (p - lp), ls);
         }
-        public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 TransformDirection(float x, float y, float z) => TransformDirection(new Vector3(x, y, z));
         public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-        public Vector3 InverseTransformDirection(float x, float y, float z) => InverseTransformDirection(new Vector3(x, y, z));
 
         // ---- movement ----
 
         public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
             position += relativeTo == Space.World ? translation : TransformDirection(translation);
-        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
-        public void Translate(Vector3 translation, Transform relativeTo) =>
-            position += relativeTo != null ? relativeTo.TransformDirection(translation) : translation;
 
         public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self)
         {
@@ -113,11 +102,6 @@ namespace UnityEngine
             if (relativeTo == Space.Self) lr = lr * q; else rotation = q * rotation;
         }
         public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self) => Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-        {
-            var q = Quaternion.AngleAxis(angle, axis);
-            if (relativeTo == Space.Self) lr = lr * q; else rotation = q * rotation;
-        }
 
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
@@ -126,6 +110,5 @@ namespace UnityEngine
         }
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
         public void LookAt(Transform target, Vector3 worldUp) { if (target != null) LookAt(target.position, worldUp); }
-        public void LookAt(Transform target) => LookAt(target, Vector3.up);
     }
 }
