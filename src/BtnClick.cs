@@ -13,16 +13,6 @@ public class BtnClick : MonoBehaviour
 
 	public static Lead lead;
 
-	/// <summary>
-	/// Steps of the second tutorial that buttons have moved on, for countedLead. Lead keeps its
-	/// step-2 index private and starts it at -1; StoreC shows the first step once (it clears
-	/// Lead.bFirstLead2 when it does), and every later step comes from here, so the index of the
-	/// shown step is lead2Steps once bFirstLead2 is false.
-	/// </summary>
-	private static int lead2Steps;
-
-	private static Lead countedLead;
-
 	void Awake()
 	{
 		if (!lead)
@@ -40,22 +30,17 @@ public class BtnClick : MonoBehaviour
 		{
 			if (Lead.bLead)
 			{
-				// The last step ends the tutorial by itself, so only the steps before it are moved on.
-				if (lead.leadIndex >= 0 && lead.leadIndex < lead.leadsObj.Length - 1 && gameObject.name.Equals(lead.getCurLead()))
+				if (gameObject.name.Equals(lead.getCurLead()))
 				{
 					lead.ShowNextLead();
 				}
 			}
 			else if (Lead.bLead2 && !Lead.bFirstLead2)
 			{
-				if ((object)countedLead != (object)lead)
+				// StoreC shows the second tutorial's first step and clears Lead.bFirstLead2; before that
+				// the step index is still -1.
+				if (gameObject.name.Equals(lead.getCurLead2()))
 				{
-					countedLead = lead;
-					lead2Steps = 0;
-				}
-				if (lead2Steps < lead.leads2ModeObj.Length - 1 && gameObject.name.Equals(lead.getCurLead2()))
-				{
-					lead2Steps++;
 					lead.ShowNextLead2();
 				}
 			}

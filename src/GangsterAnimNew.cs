@@ -27,7 +27,7 @@ public class GangsterAnimNew : MonoBehaviour
 		}
 		// Death clips (die1..die4) play once and mark the body dead; the others loop and restart
 		// only when the name changes or playback stopped.
-		if (animName.StartsWith("die") || animName.StartsWith("death"))
+		if (animName.StartsWith("die"))
 		{
 			animation[animName].wrapMode = WrapMode.Once;
 			animation.CrossFade(animName);

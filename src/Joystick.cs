@@ -9,11 +9,6 @@ public class Joystick : MonoBehaviour
 {
 	public Vector2 position;
 
-	/// <summary>
-	/// Distance in pixels that gives a full deflection; 0 means the stick's own width.
-	/// </summary>
-	public float range = 0f;
-
 	private GUITexture gui;
 
 	private Rect restRect;
@@ -96,7 +91,8 @@ public class Joystick : MonoBehaviour
 			return;
 		}
 
-		float r = range > 0f ? range : restRect.width;
+		// The stick's own width in pixels gives a full deflection.
+		float r = restRect.width;
 		if (r <= 0f)
 		{
 			r = 1f;
@@ -104,7 +100,7 @@ public class Joystick : MonoBehaviour
 		Vector2 offset = new Vector2(Mathf.Clamp(point.x - restCenter.x, -r, r), Mathf.Clamp(point.y - restCenter.y, -r, r));
 		position = new Vector2(offset.x / r, offset.y / r);
 
-		// The stick follows the finger, at most range away from its rest place.
+		// The stick follows the finger, at most its width away from its rest place.
 		Rect rect = restRect;
 		rect.x += offset.x;
 		rect.y += offset.y;

@@ -70,8 +70,8 @@ public class ModeC : MonoBehaviour {
 			GameData.saveMixedIntelligent(GameData.mixedIntelligent);
 			GameData.saveCompetitiveModeGCount(GameData.competitiveModeGCount);
 			GameData.saveMixedModeGCount(GameData.mixedModeGCount);
-			// While Lead.bLead2 is set, ZombieMode is saved whatever mode was picked, and curMode
-			// becomes ZombieMode with it.
+			// While Lead.bLead2 is set, ZombieMode is saved whatever mode was picked. curMode
+			// itself is left unchanged.
 			if(Lead.bLead2){
 				GameData.saveCurMode(GameMode.ZombieMode);	
 			}

@@ -44,13 +44,6 @@ public class ZombieModeManager : MonoBehaviour
 
 	public GameObject boss;
 
-	/// <summary>
-	/// Every bossWave-th wave brings a boss.
-	/// </summary>
-	public int bossWave = 5;
-
-	public float waveDelay = 4f;
-
 	private int countPerWave;
 
 	private void Start()
@@ -84,17 +77,13 @@ public class ZombieModeManager : MonoBehaviour
 		Messenger<string>.Broadcast("ShowRounds", string.Empty + curWave);
 		// A new level replaces a wave still waiting, so only the latest request spawns.
 		CancelInvoke("CreateZombieDelay");
-		Invoke("CreateZombieDelay", waveDelay);
+		Invoke("CreateZombieDelay", 4f);
 	}
 
 	private void CreateZombieDelay()
 	{
 		// If the game has left play by the time the delay ends, nothing is spawned.
 		if (GameData.gameState != GameState.GAMEPLAY && GameData.gameState != GameState.GAMEPAUSE)
-		{
-			return;
-		}
-		if (Player.bGameOver)
 		{
 			return;
 		}
@@ -114,7 +103,6 @@ public class ZombieModeManager : MonoBehaviour
 		GameObject[] spawnPoints = GameObject.FindGameObjectsWithTag("GangstersPoint" + GameData.curMap);
 		if (spawnPoints.Length <= 0)
 		{
-			Debug.LogError("ZombieModeManager: no GangstersPoint" + GameData.curMap);
 			return;
 		}
 		ArrayList freePoints = new ArrayList();
@@ -133,7 +121,8 @@ public class ZombieModeManager : MonoBehaviour
 			freePoints.RemoveAt(index);
 
 			GameObject prefab;
-			if (j == 0 && bossWave > 0 && curWave % bossWave == 0 && boss)
+			// Every fifth wave brings a boss.
+			if (j == 0 && curWave % 5 == 0 && boss)
 			{
 				prefab = boss;
 			}

@@ -271,13 +271,14 @@ public class MatchTests
 	public void RecommendedWeaponPopupSellsCoinAndPayGuns()
 	{
 		GameHost host = TestGame.Fresh();
-		TestGame.Match(host, GameMode.ZombieMode, 1);
+		GameSniper sniper = TestGame.Match(host, GameMode.ZombieMode, 1);
+		Messenger<int>.AddListener("switchWeapon", sniper.switchWeapon);
 		TJWpUI.tJWpUIScript.ShowRecommandWp((int)GUNS.awp);
 		Assert.Contains("gunName=\"AWP\" gunSprite=<awp> price=\"1000 coins\"", host.Do("show"));
 		string s = host.Do("click Unlock");
 		Assert.True(GameData.gunBActivate[(int)GUNS.awp]);
 		Assert.Equal(1000, GameData.coinCount);
-		Assert.Equal((int)GUNS.m4a1, GameData.curSelectedGun);  // switchWeapon has no listener behind the package check
+		Assert.Equal((int)GUNS.awp, GameData.curSelectedGun);
 		Assert.DoesNotContain("TJWp:", s);
 		Assert.Contains("state: GAMEPLAY", s);
 		Assert.Contains("Play:", s);
@@ -396,7 +397,7 @@ public class MatchTests
 		GameData.saveMixedModeGCount(1);
 		TestGame.Match(host, GameMode.MixedMode, 1);
 		host.Do("wait 4.2");
-		Assert.Single(GameObject.FindGameObjectsWithTag("Gangsters"));
+		Assert.Single(GameObject.FindGameObjectsWithTag("Gangsters").Concat(GameObject.FindGameObjectsWithTag("Zombie")));
 	}
 
 	[Fact]
