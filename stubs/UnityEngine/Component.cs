@@ -59,15 +59,11 @@ namespace UnityEngine
         // ---- coroutines ----
 
         public Coroutine StartCoroutine(IEnumerator routine) => Begin(routine, null);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null, false);
-
-        Coroutine StartCoroutine(string methodName, object value, bool hasValue)
+        public Coroutine StartCoroutine(string methodName)
         {
-            var mi = Engine.Methods(GetType(), methodName).FirstOrDefault(m => typeof(IEnumerator).IsAssignableFrom(m.ReturnType) && m.GetParameters().Length == (hasValue ? 1 : 0))
-                  ?? Engine.Methods(GetType(), methodName).FirstOrDefault(m => typeof(IEnumerator).IsAssignableFrom(m.ReturnType));
+            var mi = Engine.Methods(GetType(), methodName).FirstOrDefault(m => typeof(IEnumerator).IsAssignableFrom(m.ReturnType) && m.GetParameters().Length == 0);
             if (mi == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            object[] args = mi.GetParameters().Length == 1 ? new[] { value } : null;
-            return Begin((IEnumerator)Engine.CallRaw(mi, this, args), methodName);
+            return Begin((IEnumerator)Engine.CallRaw(mi, this, null), methodName);
         }
 
         Coroutine Begin(IEnumerator routine, string methodName)

@@ -149,14 +149,13 @@ namespace UnityEngine
         public void SendMessage(string methodName, SendMessageOptions options) => Require(Deliver(methodName, null, false), methodName, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options) => Require(Deliver(methodName, value, true), methodName, options);
 
-        void Upwards(string methodName, object value, bool hasValue, SendMessageOptions options)
+        public void SendMessageUpwards(string methodName, object value) => SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
+        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
         {
             bool any = false;
-            for (var t = transform; t != null; t = t.parent) any |= t.gameObject.Deliver(methodName, value, hasValue);
+            for (var t = transform; t != null; t = t.parent) any |= t.gameObject.Deliver(methodName, value, true);
             Require(any, methodName, options);
         }
-        public void SendMessageUpwards(string methodName, object value) => Upwards(methodName, value, true, SendMessageOptions.RequireReceiver);
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) => Upwards(methodName, value, true, options);
 
         public void BroadcastMessage(string methodName)
         {

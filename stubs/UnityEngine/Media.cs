@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Animation/AnimationState (blank 1-second clips), AudioSource/AudioClip (silent, remembered), ParticleSystem.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
