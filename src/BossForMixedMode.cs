@@ -51,11 +51,12 @@ public class BossForMixedMode : MonoBehaviour
     {
         cc = GetComponent<CharacterController>();
 
-        if (gangsterPoints == null)
+        // The points are looked up again when they were destroyed or belong to another map.
+        if (gangsterPoints == null || gangsterPoints.Length == 0 || !gangsterPoints[0] || gangsterPoints[0].tag != "GangstersPoint" + GameData.curMap)
         {
             gangsterPoints = GameObject.FindGameObjectsWithTag("GangstersPoint" + GameData.curMap);
         }
-        if (hidePoints == null)
+        if (hidePoints == null || hidePoints.Length == 0 || !hidePoints[0] || hidePoints[0].tag != "GangstersHidePoint" + GameData.curMap)
         {
             hidePoints = GameObject.FindGameObjectsWithTag("GangstersHidePoint" + GameData.curMap);
         }
@@ -202,12 +203,15 @@ public class BossForMixedMode : MonoBehaviour
             if (Vector3.Distance(transform.position, playerObjForZombie.transform.position) < strikingDistance)
             {//attack from near
                 bHited = true;
+                // This counter is shared with GangsterCS and is decremented only on death while in
+                // Fighting, so a boss that fights or searches already holds its slot; a hiding or
+                // walking one moves its slot over.
+                if (zState == BState.Hide || zState == BState.ReadyFight) GangsterCS.hasHideGCount--;
+                if (zState == BState.RandomWalk) GangsterCS.hasRandomWalkGCount--;
+                if (zState != BState.Fighting && zState != BState.FindingPlayer) GangsterCS.hasFightingGCount++;
                 zState = BState.Fighting;
                 zFighting = 0;
                 zSkill = SKILLB.shootnear;
-                // This counter is shared with GangsterCS and is decremented only on death while in
-                // Fighting, so every increment here must be balanced there.
-                GangsterCS.hasFightingGCount++;
             }
         }
         DoPlay();
@@ -237,6 +241,7 @@ public class BossForMixedMode : MonoBehaviour
         if (GangsterCS.hasFightingGCount < GangsterCS.fightingGCount
             && (zState == BState.Idle || zState == BState.ReadyFight))
         {
+            if (zState == BState.ReadyFight) GangsterCS.hasHideGCount--;
             zState = BState.Fighting;
             GangsterCS.hasFightingGCount++;
         }
@@ -418,6 +423,7 @@ public class BossForMixedMode : MonoBehaviour
         {
             zState = BState.Fighting;
             GangsterCS.hasFightingGCount++;
+            GangsterCS.hasHideGCount--;
         }
     }
     private void DoRandowWalkAi()
@@ -452,8 +458,8 @@ public class BossForMixedMode : MonoBehaviour
         {
             zState = BState.Fighting;
             GangsterCS.hasFightingGCount++;
-            // Leaving random walk frees a walk slot; leaving hide from ReadyFight frees a hide
-            // slot, but reaching ReadyFight from Hide does not.
+            // Leaving random walk frees a walk slot; leaving Hide or ReadyFight frees a hide slot,
+            // which ReadyFight keeps from Hide.
             GangsterCS.hasRandomWalkGCount--;
         }
     }
@@ -485,13 +491,12 @@ public class BossForMixedMode : MonoBehaviour
         }
         if (zSkill == SKILLB.skill)
         {
-            // Once the player is within reach, the boss drops to the near-shot skill and adds to
-            // the fighting count again.
+            // Once the player is within reach, the boss drops to the near-shot skill, still in
+            // the fighting slot it holds.
             if (Vector3.Distance(transform.position, playerObjForZombie.transform.position) < strikingDistance)
             {
                 zFighting = FIGHTINGB.None;
                 zSkill = SKILLB.shootnear;
-                GangsterCS.hasFightingGCount++;
             }
             else
             {
@@ -767,10 +772,13 @@ public class BossForMixedMode : MonoBehaviour
             bHited = true;
             if (zState!=BState.Fighting)
             {
+                // A hit that forces Fighting moves the boss's slot to the fighting count, which
+                // death in Fighting subtracts from; a search keeps the fighting slot it had.
+                if (zState == BState.Hide || zState == BState.ReadyFight) GangsterCS.hasHideGCount--;
+                if (zState == BState.RandomWalk) GangsterCS.hasRandomWalkGCount--;
+                if (zState != BState.FindingPlayer) GangsterCS.hasFightingGCount++;
                 zState = BState.Fighting;
                 zFighting = FIGHTINGB.None;
-                // A hit that forces Fighting does not add to the fighting count, though death in
-                // Fighting subtracts from it.
                 zSkill = (SKILLB)Random.Range(1, 3);
             }
             Killed(bHitHead);

@@ -60,14 +60,15 @@ public class BossForZombieMode : MonoBehaviour
     {
         cc = GetComponent<CharacterController>();
 
-        // These lookups are static and only run while null, so the first boss on a map fills them
-        // and later bosses reuse them. A map with no tagged points leaves empty arrays, and the
-        // Random.Range picks below would then index out of range.
-        if (gangsterPoints == null)
+        // These lookups are static, so the first boss on a map fills them and later bosses reuse
+        // them; they run again when the points were destroyed or belong to another map. A map with
+        // no tagged points leaves empty arrays, and the Random.Range picks below would then index
+        // out of range.
+        if (gangsterPoints == null || gangsterPoints.Length == 0 || !gangsterPoints[0] || gangsterPoints[0].tag != "GangstersPoint" + GameData.curMap)
         {
             gangsterPoints = GameObject.FindGameObjectsWithTag("GangstersPoint" + GameData.curMap);
         }
-        if (hidePoints == null)
+        if (hidePoints == null || hidePoints.Length == 0 || !hidePoints[0] || hidePoints[0].tag != "GangstersHidePoint" + GameData.curMap)
         {
             hidePoints = GameObject.FindGameObjectsWithTag("GangstersHidePoint" + GameData.curMap);
         }

@@ -190,13 +190,13 @@ public class GangsterCS : MonoBehaviour
 		cc = GetComponent<CharacterController>();
 		fireEffectParticleSystem = fireEffect.GetComponent<ParticleSystem>();
 		bulletsPerClip = bc;
-		// The point lists are static and filled only while null, so they keep the first map's
-		// points until something resets them to null.
-		if (gangsterPoints == null)
+		// The point lists are static and filled while null, destroyed or of another map, so they
+		// hold the current map's points.
+		if (gangsterPoints == null || gangsterPoints.Length == 0 || !gangsterPoints[0] || gangsterPoints[0].tag != "GangstersPoint" + GameData.curMap)
 		{
 			gangsterPoints = GameObject.FindGameObjectsWithTag("GangstersPoint" + GameData.curMap);
 		}
-		if (hidePoints == null)
+		if (hidePoints == null || hidePoints.Length == 0 || !hidePoints[0] || hidePoints[0].tag != "GangstersHidePoint" + GameData.curMap)
 		{
 			hidePoints = GameObject.FindGameObjectsWithTag("GangstersHidePoint" + GameData.curMap);
 		}

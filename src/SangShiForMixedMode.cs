@@ -62,14 +62,15 @@ public class SangShiForMixedMode : MonoBehaviour {
         void Start()
         {
                 cc = GetComponent<CharacterController>();
-                // The point arrays are looked up once by tag plus GameData.curMap, so every enemy
-                // walks the same set. DoAi, DoHideAi and DoRandowWalkAi index hidePoints with
-                // Random.Range(0, Length), so these arrays need at least one element.
-                if (gangsterPoints == null) //多个NPC共享，这样获取就行了
+                // The point arrays are looked up by tag plus GameData.curMap, again when they were
+                // destroyed or belong to another map, so every enemy walks the same set. DoAi,
+                // DoHideAi and DoRandowWalkAi index hidePoints with Random.Range(0, Length), so
+                // these arrays need at least one element.
+                if (gangsterPoints == null || gangsterPoints.Length == 0 || !gangsterPoints[0] || gangsterPoints[0].tag != "GangstersPoint" + GameData.curMap) //多个NPC共享，这样获取就行了
                 {
                         gangsterPoints = GameObject.FindGameObjectsWithTag("GangstersPoint" + GameData.curMap);
                 }
-                if (hidePoints == null)
+                if (hidePoints == null || hidePoints.Length == 0 || !hidePoints[0] || hidePoints[0].tag != "GangstersHidePoint" + GameData.curMap)
                 {
                         hidePoints = GameObject.FindGameObjectsWithTag("GangstersHidePoint" + GameData.curMap);
                 }
@@ -123,9 +124,11 @@ public class SangShiForMixedMode : MonoBehaviour {
                         playerObjForZombie = GameObject.Find("_Player"); //找玩家（角色控制器）
                 }
 
-                // After a lost game, every living enemy drops whatever it was doing and wanders.
+                // After a lost game, every living enemy drops whatever it was doing and wanders; a
+                // fighter's slot goes back to the wander count it is taken from on sight.
                 if (Player.bGameOver && !GameOverC.bWin && (zState != SangShiState.Die))
                 {
+                        if (zState == SangShiState.Fighting) { GangsterCS.hasFightingGCount--; GangsterCS.hasRandomWalkGCount++; }
                         zState = SangShiState.RandomWalk;
                 }
 
@@ -136,8 +139,12 @@ public class SangShiForMixedMode : MonoBehaviour {
                 if ((!bHited) && Distance2Pos(transform.position, playerObjForZombie.transform.position) <= strikingDistance)
                 {
                         bHited = true;
+                        // A fighter or searcher already holds a fighting slot; a hider or
+                        // wanderer moves its slot over.
+                        if (zState == SangShiState.Hide || zState == SangShiState.ReadyFight) GangsterCS.hasHideGCount--;
+                        if (zState == SangShiState.RandomWalk) GangsterCS.hasRandomWalkGCount--;
+                        if (zState != SangShiState.Fighting && zState != SangShiState.FindingPlayer) GangsterCS.hasFightingGCount++;
                         zState = SangShiState.Fighting;
-                        GangsterCS.hasFightingGCount++;
                 }
 
                 DoPlay();  //播放动作。
@@ -169,6 +176,7 @@ public class SangShiForMixedMode : MonoBehaviour {
                 //控制去随机地点和原地射击的数量
                 if (GangsterCS.hasFightingGCount < GangsterCS.fightingGCount && ((zState == SangShiState.Idle) || (zState == SangShiState.ReadyFight)))
                 {
+                        if (zState == SangShiState.ReadyFight) GangsterCS.hasHideGCount--;
                         zState = SangShiState.Fighting;
                         GangsterCS.hasFightingGCount++;
                 }
@@ -362,6 +370,7 @@ public class SangShiForMixedMode : MonoBehaviour {
                 {
                         zState = SangShiState.Fighting;
                         GangsterCS.hasFightingGCount++;
+                        GangsterCS.hasHideGCount--;
                 }
         }
 
@@ -413,6 +422,7 @@ public class SangShiForMixedMode : MonoBehaviour {
                 {
                         zState = SangShiState.Fighting;
                         GangsterCS.hasFightingGCount++;
+                        GangsterCS.hasHideGCount--;
                 }
         }
 
@@ -697,11 +707,15 @@ public class SangShiForMixedMode : MonoBehaviour {
         {
                 if (zState != SangShiState.Die)
                 {
-                        // Any hit forces the enemy into Fighting. This skips the hasFightingGCount
-                        // increment, while Killed decrements it on death if the state is Fighting.
+                        // Any hit forces the enemy into Fighting and moves its slot to the
+                        // hasFightingGCount that Killed decrements on death; a searcher keeps the
+                        // fighting slot it had.
                         bHited = true;
                         if (zState != SangShiState.Fighting)
                         {
+                                if (zState == SangShiState.Hide || zState == SangShiState.ReadyFight) GangsterCS.hasHideGCount--;
+                                if (zState == SangShiState.RandomWalk) GangsterCS.hasRandomWalkGCount--;
+                                if (zState != SangShiState.FindingPlayer) GangsterCS.hasFightingGCount++;
                                 zState = SangShiState.Fighting;
                         }
                         Killed(bHitHead);

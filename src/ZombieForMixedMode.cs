@@ -88,12 +88,12 @@ public class ZombieForMixedMode : MonoBehaviour {
 	public LayerMask layerMask;
 	void Start () {
 		cc=GetComponent<CharacterController>();
-		// The point lists are static, so the first enemy's lookup fixes them for every instance.
-		// Each lookup uses the map loaded at that time.
-		if(gangsterPoints==null){
+		// The point lists are static, so one lookup serves every instance. They are looked up
+		// again for the map loaded at that time when destroyed or of another map.
+		if(gangsterPoints==null||gangsterPoints.Length==0||!gangsterPoints[0]||gangsterPoints[0].tag!="GangstersPoint"+GameData.curMap){
 			gangsterPoints=GameObject.FindGameObjectsWithTag("GangstersPoint"+GameData.curMap);
 		}
-		if(hidePoints==null){
+		if(hidePoints==null||hidePoints.Length==0||!hidePoints[0]||hidePoints[0].tag!="GangstersHidePoint"+GameData.curMap){
 			hidePoints=GameObject.FindGameObjectsWithTag("GangstersHidePoint"+GameData.curMap);
 		}
 		if(destroyPos==null){
@@ -133,8 +133,9 @@ public class ZombieForMixedMode : MonoBehaviour {
 		if(!playerObjForZombie){
 			playerObjForZombie=GameObject.Find("_Player");
 		}
-		//stop any action when player dead if dont win
+		//stop any action when player dead if dont win; a fighter's slot goes back to the walk count
 		if(Player.bGameOver&&!GameOverC.bWin&&zState!=ZState.Die){
+			if(zState==ZState.Fighting){GangsterCS.hasFightingGCount--;GangsterCS.hasRandomWalkGCount++;}
 			zState=ZState.RandomWalk;
 		}
 		if(!towardPlayer){
@@ -162,6 +163,7 @@ public class ZombieForMixedMode : MonoBehaviour {
 		// The shared GangsterCS counters cap how many enemies take each role. They are checked in
 		// priority order: Fighting first, then RandomWalk, then Hide.
 		if(GangsterCS.hasFightingGCount<GangsterCS.fightingGCount&&(zState==ZState.None||zState==ZState.ReadyFight)){
+			if(zState==ZState.ReadyFight)GangsterCS.hasHideGCount--;
 			zState=ZState.Fighting;
 			GangsterCS.hasFightingGCount++;
 		}else if(GangsterCS.hasRandomWalkGCount<GangsterCS.randomWalkGCount&&zState==ZState.None){
@@ -319,6 +321,7 @@ public class ZombieForMixedMode : MonoBehaviour {
 		if(bSeePlayer()){
 			zState=ZState.Fighting;
 			GangsterCS.hasFightingGCount++;
+			GangsterCS.hasHideGCount--;
 		}
 	}
 	private void DoFightingAi(){
@@ -363,7 +366,6 @@ public class ZombieForMixedMode : MonoBehaviour {
 			if(Distance2Pos(transform.position,playerObjForZombie.transform.position)<=strikingDistance){
 				zFighting=FIGHTINGZ.None;
 				zSkill=SKILLZ.shootnear;
-				GangsterCS.hasFightingGCount++;
 			}else{
 				//zombie shooting skill
 				if(FindPlayer3(towardPlayer)){
@@ -646,14 +648,16 @@ public class ZombieForMixedMode : MonoBehaviour {
 	}
 	public void ApplyDamage(bool bHitHead){
 		// Hits on a dead enemy are ignored. Any hit forces the enemy into Fighting with a fresh
-		// skill roll.
+		// skill roll, moving a hider's or walker's slot over; a searcher keeps its fighting slot.
 		if(zState!=ZState.Die){
 			bHited=true;		
 			if(zState!=ZState.Fighting){
+				if(zState==ZState.Hide||zState==ZState.ReadyFight)GangsterCS.hasHideGCount--;
+				if(zState==ZState.RandomWalk)GangsterCS.hasRandomWalkGCount--;
+				if(zState!=ZState.FindingPlayer)GangsterCS.hasFightingGCount++;
 				zState=ZState.Fighting;
 				zFighting=FIGHTINGZ.None;
 				zSkill=(SKILLZ)Random.Range((int)SKILLZ.skill,(int)SKILLZ.shootnear+1);
-				GangsterCS.hasFightingGCount++;
 			}
 			Killed(bHitHead);
 		}

@@ -103,14 +103,14 @@ public class ZombieForZombieMode : MonoBehaviour {
 
         cc = GetComponent<CharacterController>();
 
-        // These point lists are static and shared by every instance, so only the first enemy
-        // searches by tag. They are never refreshed when the map changes within the same run.
-        if (gangsterPoints == null)
+        // These point lists are static and shared by every instance, so one search by tag serves
+        // them all. They are searched again when destroyed or of another map.
+        if (gangsterPoints == null || gangsterPoints.Length == 0 || !gangsterPoints[0] || gangsterPoints[0].tag != "GangstersPoint" + GameData.curMap)
         {
             gangsterPoints = GameObject.FindGameObjectsWithTag("GangstersPoint" + GameData.curMap);
         }
 
-        if (hidePoints == null)
+        if (hidePoints == null || hidePoints.Length == 0 || !hidePoints[0] || hidePoints[0].tag != "GangstersHidePoint" + GameData.curMap)
         {
             hidePoints = GameObject.FindGameObjectsWithTag("GangstersHidePoint" + GameData.curMap);
         }

@@ -27,6 +27,26 @@ public class MatchTests
 
 	static void LookUp() => GameSniper.playerController.LookAt(GameSniper.playerController.position + Vector3.up);
 
+	/// <summary>Places a copy of the enemy prefab at the given offset from the player, facing the player, and runs its
+	/// Start with the game paused, so its AI has not moved yet.</summary>
+	static MonoBehaviour Spawn(GameHost host, GameObject prefab, float ahead)
+	{
+		Transform player = GameObject.Find("PlayerObj").transform;
+		GameObject e = (GameObject)Object.Instantiate(prefab, player.position + Vector3.forward * ahead, Quaternion.identity);
+		e.transform.LookAt(new Vector3(player.position.x, e.transform.position.y, player.position.z));
+		GameData.gameState = GameState.GAMEPAUSE;
+		host.Frames(1);
+		return e.GetComponents<MonoBehaviour>().First(c => c.GetType().GetField("zState") != null || c is GangsterCS);
+	}
+
+	static void SetState(MonoBehaviour ai, string state)
+	{
+		var f = ai.GetType().GetField(ai is GangsterCS ? "gState" : "zState");
+		f.SetValue(ai, System.Enum.Parse(f.FieldType, state));
+	}
+
+	static (int, int, int) Slots() => (GangsterCS.hasFightingGCount, GangsterCS.hasHideGCount, GangsterCS.hasRandomWalkGCount);
+
 	[Fact]
 	public void ZombieLevelIsWonByKillingTheNeededCount()
 	{
@@ -425,5 +445,72 @@ public class MatchTests
 		Assert.Contains("message: Not enough coins.", s);
 		Assert.Equal(0, GameData.GrenadeCP[0, 0]);
 		Assert.Equal(100, GameData.coinCount);
+	}
+
+	[Fact]
+	public void MixedModeEnemiesMoveTheirSlotWhenShotOrReached()
+	{
+		GameHost host = TestGame.Fresh();
+		TestGame.Match(host, GameMode.MixedMode, 1);
+		MixedModeManager mm = host.Get<MixedModeManager>();
+		foreach (GameObject prefab in new[] { mm.boss, mm.zombie1, mm.zombie2 })
+		{
+			foreach (string from in new[] { "Hide", "ReadyFight", "RandomWalk", "FindingPlayer" })
+			{
+				MonoBehaviour ai = Spawn(host, prefab, 30);
+				SetState(ai, from);
+				GangsterCS.hasFightingGCount = from == "FindingPlayer" ? 1 : 0;
+				GangsterCS.hasHideGCount = from == "Hide" || from == "ReadyFight" ? 1 : 0;
+				GangsterCS.hasRandomWalkGCount = from == "RandomWalk" ? 1 : 0;
+				ai.SendMessage("ApplyDamage", false);
+				Assert.Equal((prefab.name, from, 1, 0, 0), (prefab.name, from, GangsterCS.hasFightingGCount, GangsterCS.hasHideGCount, GangsterCS.hasRandomWalkGCount));
+				while (ai.gameObject.tag == "Zombie") ai.SendMessage("ApplyDamage", true);
+				Assert.Equal((0, 0, 0), Slots());
+			}
+			// a fighter that the player walks up to, or that drops to its near shot, keeps its one slot
+			MonoBehaviour near = Spawn(host, prefab, 1);
+			SetState(near, "Fighting");
+			var skill = near.GetType().GetField("zSkill", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			skill?.SetValue(near, System.Enum.Parse(skill.FieldType, "skill"));
+			GangsterCS.hasFightingGCount = 1;
+			GangsterCS.hasHideGCount = GangsterCS.hasRandomWalkGCount = 0;
+			GameData.gameState = GameState.GAMEPLAY;
+			host.Frames(2);
+			Assert.Equal((prefab.name, 1), (prefab.name, GangsterCS.hasFightingGCount));
+			// a hider that sees the player hands its hide slot over
+			MonoBehaviour hider = Spawn(host, prefab, 8);
+			SetState(hider, "Hide");
+			GangsterCS.hasFightingGCount = 0;
+			GangsterCS.hasHideGCount = 1;
+			GameData.gameState = GameState.GAMEPLAY;
+			host.Frames(1);
+			Assert.Equal((prefab.name, 1, 0), (prefab.name, GangsterCS.hasFightingGCount, GangsterCS.hasHideGCount));
+			Object.Destroy(near.gameObject);
+			Object.Destroy(hider.gameObject);
+		}
+	}
+
+	[Fact]
+	public void EnemiesHideAtTheCurrentMapsPoints()
+	{
+		GameHost host = TestGame.Fresh();
+		MixedModeManager mm = host.Get<MixedModeManager>();
+		ZombieModeManager zm = host.Get<ZombieModeManager>();
+		GangsterManagerS gm = host.Get<GangsterManagerS>();
+		GameObject[] prefabs = { mm.boss, mm.zombie1, mm.zombie2, mm.ganster, zm.zombie, zm.sangshi, zm.boss, gm.zombie };
+		foreach (int map in new[] { 1, 2 })
+		{
+			TestGame.Match(host, GameMode.MixedMode, map);
+			var hidePoints = GameObject.FindGameObjectsWithTag("GangstersHidePoint" + map).Select(p => p.transform.position).ToList();
+			foreach (GameObject prefab in prefabs)
+			{
+				MonoBehaviour ai = Spawn(host, prefab, -20);
+				SetState(ai, "Hide");
+				GameData.gameState = GameState.GAMEPLAY;
+				host.Frames(1);
+				Assert.Contains(ai.GetComponent<NavMeshAgent>().destination, hidePoints);
+				Object.Destroy(ai.gameObject);
+			}
+		}
 	}
 }
