@@ -132,17 +132,17 @@ public class BossForZombieMode : MonoBehaviour
             towardPlayer = GameObject.Find("towardto").transform;
 
         // The first time the player comes within striking distance, the boss commits to close
-        // combat. bHited stays true after this, so the switch happens only once and the fighting
-        // counter is raised only once here.
+        // combat. bHited stays true after this, so the switch happens only once; the fighting
+        // counter is raised here unless the boss already holds a slot by fighting or searching.
         if (!bHited)
         {
             if (Distance2Pos(transform.position, playerObjForZombie.transform.position) < strikingDistance)
             {
                 bHited = true;
+                if (zState != BState.Fighting && zState != BState.FindingPlayer) ZombieModeManager.hasFightingPlayerCount++;
                 zState = BState.Fighting;
                 zFighting = FIGHTINGB.None;
                 zSkill = SKILLB.shootnear;
-                ZombieModeManager.hasFightingPlayerCount++;
             }
         }
         // DoPlay runs before DoAi so that any sub-state still None for the current state is given
@@ -940,9 +940,11 @@ public class BossForZombieMode : MonoBehaviour
         {
             bHited = true;
             // Damage always drags the boss into fighting. It keeps its current attack if it was
-            // already fighting, otherwise it picks a random new attack style.
+            // already fighting, otherwise it picks a random new attack style and takes a fighting
+            // slot, unless it holds one from a search.
             if (zState != BState.Fighting)
             {
+                if (zState != BState.FindingPlayer) ZombieModeManager.hasFightingPlayerCount++;
                 zState = BState.Fighting;
                 zFighting = FIGHTINGB.None;
                 zSkill = (SKILLB)Random.Range(1, 3);

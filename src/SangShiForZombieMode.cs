@@ -98,12 +98,12 @@ public class SangShiForZombieMode : MonoBehaviour
         }
         if (!towardPlayer) towardPlayer = GameObject.Find("towardto").transform;
         // bHited makes this proximity trigger fire only once per zombie, so the fighting counter
-        // is increased once here.
+        // is increased once here, unless fighting or searching already holds it.
         if(!bHited &&  Distance2Pos(transform.position,playerObjForZombie.transform.position) < strikingDistance)
         {
             bHited = true;
+			if(zState != SangShiState.Fighting && zState != SangShiState.FindingPlayer) ZombieModeManager.hasFightingPlayerCount++;
 			zState = SangShiState.Fighting;
-			ZombieModeManager.hasFightingPlayerCount++;
         }
 		
         DoPlay();
@@ -411,24 +411,22 @@ public class SangShiForZombieMode : MonoBehaviour
 
     void DoFightingEggAi()
     {
-        // If the egg moves out of reach, the zombie goes back to chasing it and the fighting count
-        // is decreased.
+        // If the egg moves out of reach, the zombie goes back to chasing it. Attacking the egg
+        // holds no fighting slot, so the count is left alone.
         if (Distance2Pos(transform.position,Egg.eggTran.position) >= SangShiForZombieMode.reachTargetDistance)
         {
             zState = SangShiState.FindingEggObj;
             zFindingEggObj = FINDINGEGGOBJSS.None;
-            ZombieModeManager.hasFightingPlayerCount--;
         }
     }
     void DoFightingDestroyAi()
     {
-        // If the zombie is pushed out of reach, it goes back to walking to the crystal and the
-        // fighting count is decreased.
+        // If the zombie is pushed out of reach, it goes back to walking to the crystal. Attacking
+        // the crystal holds no fighting slot, so the count is left alone.
         if(Distance2Pos(transform.position,destroyPos.transform.position) >= reachTargetDistance)
         {
             zState = SangShiState.FindingDestroyObj;
             zFindingDestroyObj = FINDINGDESTROYOBJSS.None;
-            ZombieModeManager.hasFightingPlayerCount--;
         }
         else
         {
@@ -684,8 +682,9 @@ public class SangShiForZombieMode : MonoBehaviour
         {
             bHited = true;
 			// Any hit that lands before death sends the zombie into the fight, whatever it was
-			// doing.
+			// doing, with a fighting slot that a search already holds.
 			if(zState != SangShiState.Fighting){
+				if(zState != SangShiState.FindingPlayer) ZombieModeManager.hasFightingPlayerCount++;
 				zState = SangShiState.Fighting;
 			}
             Killed(bHitHead);

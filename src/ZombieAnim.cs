@@ -31,6 +31,7 @@ public class ZombieAnim : MonoBehaviour {
 		// name changes or playback stopped.
 		if(animName.StartsWith("death"))
 		{
+			if(bDeath) return;
 			animation[animName].wrapMode = WrapMode.Once;
 			animation.CrossFade(animName);
 			bDeath = true;

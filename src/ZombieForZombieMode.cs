@@ -181,18 +181,19 @@ public class ZombieForZombieMode : MonoBehaviour {
         }
 
         // Coming within strike range counts as being hit. bHited is never reset, so this
-        // engagement and the counter increment happen once per enemy.
+        // engagement happens once per enemy, and the counter rises unless fighting or searching
+        // already holds it.
         if (!bHited)
         {
             if (Distance2Pos(transform.position, playerObjForZombie.transform.position) <= strikingDistance)
             {
                 bHited = true;
+                if (zState != ZState.Fighting && zState != ZState.FindingPlayer) ZombieModeManager.hasFightingPlayerCount++;
                 zState = ZState.Fighting;
                 zFighting = FIGHTINGZ.None;
                 // Random.Range with ints excludes the upper bound, so this picks enum value 1 or
                 // 2, never None.
                 zSkill = (SKILLZ)Random.Range(1, 3);
-                ZombieModeManager.hasFightingPlayerCount++;
             }
         }
         
@@ -655,12 +656,11 @@ public class ZombieForZombieMode : MonoBehaviour {
             case SKILLZ.skill:
 
                 // A ranged attacker that finds the player inside strike range drops to near
-                // shooting. The fight counter is increased again here.
+                // shooting, in the fighting slot it already holds.
                 if (Distance2Pos(transform.position, playerObjForZombie.transform.position) < strikingDistance)
                 {
                     zFighting = FIGHTINGZ.None;
                     zSkill = SKILLZ.shootnear;
-                    ZombieModeManager.hasFightingPlayerCount ++;
 
                 }
                 else
@@ -1204,11 +1204,11 @@ public class ZombieForZombieMode : MonoBehaviour {
             bHited = true;
             if (zState != ZState.Fighting)
             {
+                // A search already holds the fighting slot.
+                if (zState != ZState.FindingPlayer) ZombieModeManager.hasFightingPlayerCount ++;
                 zState = ZState.Fighting;
                 zFighting = FIGHTINGZ.None;
                 zSkill = (SKILLZ)Random.Range(1, 3);
-
-                ZombieModeManager.hasFightingPlayerCount ++;
             }
             Killed(bHitHead);
         }

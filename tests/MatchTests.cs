@@ -513,4 +513,43 @@ public class MatchTests
 			}
 		}
 	}
+
+	[Fact]
+	public void ZombieModeEnemiesCountEachFighterOnce()
+	{
+		GameHost host = TestGame.Fresh();
+		TestGame.Match(host, GameMode.ZombieMode, 1);
+		ZombieModeManager zm = host.Get<ZombieModeManager>();
+		foreach (GameObject prefab in new[] { zm.zombie, zm.sangshi, zm.boss })
+		{
+			foreach (string from in new[] { "RandomWalk", "FindingPlayer" })
+			{
+				MonoBehaviour ai = Spawn(host, prefab, 30);
+				SetState(ai, from);
+				ZombieModeManager.hasFightingPlayerCount = from == "FindingPlayer" ? 1 : 0;  // a search keeps the slot of the fight it left
+				ai.SendMessage("ApplyDamage", false);
+				Assert.Equal((prefab.name, from, 1), (prefab.name, from, ZombieModeManager.hasFightingPlayerCount));
+				while (ai.gameObject.tag == "Zombie") ai.SendMessage("ApplyDamage", true);
+				Assert.Equal(0, ZombieModeManager.hasFightingPlayerCount);
+			}
+			// a fighter that the player walks up to, or that drops to its near shot, keeps its one slot
+			MonoBehaviour near = Spawn(host, prefab, 1);
+			SetState(near, "Fighting");
+			var skill = near.GetType().GetField("zSkill", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			skill?.SetValue(near, System.Enum.Parse(skill.FieldType, "skill"));
+			ZombieModeManager.hasFightingPlayerCount = 1;
+			GameData.gameState = GameState.GAMEPLAY;
+			host.Frames(2);
+			Assert.Equal((prefab.name, 1), (prefab.name, ZombieModeManager.hasFightingPlayerCount));
+			// one pushed away from the crystal it attacks held no slot and frees none
+			MonoBehaviour crystal = Spawn(host, prefab, 30);
+			SetState(crystal, "FightingDestroyObj");
+			ZombieModeManager.hasFightingPlayerCount = 0;
+			GameData.gameState = GameState.GAMEPLAY;
+			host.Frames(1);
+			Assert.Equal((prefab.name, 0), (prefab.name, ZombieModeManager.hasFightingPlayerCount));
+			Object.Destroy(near.gameObject);
+			Object.Destroy(crystal.gameObject);
+		}
+	}
 }
