@@ -43,8 +43,8 @@ public class FingerEvent : MonoBehaviour
 
         float radio = Screen.width / 800F;
         xBJ *= radio;
-        lSize *= radio;
-        lsSize *= radio;
+        lSize = 15F * radio;
+        lsSize = 8F * radio;
         yBtn *= Screen.height / 480F;
         xLeftJoyStick *= radio;
 
@@ -182,7 +182,7 @@ public class FingerEvent : MonoBehaviour
 
     void FingerGestures_OnFingerMove(DragGesture gesture)
     {
-        if (!GameSniper.playerController || GameData.gameState != GameState.GAMEPLAY)
+        if (!GameSniper.playerController || GameData.gameState != GameState.GAMEPLAY || !bFingerMoveEnable)
             return;
 
         if (gesture.Position.x <= xLeftJoyStick) return;

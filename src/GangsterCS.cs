@@ -263,9 +263,11 @@ public class GangsterCS : MonoBehaviour
 		{
 			return;
 		}
-		// After the player loses, every living gangster drops whatever it was doing and wanders.
+		// After the player loses, every living gangster drops whatever it was doing and wanders; a
+		// fighter's slot goes back to the wander count it is taken from on sight.
 		if (Player.bGameOver && !GameOverC.bWin && gState != GangsterStateCS.Die)
 		{
+			if (gState == GangsterStateCS.Fighting) { hasFightingGCount--; hasRandomWalkGCount++; }
 			gState = GangsterStateCS.RandomWalk;
 		}
 		DoPlay();
@@ -291,10 +293,11 @@ public class GangsterCS : MonoBehaviour
 			}
 		}
 		// The static quotas share Fighting, RandomWalk and Hide roles across all gangsters.
-		// Fighting is tried first and can also be taken from ReadyFight, while the other two roles
-		// are given only to unassigned (Null) gangsters.
+		// Fighting is tried first and can also be taken from ReadyFight, handing the hide slot back,
+		// while the other two roles are given only to unassigned (Null) gangsters.
 		if (hasFightingGCount < fightingGCount && (gState == GangsterStateCS.Null || gState == GangsterStateCS.ReadyFight))
 		{
+			if (gState == GangsterStateCS.ReadyFight) hasHideGCount--;
 			gState = GangsterStateCS.Fighting;
 			hasFightingGCount++;
 		}
@@ -872,10 +875,13 @@ public class GangsterCS : MonoBehaviour
 	{
 		if (gState != GangsterStateCS.Die)
 		{
-			// Any hit forces the gangster into Fighting. Killed then decrements the fighting count
-			// on death.
+			// Any hit forces the gangster into Fighting, moving a hider's or walker's slot to the
+			// fighting count that Killed decrements on death; a search or reload keeps its own.
 			if (gState != GangsterStateCS.Fighting)
 			{
+				if (gState == GangsterStateCS.Hide || gState == GangsterStateCS.ReadyFight) hasHideGCount--;
+				if (gState == GangsterStateCS.RandomWalk) hasRandomWalkGCount--;
+				if (gState != GangsterStateCS.FindingPlayer && gState != GangsterStateCS.Reload) hasFightingGCount++;
 				gState = GangsterStateCS.Fighting;
 			}
 			Killed(bHitHead);

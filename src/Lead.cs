@@ -237,8 +237,8 @@ public class Lead : MonoBehaviour
         if (leadIndex >= 21 && leadIndex <= 22)
         {
             lead1.gameObject.SetActiveRecursively(false);
-            lead2.gameObject.SetActiveRecursively(true);
-            lead3.gameObject.SetActiveRecursively(false);
+            lead2.gameObject.SetActiveRecursively(leadIndex == 21);
+            lead3.gameObject.SetActiveRecursively(leadIndex == 22);
 
             lead0.gameObject.SetActiveRecursively(false);
         }

@@ -34,6 +34,9 @@ public class MoveR : MonoBehaviour {
 		yBtn *= Screen.height/480.0f;
 	}
    void Update() {				
+      // The crosshair is driven from here, before the presses below may return; ArmR.Update does
+      // nothing.
+      arm.UpdateArm ();
 		if (Application.platform == RuntimePlatform.WindowsEditor) {
 			if(Input.GetMouseButtonDown(0)) {
 				Vector2 p = Input.mousePosition;
@@ -85,7 +88,7 @@ public class MoveR : MonoBehaviour {
 					if (playerRManager && Player.bSight) {
 						
 						if (touch.position.x < xBJ) {
-							return;
+							continue;
 						}						
 					}
 												
@@ -110,8 +113,6 @@ public class MoveR : MonoBehaviour {
 			}
 		}
 	 	
-      // The crosshair is driven from here; ArmR.Update does nothing.
-      arm.UpdateArm ();
 	}
 	// FingerGesture Callback
 	public void FingerGestures_OnFingerMove(DragGesture gesture) {

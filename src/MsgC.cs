@@ -27,9 +27,9 @@ public class MsgC : MonoBehaviour {
 
 	public void ShowMsg(string msg){
 		this.msg.text = msg;
-		// A second ShowMsg while the box is open records GAMEMSG here, so closing then leaves the
-		// state as GAMEMSG.
-		preState = GameData.gameState;
+		// A second ShowMsg while the box is open keeps the state the first one opened over.
+		if(GameData.gameState != GameState.GAMEMSG)
+			preState = GameData.gameState;
 		GameData.gameState = GameState.GAMEMSG;
 		msgObj.SetActiveRecursively(true);
 	}

@@ -399,6 +399,7 @@ public class RecommendC : MonoBehaviour {
 		{
 			subGun.spriteName = GameData.wpSpriteNames[GameData.curSelectedSubGun];
 			subGunLabel.gameObject.SetActiveRecursively(false);
+			subGun.gameObject.SetActiveRecursively(true);
 			
 			// The sub gun is scaled with the main gun's ratio, which works only while both widgets
 			// share the same scale.

@@ -114,10 +114,12 @@ public class Zombie : MonoBehaviour {
 				moveTarget = po.transform;
 		}
 		
-		// A ReadyFight enemy can also be promoted here while fighting slots are free.
+		// A ReadyFight enemy can also be promoted here while fighting slots are free, handing its
+		// hide slot back.
 		if(GangsterCS.hasFightingGCount < GangsterCS.fightingGCount 
 			&& (zState == ZombieState.Idle || zState == ZombieState.ReadyFight))
 		{
+			if(zState == ZombieState.ReadyFight) GangsterCS.hasHideGCount--;
 			zState = ZombieState.Fighting;
 			GangsterCS.hasFightingGCount++;
 		}
@@ -621,8 +623,14 @@ public class Zombie : MonoBehaviour {
 	{
 		if(zState != ZombieState.Die)
 		{
+			// A hit moves a hider's or walker's slot to the fighting count; a search keeps its own.
 			if(zState != ZombieState.Fighting)
+			{
+				if(zState == ZombieState.Hide || zState == ZombieState.ReadyFight) GangsterCS.hasHideGCount--;
+				if(zState == ZombieState.RandomWalk) GangsterCS.hasRandomWalkGCount--;
+				if(zState != ZombieState.FindingPlayer) GangsterCS.hasFightingGCount++;
 				zState = ZombieState.Fighting;
+			}
 			Killed(bHitHead);
 		}
 	}

@@ -233,6 +233,10 @@ public class MatchTests
 		host.Do("wait 1");
 		Input.SetMouseButtonUp(0);
 		Assert.Equal(12f, Spread(), 1);
+		host.Get<FingerEvent>().FingerMoveDisable();
+		yaw = GameSniper.player.eulerAngles.y;
+		host.Do("drag 40 10");
+		Assert.Equal(yaw, GameSniper.player.eulerAngles.y);
 	}
 
 	[Fact]
@@ -453,7 +457,7 @@ public class MatchTests
 		GameHost host = TestGame.Fresh();
 		TestGame.Match(host, GameMode.MixedMode, 1);
 		MixedModeManager mm = host.Get<MixedModeManager>();
-		foreach (GameObject prefab in new[] { mm.boss, mm.zombie1, mm.zombie2 })
+		foreach (GameObject prefab in new[] { mm.boss, mm.zombie1, mm.zombie2, mm.ganster, host.Get<GangsterManagerS>().zombie })
 		{
 			foreach (string from in new[] { "Hide", "ReadyFight", "RandomWalk", "FindingPlayer" })
 			{
@@ -464,8 +468,9 @@ public class MatchTests
 				GangsterCS.hasRandomWalkGCount = from == "RandomWalk" ? 1 : 0;
 				ai.SendMessage("ApplyDamage", false);
 				Assert.Equal((prefab.name, from, 1, 0, 0), (prefab.name, from, GangsterCS.hasFightingGCount, GangsterCS.hasHideGCount, GangsterCS.hasRandomWalkGCount));
-				while (ai.gameObject.tag == "Zombie") ai.SendMessage("ApplyDamage", true);
+				while (ai.gameObject.tag == prefab.tag) ai.SendMessage("ApplyDamage", true);
 				Assert.Equal((0, 0, 0), Slots());
+				Player.bGameOver = false;  // the last enemy's death won the match: play on for the next case
 			}
 			// a fighter that the player walks up to, or that drops to its near shot, keeps its one slot
 			MonoBehaviour near = Spawn(host, prefab, 1);
@@ -485,8 +490,17 @@ public class MatchTests
 			GameData.gameState = GameState.GAMEPLAY;
 			host.Frames(1);
 			Assert.Equal((prefab.name, 1, 0), (prefab.name, GangsterCS.hasFightingGCount, GangsterCS.hasHideGCount));
+			// one waiting at its hide point takes a free fighting slot and hands its hide slot back
+			MonoBehaviour waiting = Spawn(host, prefab, -20);
+			SetState(waiting, "ReadyFight");
+			GangsterCS.hasFightingGCount = 0;
+			GangsterCS.hasHideGCount = 1;
+			GameData.gameState = GameState.GAMEPLAY;
+			host.Frames(1);
+			Assert.Equal((prefab.name, 1, 0), (prefab.name, GangsterCS.hasFightingGCount, GangsterCS.hasHideGCount));
 			Object.Destroy(near.gameObject);
 			Object.Destroy(hider.gameObject);
+			Object.Destroy(waiting.gameObject);
 		}
 	}
 

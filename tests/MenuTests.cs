@@ -46,7 +46,8 @@ public class MenuTests
 		string s = Run(host, "click mapBtn1;click UnlockBtn");
 		Assert.Contains("message: Map unlocked!", s);
 		Assert.DoesNotContain("payment asked", s);
-		Run(host, "click CloseBtn");
+		Messenger<string>.Broadcast("showMsg", GameData.noCoins);  // a second message over the open one
+		Assert.Contains("state: GAMEMAP", Run(host, "click CloseBtn"));
 		Assert.Null(host.Find("Map/UnlockBtn"));
 		Assert.Contains("payment asked: mapdust (unpaid)", Run(host, "click mapBtn4;click UnlockBtn"));
 		Assert.Contains("payment asked: allmaps (unpaid)", Run(host, "click UnlockAllMapBtn"));
@@ -322,6 +323,21 @@ public class MenuTests
 		Assert.DoesNotContain("EggBtn", s);
 		GameData.Load();
 		Assert.Equal(8, GameData.curSelectedMainGun);
+	}
+
+	[Fact]
+	public void LoadoutShowsASubGunEquippedIntoTheEmptySlot()
+	{
+		GameHost host = TestGame.Fresh();
+		for (int g = 0; g < GameData.GunCount; g++)
+			GameData.saveGunBActivate(g, g != 4);
+		GameData.saveCurSelectedSubGun(-1);
+		GameData.saveCoinCount(50000);
+		string s = Run(host, "click StartBtn;click EnterBtn;click PlayBtn");
+		Assert.DoesNotContain("subGun=", s);
+		s = Run(host, "click BuyWPBtn;click Equip");
+		Assert.Contains("subGun=<" + GameData.wpSpriteNames[4] + ">", s);
+		Assert.DoesNotContain("subGunLabel=", s);
 	}
 
 	[Fact]
