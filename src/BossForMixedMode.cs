@@ -52,11 +52,11 @@ public class BossForMixedMode : MonoBehaviour
         cc = GetComponent<CharacterController>();
 
         // The points are looked up again when they were destroyed or belong to another map.
-        if (gangsterPoints == null || gangsterPoints.Length == 0 || !gangsterPoints[0] || gangsterPoints[0].tag != "GangstersPoint" + GameData.curMap)
+        if (GameData.PointsStale(gangsterPoints, "GangstersPoint"))
         {
             gangsterPoints = GameObject.FindGameObjectsWithTag("GangstersPoint" + GameData.curMap);
         }
-        if (hidePoints == null || hidePoints.Length == 0 || !hidePoints[0] || hidePoints[0].tag != "GangstersHidePoint" + GameData.curMap)
+        if (GameData.PointsStale(hidePoints, "GangstersHidePoint"))
         {
             hidePoints = GameObject.FindGameObjectsWithTag("GangstersHidePoint" + GameData.curMap);
         }

@@ -64,11 +64,11 @@ public class BossForZombieMode : MonoBehaviour
         // them; they run again when the points were destroyed or belong to another map. A map with
         // no tagged points leaves empty arrays, and the Random.Range picks below would then index
         // out of range.
-        if (gangsterPoints == null || gangsterPoints.Length == 0 || !gangsterPoints[0] || gangsterPoints[0].tag != "GangstersPoint" + GameData.curMap)
+        if (GameData.PointsStale(gangsterPoints, "GangstersPoint"))
         {
             gangsterPoints = GameObject.FindGameObjectsWithTag("GangstersPoint" + GameData.curMap);
         }
-        if (hidePoints == null || hidePoints.Length == 0 || !hidePoints[0] || hidePoints[0].tag != "GangstersHidePoint" + GameData.curMap)
+        if (GameData.PointsStale(hidePoints, "GangstersHidePoint"))
         {
             hidePoints = GameObject.FindGameObjectsWithTag("GangstersHidePoint" + GameData.curMap);
         }

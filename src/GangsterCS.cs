@@ -192,11 +192,11 @@ public class GangsterCS : MonoBehaviour
 		bulletsPerClip = bc;
 		// The point lists are static and filled while null, destroyed or of another map, so they
 		// hold the current map's points.
-		if (gangsterPoints == null || gangsterPoints.Length == 0 || !gangsterPoints[0] || gangsterPoints[0].tag != "GangstersPoint" + GameData.curMap)
+		if (GameData.PointsStale(gangsterPoints, "GangstersPoint"))
 		{
 			gangsterPoints = GameObject.FindGameObjectsWithTag("GangstersPoint" + GameData.curMap);
 		}
-		if (hidePoints == null || hidePoints.Length == 0 || !hidePoints[0] || hidePoints[0].tag != "GangstersHidePoint" + GameData.curMap)
+		if (GameData.PointsStale(hidePoints, "GangstersHidePoint"))
 		{
 			hidePoints = GameObject.FindGameObjectsWithTag("GangstersHidePoint" + GameData.curMap);
 		}

@@ -66,11 +66,11 @@ public class SangShiForMixedMode : MonoBehaviour {
                 // destroyed or belong to another map, so every enemy walks the same set. DoAi,
                 // DoHideAi and DoRandowWalkAi index hidePoints with Random.Range(0, Length), so
                 // these arrays need at least one element.
-                if (gangsterPoints == null || gangsterPoints.Length == 0 || !gangsterPoints[0] || gangsterPoints[0].tag != "GangstersPoint" + GameData.curMap) //多个NPC共享，这样获取就行了
+                if (GameData.PointsStale(gangsterPoints, "GangstersPoint")) //多个NPC共享，这样获取就行了
                 {
                         gangsterPoints = GameObject.FindGameObjectsWithTag("GangstersPoint" + GameData.curMap);
                 }
-                if (hidePoints == null || hidePoints.Length == 0 || !hidePoints[0] || hidePoints[0].tag != "GangstersHidePoint" + GameData.curMap)
+                if (GameData.PointsStale(hidePoints, "GangstersHidePoint"))
                 {
                         hidePoints = GameObject.FindGameObjectsWithTag("GangstersHidePoint" + GameData.curMap);
                 }

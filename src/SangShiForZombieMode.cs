@@ -55,8 +55,8 @@ public class SangShiForZombieMode : MonoBehaviour
         // These lookups are static and shared by every zombie; they run again when the points were
         // destroyed or belong to another map. The tags carry curMap, so only points of the current
         // map are used.
-        if (gangsterPoints == null || gangsterPoints.Length == 0 || !gangsterPoints[0] || gangsterPoints[0].tag != "GangstersPoint" + GameData.curMap) gangsterPoints = GameObject.FindGameObjectsWithTag("GangstersPoint"+GameData.curMap);
-        if (hidePoints == null || hidePoints.Length == 0 || !hidePoints[0] || hidePoints[0].tag != "GangstersHidePoint" + GameData.curMap) hidePoints = GameObject.FindGameObjectsWithTag("GangstersHidePoint"+GameData.curMap);
+        if (GameData.PointsStale(gangsterPoints, "GangstersPoint")) gangsterPoints = GameObject.FindGameObjectsWithTag("GangstersPoint"+GameData.curMap);
+        if (GameData.PointsStale(hidePoints, "GangstersHidePoint")) hidePoints = GameObject.FindGameObjectsWithTag("GangstersHidePoint"+GameData.curMap);
         if (destroyPos == null) destroyPos = GameObject.FindGameObjectWithTag("DestroyObjPos"+GameData.curMap);
         man = GetComponent<NavMeshAgent>();
         // Difficulty scales with the selected level. Level 1 gives attackforce 2.5 * (2.25 + 4) =

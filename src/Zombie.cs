@@ -61,9 +61,9 @@ public class Zombie : MonoBehaviour {
 	void Start () {
 		cc = GetComponent<CharacterController>();
 		
-		if(GangsterCS.gangsterPoints == null || GangsterCS.gangsterPoints.Length == 0 || !GangsterCS.gangsterPoints[0] || GangsterCS.gangsterPoints[0].tag != "GangstersPoint" + GameData.curMap)
+		if(GameData.PointsStale(GangsterCS.gangsterPoints, "GangstersPoint"))
 			GangsterCS.gangsterPoints = GameObject.FindGameObjectsWithTag("GangstersPoint" + GameData.curMap);
-		if(GangsterCS.hidePoints == null || GangsterCS.hidePoints.Length == 0 || !GangsterCS.hidePoints[0] || GangsterCS.hidePoints[0].tag != "GangstersHidePoint" + GameData.curMap)
+		if(GameData.PointsStale(GangsterCS.hidePoints, "GangstersHidePoint"))
 			GangsterCS.hidePoints = GameObject.FindGameObjectsWithTag("GangstersHidePoint" + GameData.curMap);
 		man = GetComponent<NavMeshAgent>();
 		

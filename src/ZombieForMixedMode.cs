@@ -90,10 +90,10 @@ public class ZombieForMixedMode : MonoBehaviour {
 		cc=GetComponent<CharacterController>();
 		// The point lists are static, so one lookup serves every instance. They are looked up
 		// again for the map loaded at that time when destroyed or of another map.
-		if(gangsterPoints==null||gangsterPoints.Length==0||!gangsterPoints[0]||gangsterPoints[0].tag!="GangstersPoint"+GameData.curMap){
+		if(GameData.PointsStale(gangsterPoints, "GangstersPoint")){
 			gangsterPoints=GameObject.FindGameObjectsWithTag("GangstersPoint"+GameData.curMap);
 		}
-		if(hidePoints==null||hidePoints.Length==0||!hidePoints[0]||hidePoints[0].tag!="GangstersHidePoint"+GameData.curMap){
+		if(GameData.PointsStale(hidePoints, "GangstersHidePoint")){
 			hidePoints=GameObject.FindGameObjectsWithTag("GangstersHidePoint"+GameData.curMap);
 		}
 		if(destroyPos==null){

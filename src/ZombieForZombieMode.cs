@@ -105,12 +105,12 @@ public class ZombieForZombieMode : MonoBehaviour {
 
         // These point lists are static and shared by every instance, so one search by tag serves
         // them all. They are searched again when destroyed or of another map.
-        if (gangsterPoints == null || gangsterPoints.Length == 0 || !gangsterPoints[0] || gangsterPoints[0].tag != "GangstersPoint" + GameData.curMap)
+        if (GameData.PointsStale(gangsterPoints, "GangstersPoint"))
         {
             gangsterPoints = GameObject.FindGameObjectsWithTag("GangstersPoint" + GameData.curMap);
         }
 
-        if (hidePoints == null || hidePoints.Length == 0 || !hidePoints[0] || hidePoints[0].tag != "GangstersHidePoint" + GameData.curMap)
+        if (GameData.PointsStale(hidePoints, "GangstersHidePoint"))
         {
             hidePoints = GameObject.FindGameObjectsWithTag("GangstersHidePoint" + GameData.curMap);
         }

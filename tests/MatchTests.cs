@@ -27,22 +27,26 @@ public class MatchTests
 
 	static void LookUp() => GameSniper.playerController.LookAt(GameSniper.playerController.position + Vector3.up);
 
-	/// <summary>Places a copy of the enemy prefab at the given offset from the player, facing the player, and runs its
-	/// Start with the game paused, so its AI has not moved yet.</summary>
-	static MonoBehaviour Spawn(GameHost host, GameObject prefab, float ahead)
+	/// <summary>Places a copy of the enemy prefab at the given offset from the player, facing the player, runs its
+	/// Start with the game paused, so its AI has not moved yet, and puts it in the given state.</summary>
+	static MonoBehaviour Spawn(GameHost host, GameObject prefab, float ahead, string state)
 	{
 		Transform player = GameObject.Find("PlayerObj").transform;
 		GameObject e = (GameObject)Object.Instantiate(prefab, player.position + Vector3.forward * ahead, Quaternion.identity);
 		e.transform.LookAt(new Vector3(player.position.x, e.transform.position.y, player.position.z));
 		GameData.gameState = GameState.GAMEPAUSE;
 		host.Frames(1);
-		return e.GetComponents<MonoBehaviour>().First(c => c.GetType().GetField("zState") != null || c is GangsterCS);
-	}
-
-	static void SetState(MonoBehaviour ai, string state)
-	{
+		MonoBehaviour ai = e.GetComponents<MonoBehaviour>().First(c => c.GetType().GetField("zState") != null || c is GangsterCS);
 		var f = ai.GetType().GetField(ai is GangsterCS ? "gState" : "zState");
 		f.SetValue(ai, System.Enum.Parse(f.FieldType, state));
+		return ai;
+	}
+
+	/// <summary>Gives a fighter its ranged skill, where its kind has one.</summary>
+	static void GiveSkill(MonoBehaviour ai)
+	{
+		var skill = ai.GetType().GetField("zSkill", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		skill?.SetValue(ai, System.Enum.Parse(skill.FieldType, "skill"));
 	}
 
 	static (int, int, int) Slots() => (GangsterCS.hasFightingGCount, GangsterCS.hasHideGCount, GangsterCS.hasRandomWalkGCount);
@@ -461,8 +465,7 @@ public class MatchTests
 		{
 			foreach (string from in new[] { "Hide", "ReadyFight", "RandomWalk", "FindingPlayer" })
 			{
-				MonoBehaviour ai = Spawn(host, prefab, 30);
-				SetState(ai, from);
+				MonoBehaviour ai = Spawn(host, prefab, 30, from);
 				GangsterCS.hasFightingGCount = from == "FindingPlayer" ? 1 : 0;
 				GangsterCS.hasHideGCount = from == "Hide" || from == "ReadyFight" ? 1 : 0;
 				GangsterCS.hasRandomWalkGCount = from == "RandomWalk" ? 1 : 0;
@@ -473,26 +476,22 @@ public class MatchTests
 				Player.bGameOver = false;  // the last enemy's death won the match: play on for the next case
 			}
 			// a fighter that the player walks up to, or that drops to its near shot, keeps its one slot
-			MonoBehaviour near = Spawn(host, prefab, 1);
-			SetState(near, "Fighting");
-			var skill = near.GetType().GetField("zSkill", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-			skill?.SetValue(near, System.Enum.Parse(skill.FieldType, "skill"));
+			MonoBehaviour near = Spawn(host, prefab, 1, "Fighting");
+			GiveSkill(near);
 			GangsterCS.hasFightingGCount = 1;
 			GangsterCS.hasHideGCount = GangsterCS.hasRandomWalkGCount = 0;
 			GameData.gameState = GameState.GAMEPLAY;
 			host.Frames(2);
 			Assert.Equal((prefab.name, 1), (prefab.name, GangsterCS.hasFightingGCount));
 			// a hider that sees the player hands its hide slot over
-			MonoBehaviour hider = Spawn(host, prefab, 8);
-			SetState(hider, "Hide");
+			MonoBehaviour hider = Spawn(host, prefab, 8, "Hide");
 			GangsterCS.hasFightingGCount = 0;
 			GangsterCS.hasHideGCount = 1;
 			GameData.gameState = GameState.GAMEPLAY;
 			host.Frames(1);
 			Assert.Equal((prefab.name, 1, 0), (prefab.name, GangsterCS.hasFightingGCount, GangsterCS.hasHideGCount));
 			// one waiting at its hide point takes a free fighting slot and hands its hide slot back
-			MonoBehaviour waiting = Spawn(host, prefab, -20);
-			SetState(waiting, "ReadyFight");
+			MonoBehaviour waiting = Spawn(host, prefab, -20, "ReadyFight");
 			GangsterCS.hasFightingGCount = 0;
 			GangsterCS.hasHideGCount = 1;
 			GameData.gameState = GameState.GAMEPLAY;
@@ -518,8 +517,7 @@ public class MatchTests
 			var hidePoints = GameObject.FindGameObjectsWithTag("GangstersHidePoint" + map).Select(p => p.transform.position).ToList();
 			foreach (GameObject prefab in prefabs)
 			{
-				MonoBehaviour ai = Spawn(host, prefab, -20);
-				SetState(ai, "Hide");
+				MonoBehaviour ai = Spawn(host, prefab, -20, "Hide");
 				GameData.gameState = GameState.GAMEPLAY;
 				host.Frames(1);
 				Assert.Contains(ai.GetComponent<NavMeshAgent>().destination, hidePoints);
@@ -538,26 +536,22 @@ public class MatchTests
 		{
 			foreach (string from in new[] { "RandomWalk", "FindingPlayer" })
 			{
-				MonoBehaviour ai = Spawn(host, prefab, 30);
-				SetState(ai, from);
+				MonoBehaviour ai = Spawn(host, prefab, 30, from);
 				ZombieModeManager.hasFightingPlayerCount = from == "FindingPlayer" ? 1 : 0;  // a search keeps the slot of the fight it left
 				ai.SendMessage("ApplyDamage", false);
 				Assert.Equal((prefab.name, from, 1), (prefab.name, from, ZombieModeManager.hasFightingPlayerCount));
-				while (ai.gameObject.tag == "Zombie") ai.SendMessage("ApplyDamage", true);
+				while (ai.gameObject.tag == prefab.tag) ai.SendMessage("ApplyDamage", true);
 				Assert.Equal(0, ZombieModeManager.hasFightingPlayerCount);
 			}
 			// a fighter that the player walks up to, or that drops to its near shot, keeps its one slot
-			MonoBehaviour near = Spawn(host, prefab, 1);
-			SetState(near, "Fighting");
-			var skill = near.GetType().GetField("zSkill", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-			skill?.SetValue(near, System.Enum.Parse(skill.FieldType, "skill"));
+			MonoBehaviour near = Spawn(host, prefab, 1, "Fighting");
+			GiveSkill(near);
 			ZombieModeManager.hasFightingPlayerCount = 1;
 			GameData.gameState = GameState.GAMEPLAY;
 			host.Frames(2);
 			Assert.Equal((prefab.name, 1), (prefab.name, ZombieModeManager.hasFightingPlayerCount));
 			// one pushed away from the crystal it attacks held no slot and frees none
-			MonoBehaviour crystal = Spawn(host, prefab, 30);
-			SetState(crystal, "FightingDestroyObj");
+			MonoBehaviour crystal = Spawn(host, prefab, 30, "FightingDestroyObj");
 			ZombieModeManager.hasFightingPlayerCount = 0;
 			GameData.gameState = GameState.GAMEPLAY;
 			host.Frames(1);
