@@ -67,9 +67,9 @@ public class BossForMixedMode : MonoBehaviour
         // Defense is a damage multiplier, not a reduction: intelligence 5 gives 0.3 - 0.05 = 0.25,
         // so each hit deals a quarter of the gun's power. It is floored at 0.2, reached at
         // intelligence 10 and above.
-        float temp = 0.3f - (intelligent * 0.01f);
-        if (temp < 0.2f) temp = 0.2f;
-        defense = temp;
+        float defenseValue = 0.3f - (intelligent * 0.01f);
+        if (defenseValue < 0.2f) defenseValue = 0.2f;
+        defense = defenseValue;
 
         // Intelligence 10 gives 3 * (1.5 + 4) = 16.5 damage per shot; the cap of 45 is reached at
         // intelligence 73 and above.
@@ -223,17 +223,17 @@ public class BossForMixedMode : MonoBehaviour
         // out. Either point array must be non-empty or indexing throws.
         if (!moveTarget)
         {
-            GameObject tempPoint;
+            GameObject targetPoint;
             if (Random.value > 0.5f)
             {
-                tempPoint = gangsterPoints[Random.Range(0, gangsterPoints.Length)];
+                targetPoint = gangsterPoints[Random.Range(0, gangsterPoints.Length)];
             }
             else
             {
-                tempPoint = hidePoints[Random.Range(0, hidePoints.Length)];
+                targetPoint = hidePoints[Random.Range(0, hidePoints.Length)];
             }
-            if (tempPoint)
-                moveTarget = tempPoint.transform;
+            if (targetPoint)
+                moveTarget = targetPoint.transform;
         }
 
         // Quotas are checked in a fixed order: fighting first, then random walk, then hide, so a
@@ -430,16 +430,16 @@ public class BossForMixedMode : MonoBehaviour
     {
         if (!randomWalkTarget)
         {
-            GameObject tempPoint;
+            GameObject targetPoint;
             if (Random.value > 0.5f)
             {
-                tempPoint = gangsterPoints[Random.Range(0, gangsterPoints.Length)];
+                targetPoint = gangsterPoints[Random.Range(0, gangsterPoints.Length)];
             }
             else
             {
-                tempPoint = hidePoints[Random.Range(0, hidePoints.Length)];
+                targetPoint = hidePoints[Random.Range(0, hidePoints.Length)];
             }
-            randomWalkTarget = tempPoint.transform;
+            randomWalkTarget = targetPoint.transform;
         }
         man.SetDestination(randomWalkTarget.position);
         if (zRandomWalk == RANDOMWALKB.run)
@@ -563,14 +563,13 @@ public class BossForMixedMode : MonoBehaviour
     bool TowardPlayer(Transform towardTo)
     {
         var look = Quaternion.LookRotation(towardTo.position - transform.position, Vector3.up);
-        var rotation = transform.rotation;
-        Vector3 tempAngle = rotation.eulerAngles;
+        Vector3 angle = transform.rotation.eulerAngles;
 
         transform.rotation = Quaternion.Slerp(transform.rotation, look, Time.deltaTime * 5.0f);
         // Only the yaw change this frame is tested; a turn under 0.1 degrees counts as facing the
         // target.
-        tempAngle -= transform.rotation.eulerAngles;
-        if (Mathf.Abs(tempAngle.y) > 0.1f)
+        angle -= transform.rotation.eulerAngles;
+        if (Mathf.Abs(angle.y) > 0.1f)
         {
             if (Time.time - intervalShootingTime > 0.8f)
             {
@@ -644,9 +643,9 @@ public class BossForMixedMode : MonoBehaviour
     }
     bool FindPlayer3(Transform target)
     {
-        Vector3 beginPoint = target.position;
+        Vector3 position = target.position;
         RaycastHit hit;
-        if (!Physics.Linecast(headobj.position, beginPoint, out hit, layerMask))
+        if (!Physics.Linecast(headobj.position, position, out hit, layerMask))
         {
             return true;
         }
@@ -674,9 +673,9 @@ public class BossForMixedMode : MonoBehaviour
     }
     bool FindPlayer2(Transform target)
     {
-        Vector3 beginPoint = target.position;
+        Vector3 position = target.position;
         RaycastHit hit;
-        if (!Physics.Linecast(headobj.position, beginPoint, out hit, layerMask))
+        if (!Physics.Linecast(headobj.position, position, out hit, layerMask))
         {
             if (playerObjForZombie && (Vector3.Distance(transform.position, playerObjForZombie.transform.position) < strikingDistance))
             {
@@ -724,9 +723,9 @@ public class BossForMixedMode : MonoBehaviour
     }
     bool FindPlayer()
     {
-        Vector3 beginPoint = towardPlayer.position;
+        Vector3 position = towardPlayer.position;
         RaycastHit hit;
-        if (Physics.Linecast(headobj.position, beginPoint, out hit, layerMask))
+        if (Physics.Linecast(headobj.position, position, out hit, layerMask))
         {
             return false;
         }
@@ -748,9 +747,9 @@ public class BossForMixedMode : MonoBehaviour
     }
     public bool bSeePlayer()
     {
-        Vector3 beginPoint = towardPlayer.position;
+        Vector3 position = towardPlayer.position;
         RaycastHit hit;
-        if (Physics.Linecast(headobj.position, beginPoint, out hit, layerMask))
+        if (Physics.Linecast(headobj.position, position, out hit, layerMask))
         {
             return false;
         }
@@ -794,11 +793,11 @@ public class BossForMixedMode : MonoBehaviour
         {
             // Headshots deal double: with defense 0.25 and gun power 40, a headshot removes 20 of
             // the 100 blood.
-            zBlood -= 2 * GameData.gunsAttackPower[(int)GameData.curSelectedGun] * defense;
+            zBlood -= 2 * GameData.gunsAttackPower[GameData.curSelectedGun] * defense;
         }
         else
         {
-            zBlood -= GameData.gunsAttackPower[(int)GameData.curSelectedGun] * defense;
+            zBlood -= GameData.gunsAttackPower[GameData.curSelectedGun] * defense;
         }
         if (zBlood > 0)
         {
@@ -838,10 +837,10 @@ public class BossForMixedMode : MonoBehaviour
             {
                 Destroy(agent);
             }
-            GameObject[] temp = GameObject.FindGameObjectsWithTag(ZombieModeManager.ZombieTag);
+            GameObject[] aliveZombies = GameObject.FindGameObjectsWithTag(ZombieModeManager.ZombieTag);
             // Only the last living enemy decides between winning the level and spawning the next
             // wave.
-            if (temp.Length == 0)
+            if (aliveZombies.Length == 0)
             {
                 if (ZombieModeManager.killedCount >= ZombieModeManager.needKillCount)
                 {

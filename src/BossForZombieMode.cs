@@ -157,17 +157,17 @@ public class BossForZombieMode : MonoBehaviour
         // movement code shown.
         if (!moveTarget)
         {
-            GameObject go;
+            GameObject targetPoint;
             if (Random.value > 0.5f)
             {
-                go = gangsterPoints[Random.Range(0, gangsterPoints.Length)];
+                targetPoint = gangsterPoints[Random.Range(0, gangsterPoints.Length)];
             }
             else
             {
-                go = hidePoints[Random.Range(0, hidePoints.Length)];
+                targetPoint = hidePoints[Random.Range(0, hidePoints.Length)];
             }
-            if (go)
-                moveTarget = go.transform;
+            if (targetPoint)
+                moveTarget = targetPoint.transform;
         }
 
         // An egg overrides every other goal except death. The interrupted state is kept in
@@ -301,18 +301,18 @@ public class BossForZombieMode : MonoBehaviour
         if (FindPlayer())
         {
             Vector3 fwd = transform.TransformDirection(Vector3.forward);
-            Vector3 pos = towardPlayer.position - transform.position;
+            Vector3 direction = towardPlayer.position - transform.position;
             // A positive dot product means the player is in front of the boss, which always
             // attacks. From behind there is an even chance of attacking or hiding.
-            if (Vector3.Dot(fwd, pos) > 0)
+            if (Vector3.Dot(fwd, direction) > 0)
             {
                 zState = BState.Fighting;
                 ZombieModeManager.hasFightingPlayerCount++;
             }
             else
             {
-                int range = Random.Range(0, 10);
-                if (range >= 5)
+                int roll = Random.Range(0, 10);
+                if (roll >= 5)
                 {
                     zState = BState.Fighting;
                     ZombieModeManager.hasFightingPlayerCount++;
@@ -430,16 +430,16 @@ public class BossForZombieMode : MonoBehaviour
     {
         if (!randomWalkTarget)
         {
-            GameObject go;
+            GameObject targetPoint;
             if (Random.value > 0.5f)
             {
-                go = gangsterPoints[Random.Range(0, gangsterPoints.Length)];
+                targetPoint = gangsterPoints[Random.Range(0, gangsterPoints.Length)];
             }
             else
             {
-                go = hidePoints[Random.Range(0, hidePoints.Length)];
+                targetPoint = hidePoints[Random.Range(0, hidePoints.Length)];
             }
-            randomWalkTarget = go.transform;
+            randomWalkTarget = targetPoint.transform;
         }
         man.SetDestination(randomWalkTarget.position);
         if (zRandomWalk == RANDOMWALKB.run)
@@ -744,13 +744,13 @@ public class BossForZombieMode : MonoBehaviour
     /// </summary>
     bool TowardPlayer(Transform towardTo)
     {
-        Quaternion am = Quaternion.LookRotation(towardTo.position - transform.position, Vector3.up);
-        Vector3 q = transform.rotation.eulerAngles;
-        transform.rotation = Quaternion.Slerp(transform.rotation, am, Time.deltaTime * 5);
+        Quaternion targetRotation = Quaternion.LookRotation(towardTo.position - transform.position, Vector3.up);
+        Vector3 angle = transform.rotation.eulerAngles;
+        transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * 5);
         // This compares raw Euler angles, so crossing 0/360 gives a large difference and counts as
         // still turning.
-        q = q - transform.rotation.eulerAngles;
-        if (Mathf.Abs(q.y) > 0.1f)
+        angle = angle - transform.rotation.eulerAngles;
+        if (Mathf.Abs(angle.y) > 0.1f)
         {
             if (Time.time - intervalShootingTime > 0.8f)
             {
@@ -922,8 +922,8 @@ public class BossForZombieMode : MonoBehaviour
             // Unlike FindPlayer, there is no distance limit here, only line of sight and the
             // player being in front.
             Vector3 fwd = transform.TransformDirection(Vector3.forward);
-            Vector3 pos = towardPlayer.position - transform.position;
-            if (Vector3.Dot(fwd, pos) > 0)
+            Vector3 direction = towardPlayer.position - transform.position;
+            if (Vector3.Dot(fwd, direction) > 0)
             {
                 return true;
             }
@@ -993,9 +993,9 @@ public class BossForZombieMode : MonoBehaviour
             zState = BState.Die;
             ZombieModeManager.totalRewardCoins += rewardCoins;
             // The agent is removed so the corpse no longer moves or blocks paths.
-            NavMeshAgent mangent = this.GetComponent("NavMeshAgent") as NavMeshAgent;
-            if (mangent)
-                Destroy(mangent);
+            NavMeshAgent agent = this.GetComponent("NavMeshAgent") as NavMeshAgent;
+            if (agent)
+                Destroy(agent);
             GameObject[] zombieGOs = GameObject.FindGameObjectsWithTag(ZombieModeManager.ZombieTag);
 
             // Only the last zombie alive decides what happens next: it ends the game as a win once

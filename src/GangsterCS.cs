@@ -119,7 +119,7 @@ public class GangsterCS : MonoBehaviour
 
 	private float bulletsPerClip = 30f;
 
-	private float bc = 30f;
+	private float clipSize = 30f;
 
 	public GameObject bfObj;
 
@@ -189,7 +189,7 @@ public class GangsterCS : MonoBehaviour
 	{
 		cc = GetComponent<CharacterController>();
 		fireEffectParticleSystem = fireEffect.GetComponent<ParticleSystem>();
-		bulletsPerClip = bc;
+		bulletsPerClip = clipSize;
 		// The point lists are static and filled while null, destroyed or of another map, so they
 		// hold the current map's points.
 		if (GameData.PointsStale(gangsterPoints, "GangstersPoint"))
@@ -204,7 +204,7 @@ public class GangsterCS : MonoBehaviour
 		int aiLevel = (int)MixedModeManager.ai;
 		// Defense multiplies incoming damage, so a lower value means a tougher enemy. At ai 0 it
 		// is 0.3, and it falls 0.01 per level to a floor of 0.2 from level 10 upward.
-		float newDefense = 0.3f - (float)aiLevel * 0.01f;
+		float newDefense = 0.3f - aiLevel * 0.01f;
 		if (newDefense < 0.2f)
 		{
 			newDefense = 0.2f;
@@ -212,13 +212,13 @@ public class GangsterCS : MonoBehaviour
 		defense = newDefense;
 		// moveFight and moveToMoveFight are static, so every Start rerolls them for all gangsters.
 		// The last one spawned sets the values for everyone.
-		moveFight = (float)aiLevel * 0.02f + 0.1f;
+		moveFight = aiLevel * 0.02f + 0.1f;
 		if (moveFight > 0.5f)
 		{
 			moveFight = 0.5f;
 		}
 		moveFight = UnityEngine.Random.Range(0.1f, moveFight);
-		moveToMoveFight = (float)aiLevel * 0.05f + 0.1f;
+		moveToMoveFight = aiLevel * 0.05f + 0.1f;
 		if (moveToMoveFight >= 0.8f)
 		{
 			moveToMoveFight = 0.8f;
@@ -226,14 +226,14 @@ public class GangsterCS : MonoBehaviour
 		moveToMoveFight = UnityEngine.Random.Range(0.1f, moveToMoveFight);
 		// Damage per hit that lands is 4 plus 0.15 per ai level, so level 20 gives 7. It reaches
 		// the 45 cap only at level 274.
-		attackforce = (float)aiLevel * 0.15f + 4f;
+		attackforce = aiLevel * 0.15f + 4f;
 		if (attackforce > 45f)
 		{
 			attackforce = 45f;
 		}
 		// Hit chance is drawn between 0.3 and a ceiling that grows 0.005 per level up to 0.8. At
 		// level 0 the range collapses to exactly 0.3.
-		hitPlayRandom = 0.3f + (float)aiLevel * 0.005f;
+		hitPlayRandom = 0.3f + aiLevel * 0.005f;
 		if (hitPlayRandom > 0.8f)
 		{
 			hitPlayRandom = 0.8f;
@@ -287,7 +287,7 @@ public class GangsterCS : MonoBehaviour
 			{
 				targetPoint = hidePoints[UnityEngine.Random.Range(0, hidePoints.Length)];
 			}
-			if ((bool)targetPoint)
+			if (targetPoint)
 			{
 				moveTarget = targetPoint.transform;
 			}
@@ -383,12 +383,12 @@ public class GangsterCS : MonoBehaviour
 			// heads straight for the player instead of a point.
 			if (bUseMoveTarget && findingPlayerCount < 3)
 			{
-				if ((bool)moveTarget)
+				if (moveTarget)
 				{
 					man.SetDestination(moveTarget.position);
 				}
 			}
-			else if ((bool)playerObj)
+			else if (playerObj)
 			{
 				man.SetDestination(playerObj.transform.position);
 			}
@@ -403,12 +403,12 @@ public class GangsterCS : MonoBehaviour
 		case FINDINGPLAYERCS.walk:
 			if (bUseMoveTarget && findingPlayerCount < 3)
 			{
-				if ((bool)moveTarget)
+				if (moveTarget)
 				{
 					man.SetDestination(moveTarget.position);
 				}
 			}
-			else if ((bool)playerObj)
+			else if (playerObj)
 			{
 				man.SetDestination(playerObj.transform.position);
 			}
@@ -441,9 +441,7 @@ public class GangsterCS : MonoBehaviour
 		
 		// Reaching the hide point puts the gangster into ReadyFight. The sight check below can
 		// still override that in the same frame.
-		float dist = Distance2Pos(base.transform.position, man.destination);
-		
-		if (dist <= reachTargetDistance)
+		if (Distance2Pos(base.transform.position, man.destination) <= reachTargetDistance)
 		{
 			gState = GangsterStateCS.ReadyFight;
 			hideTarget = null;
@@ -451,11 +449,10 @@ public class GangsterCS : MonoBehaviour
 		if (FindPlayer())
 		{
 			Vector3 forward = base.transform.TransformDirection(Vector3.forward);
-			Vector3 to = towardPlayer.position - base.transform.position;
-			float facing = Vector3.Dot(forward, to);
+			Vector3 direction = towardPlayer.position - base.transform.position;
 			// A positive dot product means the player is somewhere in the front half-plane, so the
 			// gangster engages only when already facing the player.
-			if (facing > 0f)
+			if (Vector3.Dot(forward, direction) > 0f)
 			{
 				gState = GangsterStateCS.Fighting;
 				hasFightingGCount++;
@@ -490,17 +487,15 @@ public class GangsterCS : MonoBehaviour
 		{
 			man.speed = 1.7f;
 		}
-		float dist = Distance2Pos(base.transform.position, man.destination);
-		if (dist <= reachTargetDistance)
+		if (Distance2Pos(base.transform.position, man.destination) <= reachTargetDistance)
 		{
 			randomWalkTarget = null;
 		}
 		if (FindPlayer())
 		{
 			Vector3 forward = base.transform.TransformDirection(Vector3.forward);
-			Vector3 to = towardPlayer.position - base.transform.position;
-			float facing = Vector3.Dot(forward, to);
-			if (facing > 0f)
+			Vector3 direction = towardPlayer.position - base.transform.position;
+			if (Vector3.Dot(forward, direction) > 0f)
 			{
 				gState = GangsterStateCS.Fighting;
 				hasFightingGCount++;
@@ -515,9 +510,8 @@ public class GangsterCS : MonoBehaviour
 		if (FindPlayer())
 		{
 			Vector3 forward = base.transform.TransformDirection(Vector3.forward);
-			Vector3 to = towardPlayer.position - base.transform.position;
-			float facing = Vector3.Dot(forward, to);
-			if (facing > 0f)
+			Vector3 direction = towardPlayer.position - base.transform.position;
+			if (Vector3.Dot(forward, direction) > 0f)
 			{
 				gState = GangsterStateCS.Fighting;
 				hasFightingGCount++;
@@ -576,9 +570,8 @@ public class GangsterCS : MonoBehaviour
 		if (FindPlayer())
 		{
 			Vector3 forward = base.transform.TransformDirection(Vector3.forward);
-			Vector3 to = towardPlayer.position - base.transform.position;
-			float facing = Vector3.Dot(forward, to);
-			if (facing > 0f)
+			Vector3 direction = towardPlayer.position - base.transform.position;
+			if (Vector3.Dot(forward, direction) > 0f)
 			{
 				gState = GangsterStateCS.Fighting;
 				hasFightingGCount++;
@@ -693,11 +686,11 @@ public class GangsterCS : MonoBehaviour
 		// weapons.
 		if (bAk47 || gState == GangsterStateCS.Die)
 		{
-			SendMessage("playAnimByName", (object)(string.Empty + name), SendMessageOptions.DontRequireReceiver);
+			SendMessage("playAnimByName", string.Empty + name, SendMessageOptions.DontRequireReceiver);
 		}
 		else
 		{
-			SendMessage("playAnimByName", (object)(string.Empty + name + "_m"), SendMessageOptions.DontRequireReceiver);
+			SendMessage("playAnimByName", string.Empty + name + "_m", SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
@@ -708,7 +701,7 @@ public class GangsterCS : MonoBehaviour
 			prePlayAnimName = string.Empty + gFindingPlayer;
 			if (gFindingPlayer != FINDINGPLAYERCS.Null)
 			{
-				SendMessage("playAnimByName", (object)(string.Empty + gFindingPlayer), SendMessageOptions.DontRequireReceiver);
+				SendMessage("playAnimByName", string.Empty + gFindingPlayer, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 	}
@@ -720,7 +713,7 @@ public class GangsterCS : MonoBehaviour
 			prePlayAnimName = string.Empty + gRandomWalk;
 			if (gRandomWalk != RANDOMWALKCS.Null)
 			{
-				SendMessage("playAnimByName", (object)(string.Empty + gRandomWalk), SendMessageOptions.DontRequireReceiver);
+				SendMessage("playAnimByName", string.Empty + gRandomWalk, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 	}
@@ -739,8 +732,7 @@ public class GangsterCS : MonoBehaviour
 		{
 			beginShootTime = Time.time;
 		}
-		float elapsed = Time.time - beginShootTime;
-		if (elapsed >= shootTimeInterval)
+		if (Time.time - beginShootTime >= shootTimeInterval)
 		{
 			// No shot is fired while the view is blocked or while the body is still turning toward
 			// the player.
@@ -753,7 +745,7 @@ public class GangsterCS : MonoBehaviour
 			{
 				playerObj = GameObject.Find("_Player");
 			}
-			if (UnityEngine.Random.value <= hitPlayRandom && (bool)playerObj)
+			if (UnityEngine.Random.value <= hitPlayRandom && playerObj)
 			{
 				playerObj.SendMessage("ApplyDamage", attackforce, SendMessageOptions.DontRequireReceiver);
 			}
@@ -825,7 +817,7 @@ public class GangsterCS : MonoBehaviour
 				{
 					bUseMoveTarget = false;
 				}
-				else if ((float)UnityEngine.Random.Range(1, 100) <= GameData.terroristsIntelligent + 50f)
+				else if (UnityEngine.Random.Range(1, 100) <= GameData.terroristsIntelligent + 50f)
 				{
 					bUseMoveTarget = false;
 				}
@@ -866,7 +858,7 @@ public class GangsterCS : MonoBehaviour
 	{
 		if (gState != GangsterStateCS.Die)
 		{
-			bulletsPerClip = bc;
+			bulletsPerClip = clipSize;
 			gState = GangsterStateCS.Fighting;
 		}
 	}
@@ -911,7 +903,7 @@ public class GangsterCS : MonoBehaviour
 		if (bHitHead)
 		{
 			// A head shot raises the reward by half, truncated: 53 becomes 79.
-			rewardCoins = (int)((float)rewardCoins * 1.5f);
+			rewardCoins = (int)(rewardCoins * 1.5f);
 			Messenger.Broadcast("ShowHeadShot");
 			MixedModeManager.headshots++;
 			Messenger.Broadcast("PlayNiceSound");
@@ -928,7 +920,7 @@ public class GangsterCS : MonoBehaviour
 		gState = GangsterStateCS.Die;
 		MixedModeManager.totalRewardCoins += rewardCoins;
 		NavMeshAgent navMeshAgent = GetComponent("NavMeshAgent") as NavMeshAgent;
-		if ((bool)navMeshAgent)
+		if (navMeshAgent)
 		{
 			UnityEngine.Object.Destroy(navMeshAgent);
 		}

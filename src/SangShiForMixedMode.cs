@@ -81,12 +81,12 @@ public class SangShiForMixedMode : MonoBehaviour {
                 man = GetComponent<NavMeshAgent>();
 
                 //设置防御力、攻击力 暂时按指数来设置
-                int temp = (int)MixedModeManager.ai;
+                int aiLevel = (int)MixedModeManager.ai;
 
                 // Defense multiplies incoming damage, so a lower value means a tougher enemy. It
                 // drops 0.01 per ai level and reaches the 0.20 floor at level 10. For example,
                 // level 5 gives 0.25.
-                defense = 0.30f - temp * 0.01f;
+                defense = 0.30f - aiLevel * 0.01f;
                 if (defense < 0.20f)
                 {
                         defense = 0.20f;
@@ -94,14 +94,14 @@ public class SangShiForMixedMode : MonoBehaviour {
 
                 // Level 0 gives 3 * 4 = 12 damage per shot. Each level adds 0.45, so the cap of 45
                 // is reached a little above level 73.
-                attackforce = 3f * (temp * 0.15f + 4f);
+                attackforce = 3f * (aiLevel * 0.15f + 4f);
                 if (attackforce > 45f)
                 {
                         attackforce = 45f; //解放者已经是太过变态了，大于此可以秒杀玩家。（前提是不出现穿墙现象，不开Npc无敌）
                 }
                 // The upper bound rises 0.005 per level and reaches the 0.80 cap at level 100. The
                 // final value is then drawn between 0.45 and that bound.
-                hitPlayRandom = 0.30f + temp * 0.005f;
+                hitPlayRandom = 0.30f + aiLevel * 0.005f;
                 if (hitPlayRandom > 0.80f)
                 {
                         hitPlayRandom = 0.80f;
@@ -159,18 +159,18 @@ public class SangShiForMixedMode : MonoBehaviour {
                 //到达目的地则目的地为空 随机取新的目的地
                 if (!moveTarget)
                 {
-                        GameObject gObj;
+                        GameObject targetPoint;
                         if (UnityEngine.Random.value > 0.50f)
                         {
-                                gObj = gangsterPoints[UnityEngine.Random.Range(0, gangsterPoints.Length)];
+                                targetPoint = gangsterPoints[UnityEngine.Random.Range(0, gangsterPoints.Length)];
                         }
                         else
                         {
-                                gObj = hidePoints[UnityEngine.Random.Range(0, hidePoints.Length)];
+                                targetPoint = hidePoints[UnityEngine.Random.Range(0, hidePoints.Length)];
                         }
-                        if (gObj)
+                        if (targetPoint)
                         {
-                                moveTarget = gObj.transform;
+                                moveTarget = targetPoint.transform;
                         }
                 }
                 //控制去随机地点和原地射击的数量
@@ -379,16 +379,16 @@ public class SangShiForMixedMode : MonoBehaviour {
 
                 if (!randomWalkTarget)
                 {
-                        GameObject gObj;
+                        GameObject targetPoint;
                         if (UnityEngine.Random.value > 0.50f)
                         {
-                                gObj = gangsterPoints[UnityEngine.Random.Range(0, gangsterPoints.Length)];
+                                targetPoint = gangsterPoints[UnityEngine.Random.Range(0, gangsterPoints.Length)];
                         }
                         else
                         {
-                                gObj = hidePoints[UnityEngine.Random.Range(0, hidePoints.Length)];
+                                targetPoint = hidePoints[UnityEngine.Random.Range(0, hidePoints.Length)];
                         }
-                        randomWalkTarget = gObj.transform;
+                        randomWalkTarget = targetPoint.transform;
                 }
 
                 man.SetDestination(randomWalkTarget.position);
@@ -605,10 +605,10 @@ public class SangShiForMixedMode : MonoBehaviour {
 
         private bool FindPlayer2()
         {
-                Vector3 pos2 = towardPlayer.position;
+                Vector3 position = towardPlayer.position;
 
                 RaycastHit hit;
-                if (!Physics.Linecast(headobj.position, pos2, out hit, layerMask.value))  //之间没有障碍物
+                if (!Physics.Linecast(headobj.position, position, out hit, layerMask.value))  //之间没有障碍物
                 {
                         // Line of sight alone is not enough: the player must also be within
                         // strikingDistance on the flat plane, or the enemy goes back to searching.
@@ -661,10 +661,10 @@ public class SangShiForMixedMode : MonoBehaviour {
 
         private bool FindPlayer()
         {
-                Vector3 pos2 = towardPlayer.position;
+                Vector3 position = towardPlayer.position;
 
                 RaycastHit hit;
-                if (Physics.Linecast(headobj.position, pos2, out hit, layerMask.value))
+                if (Physics.Linecast(headobj.position, position, out hit, layerMask.value))
                 {
                         return false;
                 }
@@ -680,10 +680,10 @@ public class SangShiForMixedMode : MonoBehaviour {
 
         public bool bSeePlayer()
         {
-                Vector3 pos2 = towardPlayer.position;
+                Vector3 position = towardPlayer.position;
 
                 RaycastHit hit;
-                if (Physics.Linecast(headobj.position, pos2, out hit, layerMask.value))
+                if (Physics.Linecast(headobj.position, position, out hit, layerMask.value))
                 {
                         return false;
                 }
@@ -770,16 +770,16 @@ public class SangShiForMixedMode : MonoBehaviour {
                         MixedModeManager.totalRewardCoins += rewardCoins; //得到击杀怪物的钱
                         // Removing the agent leaves the body in place. DoAi has no Die case, so
                         // the agent is not used again.
-                        NavMeshAgent a = GetComponent("NavMeshAgent") as NavMeshAgent; //删除导航，让其成为躺尸体
-                        if (a)
+                        NavMeshAgent agent = GetComponent("NavMeshAgent") as NavMeshAgent; //删除导航，让其成为躺尸体
+                        if (agent)
                         {
-                                Destroy(a);
+                                Destroy(agent);
                         }
                         //判断是否所有的敌人都死亡。
-                        GameObject[] gObj = GameObject.FindGameObjectsWithTag(ZombieModeManager.ZombieTag);
+                        GameObject[] aliveZombies = GameObject.FindGameObjectsWithTag(ZombieModeManager.ZombieTag);
                         // The round ends only when no living enemy is left. It is won once
                         // killedCount meets needKillCount; otherwise another wave is requested.
-                        if (gObj.Length == 0)
+                        if (aliveZombies.Length == 0)
                         {
                                 if (MixedModeManager.killedCount >= MixedModeManager.needKillCount)
                                 {

@@ -116,13 +116,13 @@ public class SangShiForZombieMode : MonoBehaviour
         // early rounds of the player search.
         if (!moveTarget)
         {
-            GameObject obj;
+            GameObject targetPoint;
 			if(UnityEngine.Random.value > 0.5){
-				obj = gangsterPoints[UnityEngine.Random.Range(0,gangsterPoints.Length)];
+				targetPoint = gangsterPoints[UnityEngine.Random.Range(0,gangsterPoints.Length)];
 			}else{
-				obj = hidePoints[UnityEngine.Random.Range(0,hidePoints.Length)];
+				targetPoint = hidePoints[UnityEngine.Random.Range(0,hidePoints.Length)];
 			}
-			if(obj)moveTarget = obj.transform;
+			if(targetPoint)moveTarget = targetPoint.transform;
         }
         // A bait egg overrides every other goal except death. The current state is saved so it can
         // be restored once the egg is gone.
@@ -184,16 +184,16 @@ public class SangShiForZombieMode : MonoBehaviour
     {
         if (FindPlayer())
         {
-            Vector3 _towarded = transform.TransformDirection(Vector3.forward);
-            Vector3 _towarding = towardPlayer.position - transform.position;
+            Vector3 forward = transform.TransformDirection(Vector3.forward);
+            Vector3 direction = towardPlayer.position - transform.position;
             // A positive dot product means the player is in front of the zombie. Such a zombie
             // always fights, while one with the player behind it fights or hides with even odds.
-            if(Vector3.Dot(_towarded,_towarding) > 0){
+            if(Vector3.Dot(forward,direction) > 0){
 				zState = SangShiState.Fighting;
 				ZombieModeManager.hasFightingPlayerCount++;
 			}else{
-				int number = UnityEngine.Random.Range(0,10);
-				if(number >= 5){
+				int roll = UnityEngine.Random.Range(0,10);
+				if(roll >= 5){
 					zState = SangShiState.Fighting;
 					ZombieModeManager.hasFightingPlayerCount++;
 				}else{
@@ -356,13 +356,13 @@ public class SangShiForZombieMode : MonoBehaviour
     {
         if (!randomWalkTarget)
         {
-            GameObject obj;
+            GameObject targetPoint;
 			if(UnityEngine.Random.value > 0.5){
-				obj = gangsterPoints[UnityEngine.Random.Range(0,gangsterPoints.Length)];
+				targetPoint = gangsterPoints[UnityEngine.Random.Range(0,gangsterPoints.Length)];
 			}else{
-				obj = hidePoints[UnityEngine.Random.Range(0,hidePoints.Length)];
+				targetPoint = hidePoints[UnityEngine.Random.Range(0,hidePoints.Length)];
 			}
-            randomWalkTarget = obj.transform;
+            randomWalkTarget = targetPoint.transform;
         }
         man.SetDestination(randomWalkTarget.position);
         if (zRandomWalk == RANDOMWALKSS.run)
@@ -588,11 +588,11 @@ public class SangShiForZombieMode : MonoBehaviour
     bool FindPlayer2()
     {
         Vector3 playerBodyPos = towardPlayer.position;
-        RaycastHit tempHit;
+        RaycastHit hit;
         // Linecast returns false when nothing on layerMask lies between head and player, which
         // means the player is visible. Visibility alone is not enough to attack: the zombie must
         // also be within strikingDistance.
-        if (!Physics.Linecast(headobj.position, playerBodyPos, out tempHit, layerMask.value))
+        if (!Physics.Linecast(headobj.position, playerBodyPos, out hit, layerMask.value))
         {
             if (playerObjForZombie && Distance2Pos(transform.position,playerObjForZombie.transform.position) < strikingDistance) return true;
             zState = SangShiState.FindingPlayer;
@@ -644,8 +644,8 @@ public class SangShiForZombieMode : MonoBehaviour
     bool FindPlayer()
     {
         Vector3 playerBodyPos = towardPlayer.position;
-        RaycastHit tempHit;
-        if (Physics.Linecast(headobj.position, playerBodyPos, out tempHit, layerMask.value))
+        RaycastHit hit;
+        if (Physics.Linecast(headobj.position, playerBodyPos, out hit, layerMask.value))
         {
             return false;
         }
@@ -661,16 +661,16 @@ public class SangShiForZombieMode : MonoBehaviour
 	public bool bSeePlayer()
 	{
 		Vector3 playerBodyPos = towardPlayer.position;
-        RaycastHit tempHit;
-        if (Physics.Linecast(headobj.position, playerBodyPos, out tempHit, layerMask.value))
+        RaycastHit hit;
+        if (Physics.Linecast(headobj.position, playerBodyPos, out hit, layerMask.value))
         {
 			return false;
         }
-		Vector3 _towarded = transform.TransformDirection(Vector3.forward);
-		Vector3 _towarding = towardPlayer.position - transform.position;
+		Vector3 forward = transform.TransformDirection(Vector3.forward);
+		Vector3 direction = towardPlayer.position - transform.position;
 		// Unlike FindPlayer, this check has no range limit. The player only needs to be
 		// unobstructed and in front of the zombie.
-		if(Vector3.Dot(_towarded,_towarding) > 0){
+		if(Vector3.Dot(forward,direction) > 0){
 			return true;
 		}
 		return false;
@@ -737,10 +737,10 @@ public class SangShiForZombieMode : MonoBehaviour
         ZombieModeManager.totalRewardCoins += rewardCoins;
         // The agent is destroyed so a dead zombie stops pathing. The death branch of DoPlay does
         // not use it.
-        NavMeshAgent nma = GetComponent("NavMeshAgent") as NavMeshAgent;
-        if (nma) Destroy(nma);
-        GameObject[] objs = GameObject.FindGameObjectsWithTag(ZombieModeManager.ZombieTag);
-        if (objs.Length == 0)
+        NavMeshAgent agent = GetComponent("NavMeshAgent") as NavMeshAgent;
+        if (agent) Destroy(agent);
+        GameObject[] aliveZombies = GameObject.FindGameObjectsWithTag(ZombieModeManager.ZombieTag);
+        if (aliveZombies.Length == 0)
         {
             if (ZombieModeManager.killedCount >= ZombieModeManager.needKillCount)
             {

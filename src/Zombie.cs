@@ -70,9 +70,9 @@ public class Zombie : MonoBehaviour {
 		int terroristsIntelligent = (int)GameData.terroristsIntelligent;
 		// Higher intelligence lowers defence down to 0.2. A lower value means less damage taken,
 		// so the enemy is tougher.
-		float defensef = 0.3f - terroristsIntelligent*0.01f;
-		if(defensef < 0.2f)defensef = 0.2f;
-		defense = defensef;
+		float defenseValue = 0.3f - terroristsIntelligent*0.01f;
+		if(defenseValue < 0.2f)defenseValue = 0.2f;
+		defense = defenseValue;
 		attackforce = 3f * (terroristsIntelligent * 0.15f + 4);
 		if(attackforce > 45)attackforce = 45;
 		hitPlayRandom = 0.3f + terroristsIntelligent * 0.005f;
@@ -105,13 +105,13 @@ public class Zombie : MonoBehaviour {
 		
 		if(!moveTarget)
 		{
-			GameObject po;
+			GameObject targetPoint;
 			if(UnityEngine.Random.value > 0.5f)
-				po = GangsterCS.gangsterPoints[UnityEngine.Random.Range(0, GangsterCS.gangsterPoints.Length)];
+				targetPoint = GangsterCS.gangsterPoints[UnityEngine.Random.Range(0, GangsterCS.gangsterPoints.Length)];
 			else
-				po = GangsterCS.hidePoints[UnityEngine.Random.Range(0, GangsterCS.hidePoints.Length)];
-			if(po)
-				moveTarget = po.transform;
+				targetPoint = GangsterCS.hidePoints[UnityEngine.Random.Range(0, GangsterCS.hidePoints.Length)];
+			if(targetPoint)
+				moveTarget = targetPoint.transform;
 		}
 		
 		// A ReadyFight enemy can also be promoted here while fighting slots are free, handing its
@@ -261,12 +261,12 @@ public class Zombie : MonoBehaviour {
 	{
 		if(!randomWalkTarget)
 		{
-			GameObject po;
+			GameObject targetPoint;
 			if(UnityEngine.Random.value > 0.5f)
-				po = GangsterCS.gangsterPoints[UnityEngine.Random.Range(0, GangsterCS.gangsterPoints.Length)];
+				targetPoint = GangsterCS.gangsterPoints[UnityEngine.Random.Range(0, GangsterCS.gangsterPoints.Length)];
 			else
-				po = GangsterCS.hidePoints[UnityEngine.Random.Range(0, GangsterCS.hidePoints.Length)];
-			randomWalkTarget = po.transform;
+				targetPoint = GangsterCS.hidePoints[UnityEngine.Random.Range(0, GangsterCS.hidePoints.Length)];
+			randomWalkTarget = targetPoint.transform;
 		}
 		man.SetDestination(randomWalkTarget.position);
 		
@@ -318,17 +318,17 @@ public class Zombie : MonoBehaviour {
 		{
 			//确定僵尸前面是否有玩家
 			Vector3 forward = transform.TransformDirection(Vector3.forward);
-			Vector3 target = GangsterCS.towardPlayer.position - transform.position;
+			Vector3 direction = GangsterCS.towardPlayer.position - transform.position;
 			// A positive dot product means the player is in front of the enemy.
-			if(Vector3.Dot(forward, target) > 0)
+			if(Vector3.Dot(forward, direction) > 0)
 			{
 				zState = ZombieState.Fighting;
 				GangsterCS.hasFightingGCount += 1;
 			}
 			else
 			{
-				int p = UnityEngine.Random.Range(0, 10);
-				if(p >= 5)
+				int roll = UnityEngine.Random.Range(0, 10);
+				if(roll >= 5)
 				{
 					zState = ZombieState.Fighting;
 					GangsterCS.hasFightingGCount += 1;
@@ -410,12 +410,12 @@ public class Zombie : MonoBehaviour {
 	
 	void PlayFight()
 	{
-		string v = string.Empty + zFighting;
-		if(prePlayAnimName.Equals(v)) return;
+		string animName = string.Empty + zFighting;
+		if(prePlayAnimName.Equals(animName)) return;
 		
-		prePlayAnimName = v;
+		prePlayAnimName = animName;
 		if(zFighting != FIGHTINGZB.None)
-			SendMessage("playAnimByName", v, SendMessageOptions.DontRequireReceiver);
+			SendMessage("playAnimByName", animName, SendMessageOptions.DontRequireReceiver);
 	}
 	
 	void PlayReadyFight()
@@ -497,9 +497,9 @@ public class Zombie : MonoBehaviour {
 			GangsterCS.towardPlayer = GameObject.Find("towardto").transform;
 		}
 		
-		Quaternion targetv = Quaternion.LookRotation(GangsterCS.towardPlayer.position - transform.position, Vector3.up);
+		Quaternion targetRotation = Quaternion.LookRotation(GangsterCS.towardPlayer.position - transform.position, Vector3.up);
 		Vector3 before = transform.rotation.eulerAngles;
-		transform.rotation = Quaternion.Slerp(transform.rotation, targetv, Time.deltaTime * 5);
+		transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * 5);
 		Vector3 after = transform.rotation.eulerAngles;
 		after = before - after;
 		
@@ -611,8 +611,8 @@ public class Zombie : MonoBehaviour {
 		
 		//确定僵尸前面是否有玩家
 		Vector3 forward = transform.TransformDirection(Vector3.forward);
-		Vector3 targetv = GangsterCS.towardPlayer.position - transform.position;
-		if(Vector3.Dot(forward, targetv) > 0)
+		Vector3 direction = GangsterCS.towardPlayer.position - transform.position;
+		if(Vector3.Dot(forward, direction) > 0)
 		{
 			return true;
 		}
@@ -677,10 +677,10 @@ public class Zombie : MonoBehaviour {
 			Destroy(GetComponent("NavMeshAgent"));
 			SendMessage("ZombieDieSound");
 			
-			GameObject[] gs = GameObject.FindGameObjectsWithTag("Gangsters");
+			GameObject[] aliveGangsters = GameObject.FindGameObjectsWithTag("Gangsters");
 			// Last one alive: either the next level is started after 2 seconds, or a new wave is
 			// spawned.
-			if(gs.Length == 0)
+			if(aliveGangsters.Length == 0)
 			{
 				if(GameData.gCountKilled_DefaultMode >= GameData.gCount_CustomMode)
 					Invoke("MakeNextLevel", 2);

@@ -125,8 +125,8 @@ public class ZombieForMixedMode : MonoBehaviour {
 		rewardCoins=(int)(16/defense);		
 		// The int overload of Random.Range excludes its max, so the +1 lets shootnear be picked.
 		zSkill=(SKILLZ)Random.Range((int)SKILLZ.skill,(int)SKILLZ.shootnear+1);
-		zbSound=(ZBSound)GetComponent<ZBSound>();
-		zombieAnim=(ZombieAnim)GetComponent<ZombieAnim>();
+		zbSound=GetComponent<ZBSound>();
+		zombieAnim=GetComponent<ZombieAnim>();
 	}
 	void Update () {
 		if(GameData.gameState==GameState.GAMEPAUSE)return;
@@ -269,8 +269,7 @@ public class ZombieForMixedMode : MonoBehaviour {
 	}
 	private void DoHideAi(){
 		if(!hideTarget){
-			GameObject target=hidePoints[Random.Range(0,hidePoints.Length)];
-			hideTarget=target.transform;
+			hideTarget=hidePoints[Random.Range(0,hidePoints.Length)].transform;
 		}
 		man.SetDestination(hideTarget.position);
 		if(zHide==HIDEZ.run){
@@ -490,11 +489,11 @@ public class ZombieForMixedMode : MonoBehaviour {
 		}
 	}
 	private bool TowardPlayer(Transform towardTo){
-		Quaternion prerot=Quaternion.LookRotation(towardTo.position-transform.position,Vector3.up);
+		Quaternion targetRotation=Quaternion.LookRotation(towardTo.position-transform.position,Vector3.up);
 		Vector3 lastEulerAngles=transform.rotation.eulerAngles;
 		// This turns the enemy a fraction of the way per frame. A yaw change above 0.1 degrees
 		// counts as still turning.
-		transform.rotation=Quaternion.Slerp(transform.rotation,prerot,Time.deltaTime*5);
+		transform.rotation=Quaternion.Slerp(transform.rotation,targetRotation,Time.deltaTime*5);
 		lastEulerAngles-=transform.rotation.eulerAngles;
 		if(Mathf.Abs(lastEulerAngles.y)>0.1f){
 			if(Time.time-intervalShootingTime>0.8f){
@@ -693,11 +692,11 @@ public class ZombieForMixedMode : MonoBehaviour {
 			zState=ZState.Die;
 			MixedModeManager.totalRewardCoins+=rewardCoins;
 			
-			NavMeshAgent nm=GetComponent("NavMeshAgent") as NavMeshAgent;
-			if(nm){
+			NavMeshAgent agent=GetComponent("NavMeshAgent") as NavMeshAgent;
+			if(agent){
 				// The agent is destroyed after Stop. From here on, any man call would hit a
 				// destroyed component.
-				Destroy(nm);
+				Destroy(agent);
 			}
 			GameObject[] zombies=GameObject.FindGameObjectsWithTag(ZombieModeManager.ZombieTag);
 			// Only the last living enemy ends the round: it is a win if enough kills exist,

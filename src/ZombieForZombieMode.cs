@@ -210,20 +210,20 @@ public class ZombieForZombieMode : MonoBehaviour {
         // is chosen on the next frame.
         if (!moveTarget)
         {
-            GameObject tempObj;
+            GameObject targetPoint;
             //攻击小道去袭击
             if (Random.value > 0.5f)
             {
-                tempObj = gangsterPoints[Random.Range(0, gangsterPoints.Length)];
+                targetPoint = gangsterPoints[Random.Range(0, gangsterPoints.Length)];
             }
             else
             { //从后门进攻
-                tempObj = hidePoints[Random.Range(0, hidePoints.Length)];
+                targetPoint = hidePoints[Random.Range(0, hidePoints.Length)];
             }
 
-            if (tempObj)
+            if (targetPoint)
             {
-                moveTarget = tempObj.transform;
+                moveTarget = targetPoint.transform;
             }
         }
         // A carried item overrides every other goal. The current state is remembered so it can be
@@ -287,18 +287,16 @@ public class ZombieForZombieMode : MonoBehaviour {
     {
         if(this.zSkill == SKILLZ.skill)
         {
-            float dis = Distance2Pos(this.transform.position, Egg.eggTran.position);
-            if(dis >= 8f)
+            if(Distance2Pos(this.transform.position, Egg.eggTran.position) >= 8f)
             {
                 zState = ZState.FindingEggObj;
                 zFindingEggObj = FINDINGEGGOBJZ.None;
                 return;
             }
 
-            bool tt = TowardPlayer(Egg.eggTran.transform);
             // TowardPlayer returns false once facing is settled, or every 0.8 s while still
             // turning, so firing can happen mid-turn.
-            if (!tt)
+            if (!TowardPlayer(Egg.eggTran.transform))
             {
                 if (beginShootTime == 0.0f)
                 {
@@ -316,8 +314,7 @@ public class ZombieForZombieMode : MonoBehaviour {
         }
         else
         {
-            float dis = Distance2Pos(this.transform.position, Egg.eggTran.position);
-            if (dis >= reachTargetDistance)
+            if (Distance2Pos(this.transform.position, Egg.eggTran.position) >= reachTargetDistance)
             {
                 zState = ZState.FindingEggObj;
                 zFindingEggObj = FINDINGEGGOBJZ.None;
@@ -374,9 +371,9 @@ public class ZombieForZombieMode : MonoBehaviour {
             }
             else
             {
-                int r = Random.Range(0, 10);
+                int roll = Random.Range(0, 10);
 
-                if (r >= 5)
+                if (roll >= 5)
                 {
                     zState = ZState.Fighting;
                     ZombieModeManager.hasFightingPlayerCount ++;
@@ -534,17 +531,17 @@ public class ZombieForZombieMode : MonoBehaviour {
 
         if (!randomWalkTarget)
         {
-            GameObject tempObj;
+            GameObject targetPoint;
             //攻击小道去袭击
             if (Random.value > 0.5f)
             {
-                tempObj = gangsterPoints[Random.Range(0, gangsterPoints.Length)];
+                targetPoint = gangsterPoints[Random.Range(0, gangsterPoints.Length)];
             }
             else
             { //从后门进攻
-                tempObj = hidePoints[Random.Range(0, hidePoints.Length)];
+                targetPoint = hidePoints[Random.Range(0, hidePoints.Length)];
             }
-            randomWalkTarget = tempObj.transform;
+            randomWalkTarget = targetPoint.transform;
         }
 
         man.SetDestination(randomWalkTarget.position);
@@ -668,8 +665,7 @@ public class ZombieForZombieMode : MonoBehaviour {
                     //重新寻找玩家准备发动攻击
                     if (FindPlayer3(towardPlayer))
                     {
-                        bool tt = TowardPlayer(towardPlayer);
-                        if (!tt)
+                        if (!TowardPlayer(towardPlayer))
                         {
                             ShootGun();
                         }
@@ -680,8 +676,7 @@ public class ZombieForZombieMode : MonoBehaviour {
                 {
                     if (FindPlayer2(towardPlayer))
                     {
-                        bool tt = TowardPlayer(towardPlayer);
-                        if (!tt)
+                        if (!TowardPlayer(towardPlayer))
                         {
                             ShootGun();
                         }
@@ -742,9 +737,7 @@ public class ZombieForZombieMode : MonoBehaviour {
 
                 if (FindDestroyPos3(destroyPos.transform))
                 {
-                    bool tt = TowardPlayer(destroyPos.transform);
-
-                    if (!tt)
+                    if (!TowardPlayer(destroyPos.transform))
                     {
                         if (beginShootTime == 0.0f)
                         {
@@ -767,8 +760,7 @@ public class ZombieForZombieMode : MonoBehaviour {
                 {
                     if (FindDestroyPos2(destroyPos.transform))
                     {
-                        bool tt = TowardPlayer(destroyPos.transform);
-                        if (!tt)
+                        if (!TowardPlayer(destroyPos.transform))
                         {
                             if (beginShootTime == 0.0f)
                             {
@@ -954,12 +946,12 @@ public class ZombieForZombieMode : MonoBehaviour {
     private bool TowardPlayer(Transform towardTo)
     {
 
-        Quaternion rotOld = Quaternion.LookRotation(towardTo.position - transform.position, Vector3.up);
+        Quaternion targetRotation = Quaternion.LookRotation(towardTo.position - transform.position, Vector3.up);
 
         Vector3 angle = transform.rotation.eulerAngles;
 
         //新的朝向与原来朝向之间差值
-        transform.rotation = Quaternion.Slerp(transform.rotation, rotOld, Time.deltaTime * 5.0f);
+        transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * 5.0f);
         angle = angle - transform.rotation.eulerAngles;
         if (Mathf.Abs(angle.y) > 0.1f)
         {
@@ -1075,8 +1067,8 @@ public class ZombieForZombieMode : MonoBehaviour {
         else
         {
 
-            int r = Random.Range(1, 100);
-            if (r <= GameData.terroristsIntelligent + 50.0f)
+            int roll = Random.Range(1, 100);
+            if (roll <= GameData.terroristsIntelligent + 50.0f)
             {
                 bUseMoveTarget = false;
             }
@@ -1110,8 +1102,8 @@ public class ZombieForZombieMode : MonoBehaviour {
             }
             else
             {
-                int r = Random.Range(1, 100);
-                if (r <= GameData.terroristsIntelligent + 50.0f)
+                int roll = Random.Range(1, 100);
+                if (roll <= GameData.terroristsIntelligent + 50.0f)
                 {
                     bUseMoveTarget = false;
                 }
@@ -1133,8 +1125,8 @@ public class ZombieForZombieMode : MonoBehaviour {
         else
         {
 
-            int r = Random.Range(1, 100);
-            if (r <= GameData.terroristsIntelligent + 50.0f)
+            int roll = Random.Range(1, 100);
+            if (roll <= GameData.terroristsIntelligent + 50.0f)
             {
                 bUseMoveTarget = false;
             }
@@ -1269,11 +1261,11 @@ public class ZombieForZombieMode : MonoBehaviour {
                 Destroy(agent);
             }
 
-            GameObject[] gos = GameObject.FindGameObjectsWithTag(ZombieModeManager.ZombieTag);
+            GameObject[] aliveZombies = GameObject.FindGameObjectsWithTag(ZombieModeManager.ZombieTag);
 
             // Only the last enemy alive decides the round: it ends in a win once the kill target
             // is met, or else requests more enemies.
-            if ((gos.Length == 0))
+            if ((aliveZombies.Length == 0))
             {
                 if (ZombieModeManager.killedCount >= ZombieModeManager.needKillCount)
                 {
