@@ -123,7 +123,7 @@ public class ComposeC : MonoBehaviour {
 		
 		// The gun level plus one stars are shown, so level 0 shows one star. stars must hold at
 		// least 5 entries.
-		for(int i=0;i<5;i++){
+		for(int i=0;i<GameData.MaxGunLevel;i++){
 			if(i<GameData.LV[gunindex]+1){
 				stars[i].SetActiveRecursively(true);
 			}else{
@@ -131,11 +131,11 @@ public class ComposeC : MonoBehaviour {
 			}
 		}
 		
-		Vector3 v;
+		Vector3 scale;
 		// This resizes the sprite to its own pixel size using the shared scale ratio.
-		v.x=gunSprite.atlas.GetSprite(gunSprite.spriteName).inner.width*sXScale;
-		v.y=gunSprite.atlas.GetSprite(gunSprite.spriteName).inner.height*sYScale;
-		v.z=gunSprite.transform.localScale.z;
-		gunSprite.transform.localScale=v;
+		scale.x=gunSprite.atlas.GetSprite(gunSprite.spriteName).inner.width*sXScale;
+		scale.y=gunSprite.atlas.GetSprite(gunSprite.spriteName).inner.height*sYScale;
+		scale.z=gunSprite.transform.localScale.z;
+		gunSprite.transform.localScale=scale;
 	}
 }

@@ -87,10 +87,10 @@ public class GameOverC : MonoBehaviour
         {
             result[j].gameObject.SetActiveRecursively(false);
         }
-        foreach (TweenPosition c in resultItems)
+        foreach (TweenPosition resultItem in resultItems)
         {
-            c.Reset();
-            c.Play(true);
+            resultItem.Reset();
+            resultItem.Play(true);
             
         }
 
@@ -175,23 +175,23 @@ public class GameOverC : MonoBehaviour
 	                // Hit ratio for the grade, e.g. 17 hits out of 20 shots is 0.85, which gives
 	                // grade A and 4 stars. With zero shots the float division gives NaN or
 	                // infinity rather than throwing; NaN fails every comparison and lands on D.
-	                float p = ((float)GameData.shoothited)/((float)GameData.shootCount);
+	                float hitRatio = ((float)GameData.shoothited)/((float)GameData.shootCount);
 	                Debug.Log(GameData.shoothited);
 	                Debug.Log(GameData.shootCount);
 	                int star = 0;
 	                // Bands: above 0.8 is A, above 0.65 is B, 0.45 to 0.65 inclusive is C,
 	                // anything lower is D.
-	                if (p > 0.8f)
+	                if (hitRatio > 0.8f)
 	                {
 	                    star = 4;
 	                    getScore.text = "A";
 	                }
-	                else if (p <= 0.8f && p > 0.65f)
+	                else if (hitRatio <= 0.8f && hitRatio > 0.65f)
 	                { 
 	                    star = 3;
 	                    getScore.text = "B";
 	                }
-	                else if (p <= 0.65f && p >= 0.45f) { 
+	                else if (hitRatio <= 0.65f && hitRatio >= 0.45f) { 
 	                    star = 2;
 	                    getScore.text = "C";
 	                }
@@ -310,32 +310,32 @@ public class GameOverC : MonoBehaviour
         }
 
         //update armor and life
-        int inIndex = GameData.curSelectedProps[1];
+        int tier = GameData.curSelectedProps[1];
         // Row 0 of ArmorCP is the count and row 3 the remaining life. Each match uses one life
         // point, and at zero life one item is consumed. Life is not refilled here.
-        if (GameData.ArmorCP[0, inIndex] > 0)
+        if (GameData.ArmorCP[0, tier] > 0)
         {
-            GameData.ArmorCP[3, inIndex]--;
-            if (GameData.ArmorCP[3, inIndex] <= 0)
+            GameData.ArmorCP[3, tier]--;
+            if (GameData.ArmorCP[3, tier] <= 0)
             {
-                GameData.ArmorCP[0, inIndex]--;
+                GameData.ArmorCP[0, tier]--;
             }
-            GameData.savePropCount(1, inIndex, GameData.ArmorCP[0, inIndex],false);
-            GameData.savePropLife(1, inIndex, GameData.ArmorCP[3, inIndex]);
+            GameData.savePropCount(1, tier, GameData.ArmorCP[0, tier],false);
+            GameData.savePropLife(1, tier, GameData.ArmorCP[3, tier]);
         }
 
 
         //update glove and life
-        inIndex = GameData.curSelectedProps[0];
-        if (GameData.GlovesCP[0, inIndex] > 0)
+        tier = GameData.curSelectedProps[0];
+        if (GameData.GlovesCP[0, tier] > 0)
         {
-            GameData.GlovesCP[3, inIndex]--;
-            if (GameData.GlovesCP[3, inIndex] <= 0)
+            GameData.GlovesCP[3, tier]--;
+            if (GameData.GlovesCP[3, tier] <= 0)
             {
-                GameData.GlovesCP[0, inIndex]--;
+                GameData.GlovesCP[0, tier]--;
             }
-            GameData.savePropCount(0, inIndex, GameData.GlovesCP[0, inIndex],false);
-            GameData.savePropLife(0, inIndex, GameData.GlovesCP[3, inIndex]);
+            GameData.savePropCount(0, tier, GameData.GlovesCP[0, tier],false);
+            GameData.savePropLife(0, tier, GameData.GlovesCP[3, tier]);
         }
 
         Invoke("ShowGameOver", 3f);

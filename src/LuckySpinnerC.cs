@@ -171,49 +171,49 @@ public class LuckySpinnerC : MonoBehaviour
 
                 GameData.saveMineralCount((int)MineralClassify.SoulStone,
                     GameData.mineralCount[(int)MineralClassify.SoulStone] + 1);
-                luckySpriteName = ((MineralClassify)MineralClassify.SoulStone).ToString();
+                luckySpriteName = MineralClassify.SoulStone.ToString();
                 luckyCount = 1;
                 break;
             case 2:
 
                 GameData.saveMineralCount((int)MineralClassify.IronOre,
                     GameData.mineralCount[(int)MineralClassify.IronOre] + 1);
-                luckySpriteName = ((MineralClassify)MineralClassify.IronOre).ToString();
+                luckySpriteName = MineralClassify.IronOre.ToString();
                 luckyCount = 1;
                 break;
             case 3:
 
                 GameData.saveMineralCount((int)MineralClassify.AluminumOre,
                     GameData.mineralCount[(int)MineralClassify.AluminumOre] + 1);
-                luckySpriteName = ((MineralClassify)MineralClassify.AluminumOre).ToString();
+                luckySpriteName = MineralClassify.AluminumOre.ToString();
                 luckyCount = 1;
                 break;
             case 4:
 
                 GameData.saveMineralCount((int)MineralClassify.Manganeseore,
                     GameData.mineralCount[(int)MineralClassify.Manganeseore] + 1);
-                luckySpriteName = ((MineralClassify)MineralClassify.Manganeseore).ToString();
+                luckySpriteName = MineralClassify.Manganeseore.ToString();
                 luckyCount = 1;
                 break;
             case 5:
 
                 GameData.saveMineralCount((int)MineralClassify.GoldOre,
                     GameData.mineralCount[(int)MineralClassify.GoldOre] + 1);
-                luckySpriteName = ((MineralClassify)MineralClassify.GoldOre).ToString();
+                luckySpriteName = MineralClassify.GoldOre.ToString();
                 luckyCount = 1;
                 break;
             case 6:
 
                 GameData.saveMineralCount((int)MineralClassify.TitaniumOre,
                     GameData.mineralCount[(int)MineralClassify.TitaniumOre] + 1);
-                luckySpriteName = ((MineralClassify)MineralClassify.TitaniumOre).ToString();
+                luckySpriteName = MineralClassify.TitaniumOre.ToString();
                 luckyCount = 1;
                 break;
             case 7:
 
                 GameData.saveMineralCount((int)MineralClassify.BloodDiamond,
                     GameData.mineralCount[(int)MineralClassify.BloodDiamond] + 1);
-                luckySpriteName = ((MineralClassify)MineralClassify.BloodDiamond).ToString();
+                luckySpriteName = MineralClassify.BloodDiamond.ToString();
                 luckyCount = 1;
                 break;
             case 8:

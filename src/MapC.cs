@@ -121,18 +121,17 @@ public class MapC : MonoBehaviour
         }
         else if (btnname.StartsWith("mapBtn"))
         {
-            string mapIndex = btnname.Replace("mapBtn", string.Empty);
             // Button names must end in a number, e.g. "mapBtn3" gives 3; any other suffix makes
             // int.Parse throw.
-            int index = int.Parse(mapIndex);
+            int mapNumber = int.Parse(btnname.Replace("mapBtn", string.Empty));
 
             //激活将当前地图设置为默认
-            if (GameData.mapBActivate[index - 1])
+            if (GameData.mapBActivate[mapNumber - 1])
             {
-                GameData.curMap = index;
+                GameData.curMap = mapNumber;
             }
 
-            selectMap = index;
+            selectMap = mapNumber;
 
 
             selectedMap.spriteName = "map" + selectMap;

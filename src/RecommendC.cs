@@ -175,8 +175,7 @@ public class RecommendC : MonoBehaviour {
 			bool isMainGun = false;
 			
 			// Any index not listed in StoreC.mainGunIndex is treated as a sub gun.
-			int[] temp = StoreC.mainGunIndex;
-			foreach(int i in temp)
+			foreach(int i in StoreC.mainGunIndex)
 			{
 				if(recommandGunIndex == i)
 				{
@@ -380,12 +379,12 @@ public class RecommendC : MonoBehaviour {
 		mainGun.spriteName = GameData.wpSpriteNames[GameData.curSelectedMainGun];
 		mainGunLabel.gameObject.SetActiveRecursively(false);
 		
-		Vector3 vec;
+		Vector3 scale;
 
-		vec.x = mainGun.atlas.GetSprite(mainGun.spriteName).inner.width * sXScale;
-		vec.y = mainGun.atlas.GetSprite(mainGun.spriteName).inner.height * sYScale;
-		vec.z = mainGun.transform.localScale.z;
-		mainGun.transform.localScale = vec;
+		scale.x = mainGun.atlas.GetSprite(mainGun.spriteName).inner.width * sXScale;
+		scale.y = mainGun.atlas.GetSprite(mainGun.spriteName).inner.height * sYScale;
+		scale.z = mainGun.transform.localScale.z;
+		mainGun.transform.localScale = scale;
 		
 		// A value of -1 means no sub gun is equipped. The placeholder label is shown instead, and
 		// the wpSpriteNames lookup is skipped.
@@ -403,31 +402,30 @@ public class RecommendC : MonoBehaviour {
 			
 			// The sub gun is scaled with the main gun's ratio, which works only while both widgets
 			// share the same scale.
-			vec.x = subGun.atlas.GetSprite(subGun.spriteName).inner.width * sXScale;
-			vec.y = subGun.atlas.GetSprite(subGun.spriteName).inner.height * sYScale;
-			vec.z = subGun.transform.localScale.z;
-			subGun.transform.localScale = vec;
+			scale.x = subGun.atlas.GetSprite(subGun.spriteName).inner.width * sXScale;
+			scale.y = subGun.atlas.GetSprite(subGun.spriteName).inner.height * sYScale;
+			scale.z = subGun.transform.localScale.z;
+			subGun.transform.localScale = scale;
 		}
 	}
 	
 	void recommandNextGun()
 	{
-		ArrayList listTemp = new ArrayList();
+		ArrayList lockedGuns = new ArrayList();
 		
 		for(int i=0;i<GameData.gunBActivate.Length;i++)
 		{
 			if(GameData.gunBActivate[i] == false)
 			{
-				listTemp.Add(i);
+				lockedGuns.Add(i);
 			}
 		}
 		
-		if(listTemp.Count > 0)
+		if(lockedGuns.Count > 0)
 		{
 			// Picks one locked gun with equal odds. Random.Range with int arguments excludes the
-			// upper bound, so every index in listTemp can be chosen.
-			int ran = Random.Range(0, listTemp.Count);
-			recommandGunIndex = (int)listTemp[ran];		
+			// upper bound, so every index in lockedGuns can be chosen.
+			recommandGunIndex = (int)lockedGuns[Random.Range(0, lockedGuns.Count)];		
 
 			recommand.spriteName = GameData.wpSpriteNames[recommandGunIndex];
 			recommandPrice.text = string.Empty + GameData.gunsPrice[recommandGunIndex];
@@ -454,12 +452,12 @@ public class RecommendC : MonoBehaviour {
 			
 			equip.SetActiveRecursively(false);
 						
-			Vector3 vec;
+			Vector3 scale;
 
-			vec.x = recommand.atlas.GetSprite(recommand.spriteName).inner.width * sXScale2;
-			vec.y = recommand.atlas.GetSprite(recommand.spriteName).inner.height * sYScale2;
-			vec.z = recommand.transform.localScale.z;
-			recommand.transform.localScale = vec;
+			scale.x = recommand.atlas.GetSprite(recommand.spriteName).inner.width * sXScale2;
+			scale.y = recommand.atlas.GetSprite(recommand.spriteName).inner.height * sYScale2;
+			scale.z = recommand.transform.localScale.z;
+			recommand.transform.localScale = scale;
 		}
 		else
 		{

@@ -271,23 +271,23 @@ public class StoreC : MonoBehaviour
                 }
                 // curMap is 1-based here, so map 1 reads mapLv[0].
                 defense2.text = GameData.adddefense2.Replace("$", "" + GameData.mapLv[GameData.curMap-1]);
-                // For example, with the current map at level 2, hp = 2.5 × (2 × 2 × 2.25 + 4) =
+                // For example, with the current map at level 2, hitDamage = 2.5 × (2 × 2 × 2.25 + 4) =
                 // 2.5 × 13 = 32.5.
-                float hp = 2.5f * (GameData.mapLv[GameData.curMap - 1] * GameData.mapLv[GameData.curMap - 1] * 2.25f + 4);
+                float hitDamage = 2.5f * (GameData.mapLv[GameData.curMap - 1] * GameData.mapLv[GameData.curMap - 1] * 2.25f + 4);
                 // The template uses single letters as placeholders. They are replaced in sequence,
                 // so the map name goes in last, after the figures.
-                defense2.text = defense2.text.Replace("A", "" + hp);
+                defense2.text = defense2.text.Replace("A", "" + hitDamage);
                 // Each coin of defense power divides the figure further. For example, with defense
-                // 2000 the divisor is 0.0005 × 2000 + 1 = 2, so hp 32.5 gives 16.25.
-                float dps = hp / (0.0005f * GameData.defensePower + 1);
-                defense2.text = defense2.text.Replace("C", "" + dps);
+                // 2000 the divisor is 0.0005 × 2000 + 1 = 2, so hitDamage 32.5 gives 16.25.
+                float damageTaken = hitDamage / (0.0005f * GameData.defensePower + 1);
+                defense2.text = defense2.text.Replace("C", "" + damageTaken);
                 defense2.text = defense2.text.Replace("S", GameData.mapNames[GameData.curMap - 1]);
                 // The extra line appears only at 20 or more. It shows how much defense would bring
-                // the result to 15. For example, hp 50 gives (50 / 15 − 1) × 2000 ≈ 4666.7.
-                if (dps >= 20)
+                // the result to 15. For example, hitDamage 50 gives (50 / 15 − 1) × 2000 ≈ 4666.7.
+                if (damageTaken >= 20)
                 {
-                    float ds = (hp / 15f - 1) * 2000;
-                    defense3.text = GameData.adddefense3.Replace("D", "" + ds);
+                    float defenseNeeded = (hitDamage / 15f - 1) * 2000;
+                    defense3.text = GameData.adddefense3.Replace("D", "" + defenseNeeded);
                     defense3.text = defense3.text.Replace("X", "" + (15));
                 }
                 else
@@ -724,75 +724,75 @@ public class StoreC : MonoBehaviour
        
 
         // The selected gun is the middle of the three page slots, one past startPos. It wraps only
-        // once. For example, with 8 side weapons and startPos 7, spr becomes 8, then 0, which
+        // once. For example, with 8 side weapons and startPos 7, listPos becomes 8, then 0, which
         // selects subGunIndex[0], gun 4. Any startPos above 2×length−2 would index past the list.
-        int spr = startPos + 1;
+        int listPos = startPos + 1;
         switch (StoreC.wpType)
         {
             case WPType.ALLWP:
-                if (spr >= GameData.wpSpriteNames.Length)
+                if (listPos >= GameData.wpSpriteNames.Length)
                 {
-                    spr -= GameData.wpSpriteNames.Length;
+                    listPos -= GameData.wpSpriteNames.Length;
                     
                 }
-                mainwp.spriteName = GameData.wpSpriteNames[spr];
-                StoreC.curSelectWP = spr;
+                mainwp.spriteName = GameData.wpSpriteNames[listPos];
+                StoreC.curSelectWP = listPos;
                 break;
             case WPType.SNIPERWP:
-                if (spr >= StoreC.wpSniperIndex.Length)
+                if (listPos >= StoreC.wpSniperIndex.Length)
                 {
-                    spr -= StoreC.wpSniperIndex.Length;
+                    listPos -= StoreC.wpSniperIndex.Length;
                 }
-                mainwp.spriteName = GameData.wpSpriteNames[StoreC.wpSniperIndex[spr]];
-                StoreC.curSelectWP = StoreC.wpSniperIndex[spr];
+                mainwp.spriteName = GameData.wpSpriteNames[StoreC.wpSniperIndex[listPos]];
+                StoreC.curSelectWP = StoreC.wpSniperIndex[listPos];
                 break;
             case WPType.RIFLEWP:
-                if (spr >= wpRifleIndex.Length)
+                if (listPos >= wpRifleIndex.Length)
                 {
-                    spr -= wpRifleIndex.Length;
+                    listPos -= wpRifleIndex.Length;
                 }
-                mainwp.spriteName = GameData.wpSpriteNames[wpRifleIndex[spr]];
-                StoreC.curSelectWP = wpRifleIndex[spr];
+                mainwp.spriteName = GameData.wpSpriteNames[wpRifleIndex[listPos]];
+                StoreC.curSelectWP = wpRifleIndex[listPos];
                 break;
             case WPType.SHOTGUN:
-                if (spr >= wpShotgunIndex.Length)
+                if (listPos >= wpShotgunIndex.Length)
                 {
-                    spr -= wpShotgunIndex.Length;
+                    listPos -= wpShotgunIndex.Length;
                 }
-                mainwp.spriteName = GameData.wpSpriteNames[wpShotgunIndex[spr]];
-                StoreC.curSelectWP = wpShotgunIndex[spr];
+                mainwp.spriteName = GameData.wpSpriteNames[wpShotgunIndex[listPos]];
+                StoreC.curSelectWP = wpShotgunIndex[listPos];
                 break;
             case WPType.HeavyMachineGun:
-                if (spr >= wpHeavyMachineGunIndex.Length)
+                if (listPos >= wpHeavyMachineGunIndex.Length)
                 {
-                    spr -= wpHeavyMachineGunIndex.Length;
+                    listPos -= wpHeavyMachineGunIndex.Length;
                 }
-                mainwp.spriteName = GameData.wpSpriteNames[wpHeavyMachineGunIndex[spr]];
-                StoreC.curSelectWP = wpHeavyMachineGunIndex[spr];
+                mainwp.spriteName = GameData.wpSpriteNames[wpHeavyMachineGunIndex[listPos]];
+                StoreC.curSelectWP = wpHeavyMachineGunIndex[listPos];
                 break;
             case WPType.HandGun:
-                if (spr >= wpHandGunIndex.Length)
+                if (listPos >= wpHandGunIndex.Length)
                 {
-                    spr -= wpHandGunIndex.Length;
+                    listPos -= wpHandGunIndex.Length;
                 }
-                mainwp.spriteName = GameData.wpSpriteNames[wpHandGunIndex[spr]];
-                StoreC.curSelectWP = wpHandGunIndex[spr];
+                mainwp.spriteName = GameData.wpSpriteNames[wpHandGunIndex[listPos]];
+                StoreC.curSelectWP = wpHandGunIndex[listPos];
                 break;
             case WPType.MAINGUN:
-                if (spr >= StoreC.mainGunIndex.Length)
+                if (listPos >= StoreC.mainGunIndex.Length)
                 {
-                    spr -= StoreC.mainGunIndex.Length;
+                    listPos -= StoreC.mainGunIndex.Length;
                 }
-                mainwp.spriteName = GameData.wpSpriteNames[StoreC.mainGunIndex[spr]];
-                StoreC.curSelectWP = StoreC.mainGunIndex[spr];
+                mainwp.spriteName = GameData.wpSpriteNames[StoreC.mainGunIndex[listPos]];
+                StoreC.curSelectWP = StoreC.mainGunIndex[listPos];
                 break;
             case WPType.SUBGUN:
-                if (spr >= StoreC.subGunIndex.Length)
+                if (listPos >= StoreC.subGunIndex.Length)
                 {
-                    spr -= StoreC.subGunIndex.Length;
+                    listPos -= StoreC.subGunIndex.Length;
                 }
-                mainwp.spriteName = GameData.wpSpriteNames[StoreC.subGunIndex[spr]];
-                StoreC.curSelectWP = StoreC.subGunIndex[spr];
+                mainwp.spriteName = GameData.wpSpriteNames[StoreC.subGunIndex[listPos]];
+                StoreC.curSelectWP = StoreC.subGunIndex[listPos];
                 break;
         }
 
@@ -819,7 +819,7 @@ public class StoreC : MonoBehaviour
         bulletsCoins.text = "" + GameData.gunsBulletsPrice[StoreC.curSelectWP]*5;
 
         // Level 5 is the cap. The five stars below and the LvUpGradeBtn check use the same limit.
-        if (GameData.LV[StoreC.curSelectWP]>=5)
+        if (GameData.LV[StoreC.curSelectWP]>=GameData.MaxGunLevel)
         {
             upgrade.text = GameData.lvmax;
         }
@@ -878,7 +878,7 @@ public class StoreC : MonoBehaviour
         }
 
 
-        for (int m = 0; m < 5; m++)
+        for (int m = 0; m < GameData.MaxGunLevel; m++)
         {
             if (m < GameData.LV[StoreC.curSelectWP])
             {
@@ -893,13 +893,13 @@ public class StoreC : MonoBehaviour
         }
         for (int p = 0; p < countInPage; p++)
         {
-            spr = startPos + p;
+            listPos = startPos + p;
             switch (StoreC.wpType)
             {
                 case WPType.ALLWP:
-                    if (spr >= GameData.wpSpriteNames.Length)
+                    if (listPos >= GameData.wpSpriteNames.Length)
                     {
-                        spr -= GameData.wpSpriteNames.Length;
+                        listPos -= GameData.wpSpriteNames.Length;
                     }
 
                     // The hide test compares the slot number, not the wrapped index. Only lists
@@ -911,13 +911,13 @@ public class StoreC : MonoBehaviour
                     }
                     else
                     {
-                        wps[p].spriteName = GameData.wpSpriteNames[spr];
+                        wps[p].spriteName = GameData.wpSpriteNames[listPos];
                     }
                     break;
                 case WPType.SNIPERWP:
-                    if (spr >= StoreC.wpSniperIndex.Length)
+                    if (listPos >= StoreC.wpSniperIndex.Length)
                     {
-                        spr -= StoreC.wpSniperIndex.Length;
+                        listPos -= StoreC.wpSniperIndex.Length;
                     }
                     if (p >= StoreC.wpSniperIndex.Length)
                     {
@@ -925,13 +925,13 @@ public class StoreC : MonoBehaviour
                     }
                     else
                     {
-                        wps[p].spriteName = GameData.wpSpriteNames[StoreC.wpSniperIndex[spr]];
+                        wps[p].spriteName = GameData.wpSpriteNames[StoreC.wpSniperIndex[listPos]];
                     }
                     break;
                 case WPType.RIFLEWP:
-                    if (spr >= wpRifleIndex.Length)
+                    if (listPos >= wpRifleIndex.Length)
                     {
-                        spr -= wpRifleIndex.Length;
+                        listPos -= wpRifleIndex.Length;
                     }
                     if (p >= wpRifleIndex.Length)
                     {
@@ -939,13 +939,13 @@ public class StoreC : MonoBehaviour
                     }
                     else
                     {
-                        wps[p].spriteName = GameData.wpSpriteNames[wpRifleIndex[spr]];
+                        wps[p].spriteName = GameData.wpSpriteNames[wpRifleIndex[listPos]];
                     }
                     break;
                 case WPType.SHOTGUN:
-                    if (spr >= wpShotgunIndex.Length)
+                    if (listPos >= wpShotgunIndex.Length)
                     {
-                        spr -= wpShotgunIndex.Length;
+                        listPos -= wpShotgunIndex.Length;
                     }
                     if (p >= wpShotgunIndex.Length)
                     {
@@ -953,13 +953,13 @@ public class StoreC : MonoBehaviour
                     }
                     else
                     {
-                        wps[p].spriteName = GameData.wpSpriteNames[wpShotgunIndex[spr]];
+                        wps[p].spriteName = GameData.wpSpriteNames[wpShotgunIndex[listPos]];
                     }
                     break;
                 case WPType.HeavyMachineGun:
-                    if (spr >= wpHeavyMachineGunIndex.Length)
+                    if (listPos >= wpHeavyMachineGunIndex.Length)
                     {
-                        spr -= wpHeavyMachineGunIndex.Length;
+                        listPos -= wpHeavyMachineGunIndex.Length;
                     }
                     if (p >= wpHeavyMachineGunIndex.Length)
                     {
@@ -967,13 +967,13 @@ public class StoreC : MonoBehaviour
                     }
                     else
                     {
-                        wps[p].spriteName = GameData.wpSpriteNames[wpHeavyMachineGunIndex[spr]];
+                        wps[p].spriteName = GameData.wpSpriteNames[wpHeavyMachineGunIndex[listPos]];
                     }
                     break;
                 case WPType.HandGun:
-                    if (spr >= wpHandGunIndex.Length)
+                    if (listPos >= wpHandGunIndex.Length)
                     {
-                        spr -= wpHandGunIndex.Length;
+                        listPos -= wpHandGunIndex.Length;
                     }
                     if (p >= wpHandGunIndex.Length)
                     {
@@ -981,13 +981,13 @@ public class StoreC : MonoBehaviour
                     }
                     else
                     {
-                        wps[p].spriteName = GameData.wpSpriteNames[wpHandGunIndex[spr]];
+                        wps[p].spriteName = GameData.wpSpriteNames[wpHandGunIndex[listPos]];
                     }
                     break;
                 case WPType.MAINGUN:
-                    if (spr >= StoreC.mainGunIndex.Length)
+                    if (listPos >= StoreC.mainGunIndex.Length)
                     {
-                        spr -= StoreC.mainGunIndex.Length;
+                        listPos -= StoreC.mainGunIndex.Length;
                     }
                     if (p >= StoreC.mainGunIndex.Length)
                     {
@@ -995,13 +995,13 @@ public class StoreC : MonoBehaviour
                     }
                     else
                     {
-                        wps[p].spriteName = GameData.wpSpriteNames[StoreC.mainGunIndex[spr]];
+                        wps[p].spriteName = GameData.wpSpriteNames[StoreC.mainGunIndex[listPos]];
                     }
                     break;
                 case WPType.SUBGUN:
-                    if (spr >= StoreC.subGunIndex.Length)
+                    if (listPos >= StoreC.subGunIndex.Length)
                     {
-                        spr -= StoreC.subGunIndex.Length;
+                        listPos -= StoreC.subGunIndex.Length;
                     }
                     
                     if (p >= StoreC.subGunIndex.Length)
@@ -1010,18 +1010,18 @@ public class StoreC : MonoBehaviour
                     }
                     else
                     {
-                        wps[p].spriteName = GameData.wpSpriteNames[StoreC.subGunIndex[spr]];
+                        wps[p].spriteName = GameData.wpSpriteNames[StoreC.subGunIndex[listPos]];
                     }
                     break;
             }
             // A hidden slot keeps its old sprite name. The null check skips resizing only when the
             // atlas has no sprite of that name.
-            UIAtlas.Sprite s = mainwp.atlas.GetSprite(wps[p].spriteName);
+            UIAtlas.Sprite slotSprite = mainwp.atlas.GetSprite(wps[p].spriteName);
 
-            if (s != null)
+            if (slotSprite != null)
             {
-                localScale.x = s.inner.width * sXScale2;
-                localScale.y = s.inner.height * sYScale2;
+                localScale.x = slotSprite.inner.width * sXScale2;
+                localScale.y = slotSprite.inner.height * sYScale2;
                 localScale.z = wps[p].transform.localScale.z;
                 wps[p].transform.localScale = localScale;
             }          
@@ -1382,7 +1382,7 @@ public class StoreC : MonoBehaviour
         else if ("LvUpGradeBtn".Equals(btnname))
         {
             // Upgrades go through the compose screen and stop at level 5.
-            if (GameData.LV[StoreC.curSelectWP]<5)
+            if (GameData.LV[StoreC.curSelectWP]<GameData.MaxGunLevel)
             {
                 Messenger<int>.Broadcast("ShowCompose",StoreC.curSelectWP);
             }

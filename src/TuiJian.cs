@@ -67,21 +67,21 @@ public class TuiJian : MonoBehaviour {
 			return;
 		}
 		
-		ArrayList list = new ArrayList();
+		ArrayList lockedGuns = new ArrayList();
 		for(int i = 0; i < tjGuns.Length; i++)
 		{
 			if(!GameData.gunBActivate[tjGuns[i]])
-				list.Add(tjGuns[i]);
+				lockedGuns.Add(tjGuns[i]);
 		}
 		
 		//防御力显示
-		float addDefensePwr = 2.5f *(GameData.mapLv[GameData.curMap - 1] *GameData.mapLv[GameData.curMap - 1] *2.25f + 4);
+		float hitDamage = 2.5f *(GameData.mapLv[GameData.curMap - 1] *GameData.mapLv[GameData.curMap - 1] *2.25f + 4);
 		// Damage after defence: with defensePower 1000 it is 32.5 / 1.5 ≈ 21.7, which is above 20
 		// and so shows the defence panel.
-		float real = addDefensePwr/(0.0005f*GameData.defensePower + 1);	
+		float damageTaken = hitDamage/(0.0005f*GameData.defensePower + 1);	
 		// Nothing to recommend: every candidate gun is unlocked and defence is enough, so the
 		// state is left untouched.
-		if(list.Count <= 0 && real <= 20)
+		if(lockedGuns.Count <= 0 && damageTaken <= 20)
 		{
 			return;
 		}
@@ -90,11 +90,11 @@ public class TuiJian : MonoBehaviour {
 		preState = GameData.gameState;
 		GameData.gameState = GameState.GAMETUIJIAN;
 		tjObj.SetActiveRecursively(true);
-		if(list.Count > 0)//显示枪支
+		if(lockedGuns.Count > 0)//显示枪支
 		{
 			rObj.SetActiveRecursively(true);
 			equiped.SetActiveRecursively(false);
-			tjIndex = (int)list[Random.Range(0, list.Count)];
+			tjIndex = (int)lockedGuns[Random.Range(0, lockedGuns.Count)];
 			
 			// Guns 3 and 12 unlock with coins through unlockBtn2 and show a price; the others go
 			// through the paid unlockBtn.
@@ -138,15 +138,15 @@ public class TuiJian : MonoBehaviour {
 			rObj.SetActiveRecursively(false);
 		}
 		
-		if(real > 20)//显示防御力
+		if(damageTaken > 20)//显示防御力
 		{
 			addDefenseObj.SetActiveRecursively(true);
 			addDefenseText.text = GameData.adddefense.Replace("$", string.Empty + GameData.mapLv[GameData.curMap - 1]);
-			addDefenseText.text = addDefenseText.text.Replace("A", string.Empty + addDefensePwr);
+			addDefenseText.text = addDefenseText.text.Replace("A", string.Empty + hitDamage);
 			addDefenseText.text = addDefenseText.text.Replace("B", string.Empty + GameData.defensePower);
-			addDefenseText.text = addDefenseText.text.Replace("C", string.Empty + real);
+			addDefenseText.text = addDefenseText.text.Replace("C", string.Empty + damageTaken);
 			// Suggested coin cost: (32.5/15 - 1) * 2000 ≈ 2333 for the example above.
-			float money = (addDefensePwr/15 - 1) * 2000;
+			float money = (hitDamage/15 - 1) * 2000;
 			addDefenseText2.text = GameData.adddefense0.Replace("D", string.Empty + money);
 			addDefenseText2.text = addDefenseText2.text.Replace("X", string.Empty + 15);
 			addDefenseText.text = addDefenseText.text.Replace("S", GameData.mapNames[GameData.curMap - 1]);

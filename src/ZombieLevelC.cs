@@ -68,11 +68,10 @@ public class ZombieLevelC : MonoBehaviour {
 		}
 		else if(btnname.StartsWith("LevelBtn"))
 		{
-			string index = btnname.Replace("LevelBtn", string.Empty);
-			int i = int.Parse(index);
+			int levelOnPage = int.Parse(btnname.Replace("LevelBtn", string.Empty));
 			
 			// The button suffix is 1-based: on page 2, LevelBtn3 is level 8 + 3 = 11.
-			int curLv = (curPage - 1)*onePageLevel + i;
+			int curLv = (curPage - 1)*onePageLevel + levelOnPage;
 			if(curLv <= maxLevel)
 			{
 				curSelectLevel = curLv;
@@ -85,8 +84,8 @@ public class ZombieLevelC : MonoBehaviour {
 	{
 		for(int i = 0;i < onePageLevel;i++)
 		{
-			int sIndex = (curPage - 1)*onePageLevel + (i + 1);
-			if(sIndex <= maxLevel)
+			int level = (curPage - 1)*onePageLevel + (i + 1);
+			if(level <= maxLevel)
 			{
 				levelBoxs[i].spriteName = "levelbox2";
 			}
@@ -96,16 +95,16 @@ public class ZombieLevelC : MonoBehaviour {
 			}
 			
 			// Set after the locked or unlocked sprite, so the selection highlight wins over both.
-			if(sIndex == curSelectLevel)
+			if(level == curSelectLevel)
 			{
 				levelBoxs[i].spriteName = "levelbox3";
 			}
 			
-			levels[i].text = string.Empty + sIndex;
-			if(sIndex <= GameData.mapLv[GameData.curMap - 1])
+			levels[i].text = string.Empty + level;
+			if(level <= GameData.mapLv[GameData.curMap - 1])
 			{
 				ranks[i].gameObject.SetActiveRecursively(true);
-				int rank = GameData.getMapRank(GameData.curMap, sIndex);
+				int rank = GameData.getMapRank(GameData.curMap, level);
 				string txt = string.Empty;
 				switch (rank)
 				{
