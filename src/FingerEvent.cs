@@ -41,12 +41,12 @@ public class FingerEvent : MonoBehaviour
     {
         xSS = xS = 800F / Screen.width;
 
-        float radio = Screen.width / 800F;
-        xBJ *= radio;
-        lSize = 15F * radio;
-        lsSize = 8F * radio;
+        float ratio = Screen.width / 800F;
+        xBJ *= ratio;
+        lSize = 15F * ratio;
+        lsSize = 8F * ratio;
         yBtn *= Screen.height / 480F;
-        xLeftJoyStick *= radio;
+        xLeftJoyStick *= ratio;
 
         preArmsPos[0] = arms[0].pixelInset.y;
         preArmsPos[1] = arms[1].pixelInset.y;
@@ -208,13 +208,13 @@ public class FingerEvent : MonoBehaviour
 
         float dTime = gesture.ElapsedTime - preDragTime;
         preDragTime = gesture.ElapsedTime;
-        float yS = 0;
-        float xT = 0;
-        yS = gesture.DeltaMove.y * 1F;
-        xT = gesture.DeltaMove.x * 1F;
+        float deltaY = 0;
+        float deltaX = 0;
+        deltaY = gesture.DeltaMove.y * 1F;
+        deltaX = gesture.DeltaMove.x * 1F;
         xS = xSS * Camera.mainCamera.fov * 0.0167f * GameData.sensitivityValue;
-        float xSliding = -yS * xS;
-        float ySliding = xT * xS;
+        float xSliding = -deltaY * xS;
+        float ySliding = deltaX * xS;
         GameSniper.playerController.Rotate(xSliding, 0, 0);
         Transform oTransform = GameSniper.playerController.transform;
         rotateVec3 = oTransform.eulerAngles;

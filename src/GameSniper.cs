@@ -54,15 +54,15 @@ public class GameSniper : MonoBehaviour
     {
         for (int i = 0; i < Input.touchCount; i++)
         {
-            Touch t1 = Input.GetTouch(i);
-            if (t1.phase == TouchPhase.Began)
+            Touch touch = Input.GetTouch(i);
+            if (touch.phase == TouchPhase.Began)
             {
-                GameData.touchDownPosition = t1.position;
+                GameData.touchDownPosition = touch.position;
             }
-            else if (t1.phase == TouchPhase.Ended)
+            else if (touch.phase == TouchPhase.Ended)
             {
                 GameData.touchDownPosition.x = GameData.touchDownPosition.y = 0;
-                GameData.touchUpPosition = t1.position;
+                GameData.touchUpPosition = touch.position;
             }
         }
 
@@ -131,8 +131,8 @@ public class GameSniper : MonoBehaviour
     {
         GameObject[] xPlayerPoss = GameObject.FindGameObjectsWithTag(string.Concat("PlayerPos", GameData.curMap));
         GameObject xPlayerPos = xPlayerPoss[Random.Range(0, xPlayerPoss.Length)];
-        Transform player_ = GameObject.Find("PlayerObj").transform;
-        player_.position = xPlayerPos.transform.position;
+        Transform playerObj = GameObject.Find("PlayerObj").transform;
+        playerObj.position = xPlayerPos.transform.position;
 
         player.rotation = xPlayerPos.transform.rotation;
         playerController.rotation = player.rotation;
@@ -303,11 +303,11 @@ public class GameSniper : MonoBehaviour
     {
         mapToMapPos();
 
-        GameObject[] appear = GameObject.FindGameObjectsWithTag("MAP");
+        GameObject[] oldMaps = GameObject.FindGameObjectsWithTag("MAP");
 
-        foreach (GameObject appea in appear)
+        foreach (GameObject oldMap in oldMaps)
         {
-            DestroyObject(appea.gameObject);
+            DestroyObject(oldMap.gameObject);
         }
 
         Instantiate(maps[GameData.curMap - 1]);

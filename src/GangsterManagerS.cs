@@ -64,19 +64,19 @@ public class GangsterManagerS : MonoBehaviour {
         GangsterCS.fightingGCount = (int)Random.Range(1, maxNum);
         Debug.Log(GangsterCS.fightingGCount);
 
-        int temp = GameData.gCountOneWave_DefaultMode - GangsterCS.fightingGCount;
-        if (temp >= 1)
+        int remaining = GameData.gCountOneWave_DefaultMode - GangsterCS.fightingGCount;
+        if (remaining >= 1)
         {
-            float tempMaxNum = maxNum > temp ? temp : maxNum;
+            float tempMaxNum = maxNum > remaining ? remaining : maxNum;
             
             GangsterCS.randomWalkGCount = (int)Random.Range(1, tempMaxNum + 0.1F);
         }
         Debug.Log(GangsterCS.randomWalkGCount);
 
-        temp = GameData.gCountOneWave_DefaultMode - GangsterCS.fightingGCount - GangsterCS.randomWalkGCount;
-        if (temp >= 1)
+        remaining = GameData.gCountOneWave_DefaultMode - GangsterCS.fightingGCount - GangsterCS.randomWalkGCount;
+        if (remaining >= 1)
         {
-            float tempMaxNum = maxNum > temp ? temp : maxNum;
+            float tempMaxNum = maxNum > remaining ? remaining : maxNum;
             GangsterCS.hideGCount = (int)Random.Range(1, tempMaxNum + 0.1F);
         }
         Debug.Log(GangsterCS.hideGCount);
@@ -105,14 +105,14 @@ public class GangsterManagerS : MonoBehaviour {
 		
 		clearDieGangsters();
 
-        GameObject[] terrorists = GameObject.FindGameObjectsWithTag("GangstersPoint" + GameData.curMap);
+        GameObject[] spawnPoints = GameObject.FindGameObjectsWithTag("GangstersPoint" + GameData.curMap);
         
-        if (terrorists.Length <= 0)
+        if (spawnPoints.Length <= 0)
             return;
 
         ArrayList xAL = new ArrayList();
         xAL.Clear();
-        foreach (GameObject t in terrorists)
+        foreach (GameObject t in spawnPoints)
         {
             xAL.Add(t);
         }
@@ -127,20 +127,20 @@ public class GangsterManagerS : MonoBehaviour {
 		Debug.Log(xCurMaxZombieCount);
         for (int k = 0; k < curWaveCount; k++)
         {
-            int num = Random.Range(0, xAL.Count);
-            GameObject terrorist = (GameObject)xAL[num];
+            int index = Random.Range(0, xAL.Count);
+            GameObject spawnPoint = (GameObject)xAL[index];
 
             if (Random.Range(0, 100) <= zomPLV && xCurZombieCount < xCurMaxZombieCount)
             {
-                Instantiate(zombie, terrorist.transform.position, Quaternion.identity);
+                Instantiate(zombie, spawnPoint.transform.position, Quaternion.identity);
                 xCurZombieCount++;
             }
             else
             {
-                Instantiate(gangster, terrorist.transform.position, Quaternion.identity);
+                Instantiate(gangster, spawnPoint.transform.position, Quaternion.identity);
             }
 
-            xAL.Remove(terrorist);
+            xAL.Remove(spawnPoint);
         }
     }
 

@@ -53,8 +53,8 @@ public class MixedModeManager : MonoBehaviour
 
 	private void Start()
 	{
-		Messenger.AddListener("CreateGangstersOnMixedMode", (Callback)CreateGangstersOnMixedMode);
-		Messenger.AddListener("CreateGangstersExOnMixedMode", (Callback)CreateGangstersOnMixedModeEx);
+		Messenger.AddListener("CreateGangstersOnMixedMode", CreateGangstersOnMixedMode);
+		Messenger.AddListener("CreateGangstersExOnMixedMode", CreateGangstersOnMixedModeEx);
 		objList = new ArrayList();
 		toMapList = new ArrayList();
 	}
@@ -74,8 +74,8 @@ public class MixedModeManager : MonoBehaviour
 		Vector2 mapOffset = default(Vector2);
 		// The world offset becomes a fraction of the map size, then is scaled to the radar's pixel
 		// extent.
-		mapOffset.x = offset.x / (float)GameData.mapWH[GameData.curMap - 1, 0] * (float)PlayLineFire.xDistance;
-		mapOffset.y = offset.y / (float)GameData.mapWH[GameData.curMap - 1, 1] * (float)PlayLineFire.yDistance;
+		mapOffset.x = offset.x / (float)GameData.mapWH[GameData.curMap - 1, 0] * PlayLineFire.xDistance;
+		mapOffset.y = offset.y / (float)GameData.mapWH[GameData.curMap - 1, 1] * PlayLineFire.yDistance;
 		Vector3 localPosition = default(Vector3);
 		localPosition.x = PlayLineFire.mapRBPos.x - mapOffset.x;
 		localPosition.y = PlayLineFire.mapRBPos.y - mapOffset.y;
@@ -194,9 +194,8 @@ public class MixedModeManager : MonoBehaviour
 			return;
 		}
 		int remaining = needKillCount - killedCount;
-		int perWave = countPerWave;
 		// The last wave never spawns more enemies than kills still needed.
-		int spawnCount = perWave <= remaining ? perWave : remaining;
+		int spawnCount = countPerWave <= remaining ? countPerWave : remaining;
 		GameData.ClearAll();
 		GameObject[] spawnPoints = GameObject.FindGameObjectsWithTag("GangstersPoint" + GameData.curMap);
 		if (spawnPoints.Length <= 0)
@@ -257,9 +256,9 @@ public class MixedModeManager : MonoBehaviour
 				if (GameData.bRadar)
 				{
 					objList.Add(Instantiate(zombie1, spawnPoint.transform.position, Quaternion.identity));
-					Transform mapPoint2 = (Transform)Instantiate(zombieMapPoint);
-					mapPoint2.parent = playGui;
-					toMapList.Add(mapPoint2);
+					Transform mapPoint = (Transform)Instantiate(zombieMapPoint);
+					mapPoint.parent = playGui;
+					toMapList.Add(mapPoint);
 				}
 				else
 				{
@@ -269,9 +268,9 @@ public class MixedModeManager : MonoBehaviour
 			else if (GameData.bRadar)
 			{
 				objList.Add(Instantiate(zombie2, spawnPoint.transform.position, Quaternion.identity));
-				Transform mapPoint3 = (Transform)Instantiate(zombieMapPoint);
-				mapPoint3.parent = playGui;
-				toMapList.Add(mapPoint3);
+				Transform mapPoint = (Transform)Instantiate(zombieMapPoint);
+				mapPoint.parent = playGui;
+				toMapList.Add(mapPoint);
 			}
 			else
 			{

@@ -139,16 +139,16 @@ public class MoveR : MonoBehaviour {
 		float time = gesture.ElapsedTime - preDragTime;		
 		preDragTime = gesture.ElapsedTime;
 		
-		float xX = 0, yX = 0;
+		float deltaX = 0, deltaY = 0;
 		
-			yX = gesture.DeltaMove.y * 1.0f;
-			xX = gesture.DeltaMove.x * 1.0f;
+			deltaY = gesture.DeltaMove.y * 1.0f;
+			deltaX = gesture.DeltaMove.x * 1.0f;
 			// Turn per pixel follows field of view and sensitivity. At 800 px wide, fov 60 and
 			// sensitivity 1, xS is about 1, so a 10 px drag turns about 10 degrees.
 			xS = xSS * Camera.mainCamera.fov * 0.0167f * GameData.sensitivityValue;
 
-		float xAngleRotation = -yX * xS;
-		float yAngleRotation = xX * xS;
+		float xAngleRotation = -deltaY * xS;
+		float yAngleRotation = deltaX * xS;
 		
 		// Pitch, then zero the roll, then yaw. Both rotations are local, so without clearing z,
 		// roll would build up and tilt the horizon.

@@ -36,7 +36,7 @@ public class PlayLineFire : MonoBehaviour {
 	public UISlicedSprite clipSS;
 	public UISlicedSprite gSS;
 	public UISlicedSprite eggSS;
-	private float timeS = 0f;
+	private float blinkTime = 0f;
 	private float switchWTime = 0f;
 	private float eggStartCoolTime = -100f;
 	private float eggCoolTime = 20f;
@@ -101,36 +101,36 @@ public class PlayLineFire : MonoBehaviour {
 		if(Time.time - showMapTime <= 0.1f){ return; }
 		showMapTime = Time.time;
 		
-		Vector2 vector2GPos = new Vector2();
+		Vector2 mapCenter = new Vector2();
 		// curMap is 1-based. Column 0 of mapWH is the width, column 1 the height and column 3 a
 		// vertical offset.
-		vector2GPos.x = GameData.mapWH[GameData.curMap - 1, 0];
-		vector2GPos.y = GameData.mapWH[GameData.curMap - 1, 1];
+		mapCenter.x = GameData.mapWH[GameData.curMap - 1, 0];
+		mapCenter.y = GameData.mapWH[GameData.curMap - 1, 1];
 		
-		vector2GPos.x = GameData.mapWH[GameData.curMap - 1, 0] * 0.5f;
-		vector2GPos.y = -GameData.mapWH[GameData.curMap - 1, 1] * 0.5f + GameData.mapWH[GameData.curMap - 1, 3];
+		mapCenter.x = GameData.mapWH[GameData.curMap - 1, 0] * 0.5f;
+		mapCenter.y = -GameData.mapWH[GameData.curMap - 1, 1] * 0.5f + GameData.mapWH[GameData.curMap - 1, 3];
 		
 		
 		if(!player){
 			player = GameObject.Find("_Player").transform;
 		}
 		
-		Vector3 vector3Ppos = player.position;
-		Vector2 vector2Hy = new Vector2();
-		vector2Hy.x = vector2GPos.x - vector3Ppos.x;
-		vector2Hy.y = vector3Ppos.z - vector2GPos.y;
+		Vector3 playerPos = player.position;
+		Vector2 offset = new Vector2();
+		offset.x = mapCenter.x - playerPos.x;
+		offset.y = playerPos.z - mapCenter.y;
 		
-		Vector2 vector2GpsDistance = new Vector2();
+		Vector2 mapOffset = new Vector2();
 		// Fraction of the map width, scaled to the radar. For example, half the width covered
 		// moves the marker by half of xDistance.
-		vector2GpsDistance.x = vector2Hy.x / GameData.mapWH[GameData.curMap - 1, 0] * xDistance;
-		vector2GpsDistance.y = vector2Hy.y / GameData.mapWH[GameData.curMap - 1, 1] * yDistance;
+		mapOffset.x = offset.x / GameData.mapWH[GameData.curMap - 1, 0] * xDistance;
+		mapOffset.y = offset.y / GameData.mapWH[GameData.curMap - 1, 1] * yDistance;
 		
-		Vector3 v3 = new Vector3();
-		v3.x = mapRBPos.x - vector2GpsDistance.x;
-		v3.y = mapRBPos.y - vector2GpsDistance.y;
-		v3.z = playerpoint.transform.localPosition.z;
-		playerpoint.transform.localPosition = v3;
+		Vector3 markerPos = new Vector3();
+		markerPos.x = mapRBPos.x - mapOffset.x;
+		markerPos.y = mapRBPos.y - mapOffset.y;
+		markerPos.z = playerpoint.transform.localPosition.z;
+		playerpoint.transform.localPosition = markerPos;
 		
 		Vector3 v3Rotation = player.eulerAngles;
 		// World yaw about Y becomes a rotation about Z on the flat radar, negated to match screen
@@ -171,7 +171,7 @@ public class PlayLineFire : MonoBehaviour {
 		
 		// Gun index 22 is handled as the grenade slot, so grenade stock blinks instead of the
 		// clip.
-		if(GameData.curSelectedGun == 22){
+		if(GameData.curSelectedGun == GameData.GrenadeSlot){
 			SSColor(this.gSS, GameData.GrenadeCP[0, GameData.curSelectedProps[3]]);
 		}
 		else{
@@ -231,8 +231,8 @@ public class PlayLineFire : MonoBehaviour {
 	public void SSColor(UISlicedSprite ss, int count){
 		
 		if(count <= 0){
-			if(Time.time - timeS > 0.5f){
-				timeS = Time.time;
+			if(Time.time - blinkTime > 0.5f){
+				blinkTime = Time.time;
 				if(ss.color == Color.white){
 					ss.color = Color.red;
 				}
@@ -242,8 +242,8 @@ public class PlayLineFire : MonoBehaviour {
 			}
 		}
 		else{
-			// timeS stays 0 until some sprite has blinked, so no colour reset happens before then.
-			if(timeS != 0){
+			// blinkTime stays 0 until some sprite has blinked, so no colour reset happens before then.
+			if(blinkTime != 0){
 				ss.color = Color.white;
 			}
 		}
@@ -333,7 +333,7 @@ public class PlayLineFire : MonoBehaviour {
 			switchWTime = Time.time;
 			hideObj.SetActiveRecursively(false);
 			nohideObj.SetActiveRecursively(true);
-			if(GameData.curSelectedGun == 22){
+			if(GameData.curSelectedGun == GameData.GrenadeSlot){
 				Messenger<int>.Broadcast("switchWeapon", GameData.curSelectedMainGun);
 			}
 			else{
@@ -356,7 +356,7 @@ public class PlayLineFire : MonoBehaviour {
 			updatePlayData();
 		}
 		else if("ClipBtn".Equals(btnname)){
-			if(GameData.curSelectedGun != 22){
+			if(GameData.curSelectedGun != GameData.GrenadeSlot){
 				// A non-zero result from Buy means the purchase succeeded and gives the amount to
 				// add.
 				int change = GameData.Buy(5, GameData.gunsBulletsPrice[GameData.curSelectedGun]);
@@ -408,8 +408,8 @@ public class PlayLineFire : MonoBehaviour {
 			
 		}
 		else if("GenageBtn".Equals(btnname)){
-			if(GameData.curSelectedGun != 22){
-				Messenger<int>.Broadcast("switchWeapon", 22);
+			if(GameData.curSelectedGun != GameData.GrenadeSlot){
+				Messenger<int>.Broadcast("switchWeapon", GameData.GrenadeSlot);
 				updatePlayData();
 			}
 			else{
@@ -431,10 +431,10 @@ public class PlayLineFire : MonoBehaviour {
 				eggStartCoolTime = Time.time;
 				
 				if(!Egg.bHasEgg){
-					Vector3 vector3 = GameSniper.playerController.eulerAngles;
+					Vector3 throwAngles = GameSniper.playerController.eulerAngles;
 					// Only yaw is kept, so the decoy is thrown level.
-					vector3.z = vector3.x = 0;
-					GameObject go = Instantiate(egg, GameSniper.playerController.position, Quaternion.Euler(vector3.x, vector3.y, vector3.z )) as GameObject;
+					throwAngles.z = throwAngles.x = 0;
+					GameObject go = Instantiate(egg, GameSniper.playerController.position, Quaternion.Euler(throwAngles.x, throwAngles.y, throwAngles.z )) as GameObject;
 					go.rigidbody.AddForce(go.transform.forward * 2500);
 					GameData.savePropCount(4, 0, GameData.DecoyCP[0, 0] -= 1, true);
 					updatePlayData();
@@ -453,7 +453,7 @@ public class PlayLineFire : MonoBehaviour {
 	
 	public void updatePlayData(){
 		
-		if(GameData.curSelectedGun == 22){
+		if(GameData.curSelectedGun == GameData.GrenadeSlot){
 			// The grenade slot has no clip, so 0 is shown.
 			gunClip.text = string.Empty + 0;
 		}

@@ -55,8 +55,6 @@ public class Player : MonoBehaviour
 
 	public float grenadeRadius = 6f;
 
-	private const int GRENADE = 22;
-
 	private GunAnim gunAnim;
 
 	private GameSniper gameSniper;
@@ -200,7 +198,7 @@ public class Player : MonoBehaviour
 
 		if (bPressedFireBtn)
 		{
-			if (GameData.curSelectedGun == GRENADE)
+			if (GameData.curSelectedGun == GameData.GrenadeSlot)
 			{
 				ThrowGrenade();
 			}
@@ -351,7 +349,7 @@ public class Player : MonoBehaviour
 	private void StartReload()
 	{
 		int gun = GameData.curSelectedGun;
-		if (gun == GRENADE || bReloading)
+		if (gun == GameData.GrenadeSlot || bReloading)
 		{
 			return;
 		}
@@ -542,14 +540,14 @@ public class Player : MonoBehaviour
 	/// <summary>
 	/// Sent by the enemies with their attack force.
 	/// </summary>
-	public void ApplyDamage(float a)
+	public void ApplyDamage(float damage)
 	{
 		if (bGameOver)
 		{
 			return;
 		}
 		// The store's defence formula.
-		lifeValue -= a / (0.0005f * GameData.defensePower + 1f);
+		lifeValue -= damage / (0.0005f * GameData.defensePower + 1f);
 		FindGameSniper();
 		Camera c = ViewCamera();
 		if (gameSniper && c)

@@ -10,7 +10,7 @@ public class ZombieAnim : MonoBehaviour {
 	
 	public bool bDeath = false;
 	
-	string preAimName = string.Empty;
+	string preAnimName = string.Empty;
 
 	// Use this for initialization
 	void Start () {
@@ -36,7 +36,7 @@ public class ZombieAnim : MonoBehaviour {
 			animation.CrossFade(animName);
 			bDeath = true;
 		}
-		else if(!animName.Equals(preAimName) || !animation.isPlaying)
+		else if(!animName.Equals(preAnimName) || !animation.isPlaying)
 		{
 			animation[animName].wrapMode = WrapMode.Loop;
 			animation.CrossFade(animName);
@@ -47,6 +47,6 @@ public class ZombieAnim : MonoBehaviour {
 			}
 		}
 		
-		preAimName = animName;
+		preAnimName = animName;
 	}
 }

@@ -48,8 +48,8 @@ public class ZombieModeManager : MonoBehaviour
 
 	private void Start()
 	{
-		Messenger.AddListener("CreateZombie", (Callback)CreateZombie);
-		Messenger.AddListener("CreateZombieEx", (Callback)CreateZombieEx);
+		Messenger.AddListener("CreateZombie", CreateZombie);
+		Messenger.AddListener("CreateZombieEx", CreateZombieEx);
 	}
 
 	public void CreateZombie()
