@@ -34,7 +34,7 @@ public partial class GameHost
         pl.cameraFovS = Slider("cameraFovS", hud, pl, "DoCameraFovS", 0.5f);
 
         var radar = Go("Radar", hud);
-        pl.maps = Enumerable.Range(1, 5).Select(n => { var m = W<UISprite>("radarMap" + n, radar); m.spriteName = "radar" + n; return m.gameObject; }).ToArray();
+        pl.maps = Enumerable.Range(1, GameData.MapCount).Select(n => { var m = W<UISprite>("radarMap" + n, radar); m.spriteName = "radar" + n; return m.gameObject; }).ToArray();
         pl.playerpoint = Go("playerpoint", radar, 60, -60);
         pl.enemypoint = Go("enemypoint", radar, -60, 60);
         pl.noRadar = Go("noRadar", radar);
@@ -104,8 +104,8 @@ public partial class GameHost
         gs.bloodOutEffect = Effect("bloodOutEffect");
         gs.playerbloodOutEffect = Effect("playerbloodOutEffect");
         gs.weapons = Enumerable.Range(0, 24).Select(Weapon).ToArray();
-        gs.maps = Enumerable.Range(1, 5).Select(MapPrefab).ToArray();
-        for (int n = 1; n <= 5; n++)
+        gs.maps = Enumerable.Range(1, GameData.MapCount).Select(MapPrefab).ToArray();
+        for (int n = 1; n <= GameData.MapCount; n++)
         {
             Points("PlayerPos" + n, n, 3, 0.1f);
             Points("GangstersPoint" + n, n, 6, 0.3f);

@@ -352,7 +352,7 @@ public class MatchTests
 		cam.AddComponent<Camera>();
 		cam.transform.parent = GameSniper.playerController;
 		float Spread() { return arm.arms[0].pixelInset.y - 248; }
-		void Step(int n) { for (int i = 0; i < n; i++) Engine.Step(1 / 30f); }
+		void Step(int n) { for (int i = 0; i < n; i++) Engine.Step(GameHost.Dt); }
 		Application.platform = RuntimePlatform.WindowsEditor;
 		try
 		{

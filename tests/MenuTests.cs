@@ -38,7 +38,7 @@ public class MenuTests
 		GameHost host = TestGame.Fresh();
 		GameData.saveMapBActivate(0, false);
 		Run(host, "click StartBtn");
-		for (int m = 1; m <= 5; m++)
+		for (int m = 1; m <= GameData.MapCount; m++)
 		{
 			Assert.Contains("selectedMap=<map" + m + "> mapName=\"" + GameData.mapNames[m - 1] + "\"", Run(host, "click mapBtn" + m));
 			Assert.NotNull(host.Find("Map/UnlockBtn"));
