@@ -208,10 +208,8 @@ public class FingerEvent : MonoBehaviour
 
         float dTime = gesture.ElapsedTime - preDragTime;
         preDragTime = gesture.ElapsedTime;
-        float deltaY = 0;
-        float deltaX = 0;
-        deltaY = gesture.DeltaMove.y * 1F;
-        deltaX = gesture.DeltaMove.x * 1F;
+        float deltaY = gesture.DeltaMove.y * 1F;
+        float deltaX = gesture.DeltaMove.x * 1F;
         xS = xSS * Camera.mainCamera.fov * 0.0167f * GameData.sensitivityValue;
         float xSliding = -deltaY * xS;
         float ySliding = deltaX * xS;

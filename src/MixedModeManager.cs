@@ -64,18 +64,18 @@ public class MixedModeManager : MonoBehaviour
 		Vector2 mapCenter = default(Vector2);
 		mapCenter.x = GameData.mapWH[GameData.curMap - 1, 0];
 		mapCenter.y = GameData.mapWH[GameData.curMap - 1, 1];
-		mapCenter.x = (float)GameData.mapWH[GameData.curMap - 1, 0] * 0.5f;
+		mapCenter.x = GameData.mapWH[GameData.curMap - 1, 0] * 0.5f;
 		// The map centre in world space comes from the map's width and height plus an offset in
 		// column 3.
-		mapCenter.y = (0f - (float)GameData.mapWH[GameData.curMap - 1, 1]) * 0.5f + (float)GameData.mapWH[GameData.curMap - 1, 3];
+		mapCenter.y = -GameData.mapWH[GameData.curMap - 1, 1] * 0.5f + GameData.mapWH[GameData.curMap - 1, 3];
 		Vector2 offset = default(Vector2);
 		offset.x = mapCenter.x - zombieTran.position.x;
 		offset.y = zombieTran.position.z - mapCenter.y;
 		Vector2 mapOffset = default(Vector2);
 		// The world offset becomes a fraction of the map size, then is scaled to the radar's pixel
 		// extent.
-		mapOffset.x = offset.x / (float)GameData.mapWH[GameData.curMap - 1, 0] * PlayLineFire.xDistance;
-		mapOffset.y = offset.y / (float)GameData.mapWH[GameData.curMap - 1, 1] * PlayLineFire.yDistance;
+		mapOffset.x = offset.x / GameData.mapWH[GameData.curMap - 1, 0] * PlayLineFire.xDistance;
+		mapOffset.y = offset.y / GameData.mapWH[GameData.curMap - 1, 1] * PlayLineFire.yDistance;
 		Vector3 localPosition = default(Vector3);
 		localPosition.x = PlayLineFire.mapRBPos.x - mapOffset.x;
 		localPosition.y = PlayLineFire.mapRBPos.y - mapOffset.y;
@@ -144,8 +144,8 @@ public class MixedModeManager : MonoBehaviour
 			// Enemy types are split 30% zombie2, 40% zombie1 and the rest gangsters, with
 			// truncation. For 10 kills the split is 3, 4 and 3, and any remainder goes to
 			// gangsters.
-			zombie2Count = (int)((float)needKillCount * 0.3f);
-			zombie1Count = (int)((float)needKillCount * 0.4f);
+			zombie2Count = (int)(needKillCount * 0.3f);
+			zombie1Count = (int)(needKillCount * 0.4f);
 			gansterCount = needKillCount - zombie1Count - zombie2Count;
 			ai = GameData.mixedIntelligent;
 			break;

@@ -139,10 +139,8 @@ public class MoveR : MonoBehaviour {
 		float time = gesture.ElapsedTime - preDragTime;		
 		preDragTime = gesture.ElapsedTime;
 		
-		float deltaX = 0, deltaY = 0;
-		
-			deltaY = gesture.DeltaMove.y * 1.0f;
-			deltaX = gesture.DeltaMove.x * 1.0f;
+			float deltaY = gesture.DeltaMove.y * 1.0f;
+			float deltaX = gesture.DeltaMove.x * 1.0f;
 			// Turn per pixel follows field of view and sensitivity. At 800 px wide, fov 60 and
 			// sensitivity 1, xS is about 1, so a 10 px drag turns about 10 degrees.
 			xS = xSS * Camera.mainCamera.fov * 0.0167f * GameData.sensitivityValue;
